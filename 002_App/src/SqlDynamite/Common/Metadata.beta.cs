@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Microsoft.FSharp.Collections;
+
+namespace SqlDynamite.Common
+{
+    [Serializable]
+    public class UltraliteMetadataFinder : MetadataFinder
+    {
+        internal List<Tuple<int, string>> typeMappings = new List<Tuple<int, string>>
+        {
+            Tuple.Create(4, "INT"),
+            Tuple.Create(6, "FLOAT"),
+            Tuple.Create(8, "DOUBLE"),
+            Tuple.Create(30, "NUMERIC"),
+            Tuple.Create(31, "TINYINT"),
+            Tuple.Create(33, "INT"),
+            Tuple.Create(37, "VARCHAR"),
+            Tuple.Create(40, "INT"),
+            Tuple.Create(44, "VARCHAR"),
+            Tuple.Create(45, "VARCHAR"),
+            Tuple.Create(46, "TIMESTAMP"),
+            Tuple.Create(47, "TIMESTAMP WITH TIME ZONE"),
+            Tuple.Create(48, "TIMESTAMP"),
+            Tuple.Create(49, "TIME WITH TIME ZONE"),
+            Tuple.Create(50, "DATE"),
+            Tuple.Create(51, "DATE"),
+            Tuple.Create(52, "TIME"),
+            Tuple.Create(53, "TIME"),
+            Tuple.Create(140, "UNIQUEIDENTIFIERSTR"),
+            Tuple.Create(255, "NVARCHAR")
+        };
+
+        public override string Compose(string tablename, DataTable fields, DataTable keys, DataTable checks)
+        {
+            Func<DataRow, string> composeField = x =>
+            {
+                // SET IDENTITY property for PK autogen field
+                string identity = Convert.ToInt32(x["allow_nulls_by_default"]) == 0 ? "IDENTITY " : "";
+                // compose length for fields that provide it.
+                string length = x["length"].ToString() == "" ? "" : string.Format("({0})", x["length"]);
+                //default value "autoincrement" does not work, replace with NULL
+                string _default = x["base_default"].ToString() == "autoincrement" ? "NULL" : x["base_default"].ToString();
+                // First throws InvalidOperationException when base_type has no entry in
+                // typeMappings, so an unmapped column type aborts the whole script; the cast also
+                // requires the column to hold a boxed int.
+                string type = typeMappings.First(line => line.Item1 == (int)x["base_type"]).Item2;
+                // compose the whole field definition string, skip "DEFAULT" keyword if there is no default value
+                return string.Format("{0} {1}{2} {3}{4},", x["col_name"], type, length, identity, _default == "" ? "" : "DEFAULT " + _default);
+            };
+
+            string createtable = "CREATE TABLE " + tablename + " (";
+
+            var fieldDefinitions = new List<string>();
+            foreach (DataRow row in fields.Rows)
+            {
+                fieldDefinitions.Add((bool)row["ISDELETED"] ? "" : composeField(row));
+            }
+
+            // Deleted columns add an empty entry, so joining with no separator skips them; each
+            // live entry ends in a comma and TrimEnd drops only the trailing ones, e.g. "a INT ,b
+            // VARCHAR(10) ," becomes "a INT ,b VARCHAR(10) ".
+            return createtable + string.Join("", fieldDefinitions).TrimEnd(',') + ")";
+        }
+
+        public override FSharpList<DataTable> GetDefColumns(string name, ObjectType objtype)
+        {
+            DataTable fillcolumns = CreateDataSet(string.Format(
+                "select c.column_name, c.domain, c.domain_info, c.nulls, \"default\" from syscolumn as c inner join systable as t on c.table_id = t.object_id where t.table_name = '{0}'",
+                EscapeLiteral(name))).Tables[0];
+
+            // Only the column table is filled; the two other slots are null.
+            return ListModule.OfArray(new DataTable[] { fillcolumns, null, null });
+        }
+
+        public override string GenerateNameScript(string search, FSharpList<ObjectType> types, bool caseSensitive)
+        {
+            string q1 = caseSensitive
+                ? "select table_name name, 'TABLE' from systable where table_name like '%" + EscapeLiteral(search)
+                : "select table_name name, 'TABLE' from systable where lower(table_name) like '%" + EscapeLiteral(search.ToLower());
+            // Closes the LIKE pattern opened in q1, giving a contains match such as '%abc%'.
+            string q4 = "%'";
+
+            bool b1 = types.Any(x => x.Equals(ObjectType.Table));
+            bool b2 = types.Any(x => x.Equals(ObjectType.PrimaryKey) || x.Equals(ObjectType.ForeignKey) || x.Equals(ObjectType.Index) || x.Equals(ObjectType.UniqueIndex));
+            bool b3 = types.Any(x => x.Equals(ObjectType.Function) || x.Equals(ObjectType.StoredProcedure));
+
+            string q5;
+            // Index, key and constraint rows are added when any object type is requested, so table
+            // names and index names are both searched in that case.
+            if (b1 || b2 || b3)
+            {
+                string indexQuery = "select case when index_name = 'primary' then '(PRIMARY) ' + table_name when i.type = 'foreign' then '(FOREIGN) ' + index_name else index_name end as name, case when type = 'foreign' then 'FOREIGN_KEY' when type = 'primary' then 'PRIMARY_KEY' else 'INDEX' end as type from sysindex as i inner join systable as t on i.table_id = t.object_id";
+                q5 = caseSensitive
+                    ? string.Format(" union all {0} where index_name like '%{1}%'", indexQuery, EscapeLiteral(search))
+                    : string.Format(" union all {0} where lower(index_name) like '%{1}%'", indexQuery, EscapeLiteral(search.ToLower()));
+            }
+            else
+            {
+                q5 = "";
+            }
+
+            // Orders by the type column first, then by name, so results group by kind.
+            return q1 + q4 + q5 + " order by 2, 1";
+        }
+
+        public override string GetForeignKeyDefinition(string constraintName)
+        {
+            // Undoes the "(FOREIGN) " prefix that GenerateNameScript puts on foreign key names, so
+            // the catalog lookup sees the bare index name.
+            string indexName = constraintName.Replace("(FOREIGN) ", "");
+
+            string cmdtext = string.Format(@"select distinct t.table_name, c.column_name, t2.table_name as primary_table_name
+        from sysindex as i
+        inner join sysixcol as ix on i.object_id = ix.index_id
+        inner join syscolumn as c on ix.column_id = c.object_id and c.table_id = i.table_id
+        inner join systable as t on i.table_id = t.object_id and c.table_id = t.object_id and ix.table_id = t.object_id
+        inner join systable as t2 on i.primary_table_id = t2.object_id
+        where i.index_name = '{0}' order by ix.sequence", EscapeLiteral(indexName)).Replace("\r\n", "\n");
+
+            DataRowCollection rows = CreateDataSet(cmdtext).Tables[0].Rows;
+            // Indexing row 0 throws when no index matches the name; callers must pass a name that
+            // came from the search results.
+            string tableName = rows[0]["table_name"].ToString();
+            string primaryTableName = rows[0][2].ToString();
+            string columns = JoinColumn(rows, "column_name");
+
+            // The same column list is written on both sides of REFERENCES, so the referenced
+            // columns are taken to share the names of the referencing ones.
+            return "FOREIGN KEY ON " + tableName + " (" + columns + ") REFERENCES " + primaryTableName + " (" + columns + ")";
+        }
+
+        public override string GetPrimaryKeyDefinition(string constraintName)
+        {
+            string role = "primary";
+            // For primary keys the search lists "(PRIMARY) " plus the table name, and every
+            // primary index is named 'primary', so the table name is what picks the right row set.
+            string table_name = constraintName.Replace("(PRIMARY) ", "");
+
+            string cmdtext = string.Format(@"select distinct t.table_name, c.column_name from sysindex as i
+        inner join sysixcol as ix on i.object_id = ix.index_id
+        inner join syscolumn as c on ix.column_id = c.object_id and c.table_id = i.table_id
+        inner join systable as t on i.table_id = t.object_id and c.table_id = t.object_id and ix.table_id = t.object_id
+        where index_name = '{0}' and table_name = '{1}' order by ix.sequence", role, EscapeLiteral(table_name)).Replace("\r\n", "\n");
+
+            DataRowCollection rows = CreateDataSet(cmdtext).Tables[0].Rows;
+            string tableName = rows[0]["table_name"].ToString();
+
+            return "PRIMARY KEY ON " + tableName + " (" + JoinColumn(rows, "column_name") + ")";
+        }
+
+        public override string GetIndexDefinition(string constraintName)
+        {
+            string cmdtext = string.Format(@"select distinct t.table_name, c.column_name, i.type, ix.""order"" from sysindex as i
+        inner join sysixcol as ix on i.object_id = ix.index_id
+        inner join syscolumn as c on ix.column_id = c.object_id and c.table_id = i.table_id
+        inner join systable as t on i.table_id = t.object_id and c.table_id = t.object_id and ix.table_id = t.object_id
+        where index_name = '{0}' order by ix.sequence", EscapeLiteral(constraintName)).Replace("\r\n", "\n");
+
+            DataRowCollection rows = CreateDataSet(cmdtext).Tables[0].Rows;
+            string tableName = rows[0]["table_name"].ToString();
+            // Turns the catalog type "unique" into "unique index", giving "CREATE unique index
+            // name ON ...".
+            string indexType = rows[0]["type"].ToString().Replace("unique", "unique index");
+
+            return "CREATE " + indexType + " " + constraintName + " ON " + tableName + " (" + JoinColumn(rows, "column_name") + ")";
+        }
+
+        /// <summary>
+        /// Rows are joined in query order, which follows ix.sequence, so key column order is kept.
+        /// </summary>
+        private static string JoinColumn(DataRowCollection rows, string column)
+        {
+            return string.Join(",", rows.Cast<DataRow>().Select(row => row[column].ToString()));
+        }
+
+        private static string EscapeLiteral(string value)
+        {
+            // Doubling single quotes keeps the search text inside the SQL string literal; null
+            // passes through as null.
+            return value == null ? null : value.Replace("'", "''");
+        }
+    }
+}
