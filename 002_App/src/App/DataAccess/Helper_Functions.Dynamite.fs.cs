@@ -186,25 +186,25 @@ namespace App.DataAccess
             // types[n - 1] is indexed on an F# list, so each lookup walks the list and the whole
             // build is quadratic in the list length. This is fine for the few object types
             // involved.
-            if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.PROCEDURE))
+            if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.PROCEDURE))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(",'P'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.TRIGGER))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.TRIGGER))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(",'TR'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.VIEW))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.VIEW))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(",'V'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.FUNCTION))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.FUNCTION))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(",'F'", acc);
@@ -339,50 +339,50 @@ namespace App.DataAccess
         {
           if (n > 0)
           {
-            if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.PROCEDURE))
+            if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.PROCEDURE))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'P'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.TRIGGER))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.TRIGGER))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'TR'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.VIEW))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.VIEW))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'V'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.FUNCTION))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.FUNCTION))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'F'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.TABLE))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.TABLE))
             {
               int num = n - 1;
               // A table matches both system ('S') and user ('U') tables in one fragment.
               acc = FSharpList<string>.Cons(" or type = 'S' or type = 'U'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.FOREIGN_KEY))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.FOREIGN_KEY))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'RI'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.PRIMARY_KEY))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.PRIMARY_KEY))
             {
               int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'PK'", acc);
               n = num;
             }
-            else if (LanguagePrimitives.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.INDEX))
+            else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.INDEX))
             {
               int num = n - 1;
               // INDEX is filtered by 'UQ', so only unique-constraint entries are selected by this

@@ -83,9 +83,9 @@ namespace SqlDynamite.Common
             // Closes the LIKE pattern opened in q1, giving a contains match such as '%abc%'.
             string q4 = "%'";
 
-            bool b1 = types.Any(x => x.Equals(ObjectType.Table));
-            bool b2 = types.Any(x => x.Equals(ObjectType.PrimaryKey) || x.Equals(ObjectType.ForeignKey) || x.Equals(ObjectType.Index) || x.Equals(ObjectType.UniqueIndex));
-            bool b3 = types.Any(x => x.Equals(ObjectType.Function) || x.Equals(ObjectType.StoredProcedure));
+            bool b1 = types.Any(x => x.Equals(ObjectType.TABLE));
+            bool b2 = types.Any(x => x.Equals(ObjectType.PRIMARY_KEY) || x.Equals(ObjectType.FOREIGN_KEY) || x.Equals(ObjectType.INDEX));
+            bool b3 = types.Any(x => x.Equals(ObjectType.FUNCTION) || x.Equals(ObjectType.PROCEDURE));
 
             string q5;
             // Index, key and constraint rows are added when any object type is requested, so table
