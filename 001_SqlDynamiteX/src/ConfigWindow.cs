@@ -1263,7 +1263,8 @@ namespace SqlDynamiteX
             this.buttonOk.Name = "buttonOk";
             this.buttonOk.UseUnderline = true;
             this.buttonOk.Label = Mono.Unix.Catalog.GetString("Test");
-            this.AddActionWidget(this.buttonOk, -5);
+            // Test reports and leaves the dialog open, so it sends no response.
+            w29.Add(this.buttonOk);
             Gtk.ButtonBox.ButtonBoxChild w31 = ((Gtk.ButtonBox.ButtonBoxChild)(w29[this.buttonOk]));
             w31.Position = 1;
             w31.Expand = false;

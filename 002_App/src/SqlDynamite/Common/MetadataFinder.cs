@@ -73,9 +73,18 @@ namespace SqlDynamite.Common
         /// </summary>
         public DataSet CreateDataSet(string query)
         {
+            return CreateDataSet(query, new DbParameter[0]);
+        }
+
+        /// <summary>
+        /// Runs a script that takes values as parameters.
+        /// </summary>
+        public DataSet CreateDataSet(string query, params DbParameter[] parameters)
+        {
             using (DbCommand command = _connection.CreateCommand())
             {
                 command.CommandText = query;
+                command.Parameters.AddRange(parameters);
                 DbDataAdapter adapter = DbProviderFactories.GetFactory(_connection).CreateDataAdapter();
                 adapter.SelectCommand = command;
                 var dataSet = new DataSet();
@@ -136,11 +145,20 @@ namespace SqlDynamite.Common
         public virtual string GetExtendedTriggerDefinition(string triggerName) { return ""; }
 
         /// <summary>
+        /// The values of the parameters that a finder's name and column scripts name; none where
+        /// the script holds the search text itself.
+        /// </summary>
+        protected virtual DbParameter[] SearchParameters(string search, bool caseSensitive)
+        {
+            return new DbParameter[0];
+        }
+
+        /// <summary>
         /// The objects of the given kinds whose name holds search.
         /// </summary>
         public FSharpList<Tuple<string, ObjectType, string>> FindByName(string search, FSharpList<ObjectType> types, bool caseSensitive)
         {
-            DataRowCollection rows = CreateDataSet(GenerateNameScript(search, types, caseSensitive)).Tables[0].Rows;
+            DataRowCollection rows = CreateDataSet(GenerateNameScript(search, types, caseSensitive), SearchParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.NameTypeListBuilder { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 
@@ -158,7 +176,7 @@ namespace SqlDynamite.Common
         /// </summary>
         public FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
         {
-            DataRowCollection rows = CreateDataSet(GenerateSearchScript(search, caseSensitive)).Tables[0].Rows;
+            DataRowCollection rows = CreateDataSet(GenerateSearchScript(search, caseSensitive), SearchParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.RowObjectTypeListBuilder { @this = this, rows = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 

@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Xml;
 using Microsoft.FSharp.Collections;
+using DatabaseScripting;
 
 namespace SqlDynamite.Common
 {
@@ -34,9 +35,9 @@ namespace SqlDynamite.Common
 
         public override void EstablishConnection(string connectionString, ConnectionType connectionType, string database)
         {
-            switch (connectionType)
+            switch (connectionType.Tag)
             {
-                case ConnectionType.ODBC:
+                case 1: // ODBC
                 {
                     _connection = new OdbcConnection(connectionString);
                     _connection.Open();
@@ -56,7 +57,7 @@ namespace SqlDynamite.Common
                     }
                     break;
                 }
-                case ConnectionType.OLEDB:
+                case 2: // OLEDB
                 {
                     // The OLE DB types are resolved by name at run time. If Type.GetType can't
                     // resolve one, it returns null and CreateInstance throws.
@@ -307,16 +308,16 @@ namespace SqlDynamite.Common
             string commonClause =
                 caseClause + "%' and o.object_id = c.object_id and o.type in (null";
 
-            bool jobFilter = types.Contains(ObjectType.Job);
+            bool jobFilter = types.Contains(ObjectType.JOB);
 
             // The report part uses a three-part name that can't bind without a ReportServer
             // database, so it is added only when that database is listed. This lookup runs on
             // every call.
             bool reportServerExists = CreateDataSet("SELECT name FROM master.dbo.sysdatabases WHERE name = 'ReportServer'").Tables[0].Rows.Count > 0;
 
-            bool computedClause = reportServerExists && types.Contains(ObjectType.Report);
+            bool computedClause = reportServerExists && types.Contains(ObjectType.REPORT);
 
-            bool isComputed = types.Contains(ObjectType.Table);
+            bool isComputed = types.Contains(ObjectType.TABLE);
 
             // COLLATE DATABASE_DEFAULT keeps the union from failing with a collation conflict when
             // msdb or ReportServer use a different collation than the current database.
@@ -343,9 +344,9 @@ namespace SqlDynamite.Common
                         : " union all select s.name + '.' + o.name as name, 'TABLE' as type from sys.computed_columns c, sys.objects o, sys.schemas s where c.object_id = o.object_id and o.schema_id = s.schema_id and (definition like '%" + Escape(searchStr) + "%' or c.name like '%" + Escape(searchStr) + "%')")
                     : "";
 
-            // Each type adds ",n" after the null. With two types whose values are 3 and 5 the list
-            // reads "in (null,3,5)". The optional union parts follow the closing parenthesis.
-            string finalClause = commonClause + string.Concat(types.Select(t => "," + (int)t)) + ")" + jobClause + reportClause + computedColumnClause;
+            // Each type adds its server codes after the null, e.g. VIEW and TRIGGER give
+            // "in (null,'V','TR','TA')". The optional union parts follow the closing parenthesis.
+            string finalClause = commonClause + string.Concat(new ScriptHelpers.TypeFilterCodes(types).Invoke(types.Length, FSharpList<string>.Empty)) + ")" + jobClause + reportClause + computedColumnClause;
 
             return finalClause + " order by type, name";
         }
@@ -362,17 +363,17 @@ namespace SqlDynamite.Common
             string nameClause =
                 caseClause + "%' and (type is NULL";
 
-            bool indexFilter = types.Contains(ObjectType.Index);
+            bool indexFilter = types.Contains(ObjectType.INDEX);
 
-            bool UDDTFilter = types.Contains(ObjectType.UserType);
+            bool UDDTFilter = types.Contains(ObjectType.TYPE);
 
-            bool jobFilter = types.Contains(ObjectType.Job);
+            bool jobFilter = types.Contains(ObjectType.JOB);
 
-            bool serviceFilter = types.Contains(ObjectType.Service);
+            bool serviceFilter = types.Contains(ObjectType.SERVICE_QUEUE);
 
             bool reportServerExists = CreateDataSet("SELECT name FROM master.dbo.sysdatabases WHERE name = 'ReportServer'").Tables[0].Rows.Count > 0;
 
-            bool reportFilter = reportServerExists && types.Contains(ObjectType.Report);
+            bool reportFilter = reportServerExists && types.Contains(ObjectType.REPORT);
 
             string lowerSearch = Escape(search.ToLower());
             string exactSearch = Escape(search);
@@ -436,7 +437,7 @@ namespace SqlDynamite.Common
                 serviceClause = "";
             }
 
-            string finalClause = nameClause + string.Concat(types.Select(t => "," + (int)t)) + ")" + indexClause + UDDTClause + jobClause + reportClause + serviceClause;
+            string finalClause = nameClause + string.Concat(new ScriptHelpers.ObjectTypeFilterClause(types).Invoke(types.Length, FSharpList<string>.Empty)) + ")" + indexClause + UDDTClause + jobClause + reportClause + serviceClause;
 
             return finalClause + " order by type, name";
         }
