@@ -811,7 +811,7 @@ namespace SqlDynamiteX
                         // and rebuilds the preview.
                         if (responseType == Gtk.ResponseType.Ok)
                         {
-                            this.Database.SetComboBoxText((fileChooserDialog.Filename));
+                            this._Database = fileChooserDialog.Filename;
                         }
                         fileChooserDialog.Destroy();
                     }

@@ -123,7 +123,7 @@ namespace SqlDynamite.Common
             DataTable fields = CreateDataSet("select column_name, data_type as type_name, character_maximum_length as length, numeric_precision as precision, numeric_scale as scale, case when is_nullable = 'YES' then 1 else 0 end as nullable" +
                 " from information_schema.columns where table_schema not in ('pg_catalog', 'information_schema') and table_name = " + marker + " order by ordinal_position", Parameter("name", name)).Tables[0];
             string constraints = "select 'CONSTRAINT ' || c.conname || ' ' || pg_get_constraintdef(c.oid) from pg_constraint c join pg_class r on r.oid = c.conrelid where r.relname = " + marker + " and c.contype ";
-            DataTable keys = CreateDataSet(constraints + "in ('p', 'u', 'f') order by c.contype desc, c.conname", Parameter("name", name)).Tables[0];
+            DataTable keys = CreateDataSet(constraints + "in ('p', 'u', 'f') order by case c.contype when 'p' then 0 when 'u' then 1 else 2 end, c.conname", Parameter("name", name)).Tables[0];
             DataTable checks = CreateDataSet(constraints + "= 'c' order by c.conname", Parameter("name", name)).Tables[0];
             return ListModule.OfArray(new[] { fields, keys, checks });
         }

@@ -1,0 +1,10 @@
+drop table if exists dyn_order cascade;
+drop table if exists dyn_customer cascade;
+drop sequence if exists dyn_invoice_seq;
+drop function if exists dyn_touch() cascade;
+create table dyn_customer (id integer constraint dyn_customer_pk primary key, email character varying(80) not null, constraint dyn_customer_email_uq unique (email));
+create table dyn_order (id integer primary key, customer_id integer constraint dyn_order_customer_fk references dyn_customer (id), amount decimal(10, 2), changed timestamp);
+create sequence dyn_invoice_seq start 100;
+create view dyn_big_orders as select id, amount from dyn_order where amount > 1000;
+create function dyn_touch() returns trigger language plpgsql as $$ begin new.changed := now(); return new; end $$;
+create trigger dyn_order_touch before update on dyn_order for each row execute function dyn_touch();

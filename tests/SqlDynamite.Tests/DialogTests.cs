@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Gtk;
+using SqlDynamite.Util;
+using SqlDynamiteX;
+using Xunit;
+
+namespace SqlDynamite.Tests
+{
+    /// <summary>
+    /// The Gtk dialogs, on the display that .ci/run starts with xvfb-run.
+    /// </summary>
+    public class DialogTests
+    {
+        static readonly string ConfigHome = Path.Combine(Path.GetTempPath(), "dynamite-tests-" + Guid.NewGuid());
+
+        static DialogTests()
+        {
+            // ListWindow keeps its profiles under the user's configuration folder.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
+            Application.Init();
+        }
+
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        static void Call(object o, string name, params object[] args) =>
+            o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+
+        /// <summary>
+        /// Calls a handler that opens a message box, answers the box with response and returns
+        /// its text.
+        /// </summary>
+        static string Answer(System.Action handler, ResponseType response)
+        {
+            string text = null;
+            var timer = GLib.Timeout.Add(50, () =>
+            {
+                var box = Window.ListToplevels().OfType<MessageDialog>().FirstOrDefault(d => d.Visible);
+                if (box == null)
+                    return true;
+                text = box.Text;
+                box.Respond(response);
+                return false;
+            });
+            handler();
+            GLib.Source.Remove(timer);
+            return text;
+        }
+
+        [Fact]
+        public void ConfigWindowChecksItsFieldsAndMasksThePassword()
+        {
+            var win = new ConfigWindow();
+            var warning = Answer(() => Call(win, "OnButtonCancelClicked", win, EventArgs.Empty), ResponseType.Ok);
+            Assert.Contains("Connection name is empty", warning);
+            Assert.Contains("Database server type is empty", warning);
+            Assert.Contains("Server name or IP address is empty", warning);
+
+            win._ServerType = "PostgreSQL";
+            win._Server = "db.example";
+            win._User = "me";
+            win._Password = "secret";
+            Assert.Equal("Host=db.example;Database=;Username=me;Password=******", Field<TextView>(win, "ConnectionStringEntry").Buffer.Text);
+
+            win._ConnectionName = "pg";
+            Assert.Null(Answer(() => Call(win, "OnButtonCancelClicked", win, EventArgs.Empty), ResponseType.Ok));
+            win.Destroy();
+        }
+
+        [Fact]
+        public void ConnectionListMakesDefaultAndDeletes()
+        {
+            var file = Path.Combine(ConfigHome, "SQL Dynamite", "SQL_Dynamite.xml");
+            var list = new ListWindow();
+            Assert.Equal(file, typeof(ListWindow).GetField("ConfigFile", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+            XmlUtil.InsertConfig(file, "one", new ServerInfo("PostgreSQL", "", "h", "d", "u", "p", "False", ".NET", "one"));
+            XmlUtil.InsertConfig(file, "two", new ServerInfo("MySQL", "", "h", "d", "u", "p", "False", ".NET", "two"));
+            list.Destroy();
+            list = new ListWindow();
+            var view = Field<TreeView>(list, "Connections");
+            Assert.Equal(2, view.Model.IterNChildren());
+
+            view.Selection.SelectPath(new TreePath("1"));
+            Call(list, "OnButton45Clicked", list, EventArgs.Empty);
+            Assert.Equal(new[] { Tuple.Create("one", false), Tuple.Create("two", true) }, XmlUtil.SelectConfig(file).ToArray());
+
+            view.Selection.SelectPath(new TreePath("0"));
+            Assert.Equal("Do you want to delete this entry?", Answer(() => Call(list, "OnButton44Clicked", list, EventArgs.Empty), ResponseType.No));
+            Assert.Equal(2, XmlUtil.LoadConfig(file).Count);
+            Answer(() => Call(list, "OnButton44Clicked", list, EventArgs.Empty), ResponseType.Yes);
+            Assert.Equal(new[] { "two" }, XmlUtil.LoadConfig(file).Select(i => i.Name));
+            Assert.Equal(1, Field<TreeView>(list, "Connections").Model.IterNChildren());
+            list.Destroy();
+        }
+    }
+}
