@@ -83,6 +83,18 @@ namespace SqlDynamite.Tests
         }
 
         [Fact]
+        public void OdbcConnectionSearchesWithPositionalParameters()
+        {
+            _ = Finder.Value; // makes the schema
+            var finder = ConfigWindow.CreateMetadataFinder("PostgreSQL");
+            var connectionString = finder.MakeConnectionString("PostgreSQL Unicode", Env("PGHOST", "127.0.0.1"), Env("PGDATABASE", "dynamite_test"), Env("PGUSER", "dynamite"), Env("PGPASSWORD", "dynamite"), false, ConnectionType.ODBC);
+            finder.EstablishConnection(connectionString, ConnectionType.ODBC, null);
+            Assert.Contains(Tuple.Create("dyn_invoice_seq", ObjectType.SEQUENCE, "dynamite_test"), finder.FindByName("INVOICE", All, false));
+            Assert.Contains("dyn_order", finder.FindByColumn("amount", true).Select(f => f.Item1));
+            Assert.Contains("START WITH 100", finder.GetDefinition("dyn_invoice_seq", ObjectType.SEQUENCE));
+        }
+
+        [Fact]
         public void DatabaseListAndAWrongPassword()
         {
             Assert.Contains("dynamite_test", Finder.Value.GetDatabaseList("Databases"));

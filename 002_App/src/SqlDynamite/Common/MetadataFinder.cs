@@ -85,7 +85,8 @@ namespace SqlDynamite.Common
             {
                 command.CommandText = query;
                 command.Parameters.AddRange(parameters);
-                DbDataAdapter adapter = DbProviderFactories.GetFactory(_connection).CreateDataAdapter();
+                // Mono's OdbcConnection names no provider factory.
+                DbDataAdapter adapter = _connection is OdbcConnection ? new OdbcDataAdapter() : DbProviderFactories.GetFactory(_connection).CreateDataAdapter();
                 adapter.SelectCommand = command;
                 var dataSet = new DataSet();
                 adapter.Fill(dataSet);
