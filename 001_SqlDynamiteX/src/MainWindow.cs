@@ -150,9 +150,10 @@ namespace SqlDynamiteX
 					found = ListModule.Append (found, finder.FindByBody (text, types, caseSensitive.Active));
 				if (lookInColumns.Active)
 					found = ListModule.Append (found, finder.FindByColumn (text, caseSensitive.Active));
-				foreach (var item in found.Distinct ())
+				var distinct = found.Distinct ().ToList ();
+				foreach (var item in distinct)
 					results.AppendValues (item.Item1, item.Item2.ToString (), item.Item3);
-				status.Text = found.Distinct ().Count () + " found";
+				status.Text = distinct.Count + " found";
 			} catch (Exception ex) {
 				ShowError (ex);
 			}
