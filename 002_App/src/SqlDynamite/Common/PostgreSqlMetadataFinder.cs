@@ -46,11 +46,13 @@ namespace SqlDynamite.Common
 
         public override void EstablishConnection(string connectionString, ConnectionType connectionType, string database)
         {
-            if (connectionType.IsODBC)
-                _connection = new OdbcConnection(connectionString);
-            else
+            if (connectionType.IsNET)
+            {
                 _connection = new NpgsqlConnection(connectionString);
-            _connection.Open();
+                _connection.Open();
+            }
+            else
+                base.EstablishConnection(connectionString, connectionType, database);
             this.database = _connection.Database;
         }
 
