@@ -361,10 +361,9 @@ namespace SqlDynamiteX
         }
 
         /// <summary>
-        /// This button is labeled "OK" in Build and is registered with response code -5, the same
-        /// code as the Test button. It hides the dialog only when the name, the server type and,
-        /// for server-based types, the server are filled in. Otherwise it shows one warning that
-        /// lists every missing field.
+        /// This button is labeled "OK" in Build. It ends the dialog with response Ok only when the
+        /// name, the server type and, for server-based types, the server are filled in. Otherwise
+        /// it shows one warning that lists every missing field, and the dialog stays open.
         /// </summary>
         protected virtual void OnButtonCancelClicked(object sender, System.EventArgs e)
         {
@@ -385,7 +384,7 @@ namespace SqlDynamiteX
                 messageDialog.Destroy();
             }
             else
-                this.Hide();
+                this.Respond(ResponseType.Ok);
         }
 
         /// <summary>
@@ -1252,7 +1251,8 @@ namespace SqlDynamiteX
             // The field named buttonCancel shows "OK", and buttonOk shows "Test". The handler
             // names follow the field names, not the labels.
             this.buttonCancel.Label = Mono.Unix.Catalog.GetString("OK");
-            this.AddActionWidget(this.buttonCancel, -5);
+            // OK sends its response itself, once the fields pass the check.
+            w29.Add(this.buttonCancel);
             Gtk.ButtonBox.ButtonBoxChild w30 = ((Gtk.ButtonBox.ButtonBoxChild)(w29[this.buttonCancel]));
             w30.Expand = false;
             w30.Fill = false;

@@ -70,6 +70,38 @@ namespace SqlDynamite.Tests
         }
 
         [Fact]
+        public void AddSavesTheProfileOnlyOnceItsFieldsPass()
+        {
+            var file = Path.Combine(ConfigHome, "SQL Dynamite", "SQL_Dynamite.xml");
+            var list = new ListWindow();
+            string warning = null;
+            var user = GLib.Timeout.Add(50, () =>
+            {
+                var win = Window.ListToplevels().OfType<ConfigWindow>().FirstOrDefault(d => d.Visible);
+                if (win == null)
+                    return true;
+                var ok = Field<Button>(win, "buttonCancel");
+                if (warning != null)
+                {
+                    win._ConnectionName = "added";
+                    ok.Click();
+                    return false;
+                }
+                win._ServerType = "SQLite";
+                warning = Answer(ok.Click, ResponseType.Ok);
+                return true;
+            });
+            Call(list, "OnButtonCancelClicked", list, EventArgs.Empty);
+            GLib.Source.Remove(user);
+            Assert.Equal("Connection name is empty" + Environment.NewLine, warning);
+            var saved = XmlUtil.LoadConfig(file);
+            Assert.DoesNotContain(saved, i => i.Name == "");
+            Assert.Equal("SQLite", saved.Single(i => i.Name == "added").ServerType);
+            XmlUtil.DeleteConfig(file, "added");
+            list.Destroy();
+        }
+
+        [Fact]
         public void ConnectionListMakesDefaultAndDeletes()
         {
             var file = Path.Combine(ConfigHome, "SQL Dynamite", "SQL_Dynamite.xml");
