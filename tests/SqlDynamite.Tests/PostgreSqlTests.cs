@@ -91,6 +91,7 @@ namespace SqlDynamite.Tests
             finder.EstablishConnection(connectionString, ConnectionType.ODBC, null);
             Assert.Contains(Tuple.Create("dyn_invoice_seq", ObjectType.SEQUENCE, "dynamite_test"), finder.FindByName("INVOICE", All, false));
             Assert.Contains("dyn_order", finder.FindByColumn("amount", true).Select(f => f.Item1));
+            Assert.Contains("dyn_big_orders", finder.FindByBody("amount >", All, false).Select(f => f.Item1));
             Assert.Contains("START WITH 100", finder.GetDefinition("dyn_invoice_seq", ObjectType.SEQUENCE));
         }
 

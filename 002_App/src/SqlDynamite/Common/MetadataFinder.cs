@@ -146,8 +146,8 @@ namespace SqlDynamite.Common
         public virtual string GetExtendedTriggerDefinition(string triggerName) { return ""; }
 
         /// <summary>
-        /// The values of the parameters that a finder's name and column scripts name; none where
-        /// the script holds the search text itself.
+        /// The values of the parameters that a finder's name, body and column scripts name; none
+        /// where the script holds the search text itself.
         /// </summary>
         protected virtual DbParameter[] SearchParameters(string search, bool caseSensitive)
         {
@@ -168,7 +168,7 @@ namespace SqlDynamite.Common
         /// </summary>
         public FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
         {
-            DataRowCollection rows = CreateDataSet(GetNameByTextColumns(search, types, caseSensitive)).Tables[0].Rows;
+            DataRowCollection rows = CreateDataSet(GetNameByTextColumns(search, types, caseSensitive), SearchParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.NameTypeListBuilderCopy { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 

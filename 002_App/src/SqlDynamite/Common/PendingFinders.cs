@@ -52,10 +52,6 @@ namespace SqlDynamite.Common
     {
     }
 
-    public class MySqlMetadataFinder : MetadataFinder
-    {
-    }
-
     public class SqlAzureMetadataFinder : MetadataFinder
     {
     }

@@ -1,0 +1,12 @@
+drop table if exists dyn_order;
+drop table if exists dyn_customer;
+drop view if exists dyn_big_orders;
+drop procedure if exists dyn_add_order;
+drop function if exists dyn_tax;
+create table dyn_customer (id int not null auto_increment primary key, email varchar(80) not null, constraint dyn_customer_email_uq unique (email));
+create table dyn_order (id int not null primary key, customer_id int, amount decimal(10,2), changed datetime, constraint dyn_order_customer_fk foreign key (customer_id) references dyn_customer (id) on delete cascade, constraint dyn_order_amount_ck check (amount >= 0));
+create index dyn_order_changed_ix on dyn_order (changed, amount);
+create view dyn_big_orders as select id, amount from dyn_order where amount > 1000;
+create procedure dyn_add_order(in p_id int, in p_customer int) begin insert into dyn_order (id, customer_id, amount) values (p_id, p_customer, 0); end;
+create function dyn_tax(p_amount decimal(10,2)) returns decimal(10,2) deterministic return p_amount * 0.2;
+create trigger dyn_order_touch before update on dyn_order for each row set new.changed = now();
