@@ -40,10 +40,6 @@ namespace SqlDynamite.Common
     {
     }
 
-    public class SqliteMetadataFinder : MetadataFinder
-    {
-    }
-
     public class Db2MetadataFinder : MetadataFinder
     {
     }
