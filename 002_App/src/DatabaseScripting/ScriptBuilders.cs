@@ -380,7 +380,7 @@ namespace DatabaseScripting
                             int next = n - 1;
                             // Unlike the other branches, this one carries no continue. The
                             // following else makes the loop go on to the next n anyway.
-                            var queryPart = "select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                            var queryPart = "select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and rdb$constraint_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                         }
@@ -480,7 +480,7 @@ namespace DatabaseScripting
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
                         {
                             int next = n - 1;
-                            var queryPart = "select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where upper(rdb$constraint_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
+                            var queryPart = "select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and upper(rdb$constraint_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;

@@ -250,7 +250,7 @@ namespace App.DataAccess
             else if (objectType.Equals((object)ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('FOREIGN_KEY' as varchar(20)) as typ from rdb$ref_constraints where rdb$constraint_name containing ('" + pattern + "') " + separator, acc);
             else if (objectType.Equals((object)ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_name containing ('" + pattern + "') " + separator, acc);
+              acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and rdb$constraint_name containing ('" + pattern + "') " + separator, acc);
             else if (objectType.Equals((object)ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$index_name as name, cast('INDEX' as varchar(20)) as typ from rdb$indices where rdb$index_name containing ('" + pattern + "') " + separator, acc);
             else if (objectType.Equals((object)ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
@@ -274,7 +274,7 @@ namespace App.DataAccess
             else if (objectType.Equals((object)ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('FOREIGN_KEY' as varchar(20)) as typ from rdb$ref_constraints where upper(rdb$constraint_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
             else if (objectType.Equals((object)ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where upper(rdb$constraint_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
+              acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and upper(rdb$constraint_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
             else if (objectType.Equals((object)ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$index_name as name, cast('INDEX' as varchar(20)) as typ from rdb$indices where upper(rdb$index_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
             else if (objectType.Equals((object)ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))

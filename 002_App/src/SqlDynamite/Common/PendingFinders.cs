@@ -32,10 +32,6 @@ namespace SqlDynamite.Common
     {
     }
 
-    public class InterbaseMetadataFinder : MetadataFinder
-    {
-    }
-
     public class InformixMetadataFinder : MetadataFinder
     {
     }
@@ -53,10 +49,6 @@ namespace SqlDynamite.Common
     }
 
     public class IngresMetadataFinder : MetadataFinder
-    {
-    }
-
-    public class FirebirdMetadataFinder : MetadataFinder
     {
     }
 
