@@ -157,7 +157,7 @@ namespace SqlDynamite.Common
         /// <summary>
         /// The objects of the given kinds whose name holds search.
         /// </summary>
-        public FSharpList<Tuple<string, ObjectType, string>> FindByName(string search, FSharpList<ObjectType> types, bool caseSensitive)
+        public virtual FSharpList<Tuple<string, ObjectType, string>> FindByName(string search, FSharpList<ObjectType> types, bool caseSensitive)
         {
             DataRowCollection rows = CreateDataSet(GenerateNameScript(search, types, caseSensitive), SearchParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.NameTypeListBuilder { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
@@ -166,7 +166,7 @@ namespace SqlDynamite.Common
         /// <summary>
         /// The objects of the given kinds whose body text holds search.
         /// </summary>
-        public FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
+        public virtual FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
         {
             DataRowCollection rows = CreateDataSet(GetNameByTextColumns(search, types, caseSensitive), SearchParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.NameTypeListBuilderCopy { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
@@ -175,7 +175,7 @@ namespace SqlDynamite.Common
         /// <summary>
         /// The tables and keys with a column whose name holds search.
         /// </summary>
-        public FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
+        public virtual FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
         {
             DataRowCollection rows = CreateDataSet(GenerateSearchScript(search, caseSensitive), SearchParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.RowObjectTypeListBuilder { @this = this, rows = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);

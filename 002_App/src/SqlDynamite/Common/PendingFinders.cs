@@ -20,10 +20,6 @@ namespace SqlDynamite.Common
     {
     }
 
-    public class RedisMetadataFinder : MetadataFinder
-    {
-    }
-
     public class MongoDbMetadataFinder : MetadataFinder
     {
     }
