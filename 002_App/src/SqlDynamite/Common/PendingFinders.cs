@@ -12,10 +12,6 @@ namespace SqlDynamite.Common
     {
     }
 
-    public class InfluxDbMetadataFinder : MetadataFinder
-    {
-    }
-
     public class CassandraMetadataFinder : MetadataFinder
     {
     }
