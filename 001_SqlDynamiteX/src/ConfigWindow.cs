@@ -437,7 +437,7 @@ namespace SqlDynamiteX
                 }
                 catch (Exception ex)
                 {
-                    MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, ex.GetExceptionMessages(), new object[0]);
+                    MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, "{0}", GLib.Markup.EscapeText(ex.GetExceptionMessages()));
                     messageDialog.Run();
                     messageDialog.Destroy();
                 }
@@ -836,7 +836,7 @@ namespace SqlDynamiteX
                 }
                 catch (Exception ex)
                 {
-                    MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, ex.GetExceptionMessages(), new object[0]);
+                    MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, "{0}", GLib.Markup.EscapeText(ex.GetExceptionMessages()));
                     messageDialog.Run();
                     messageDialog.Destroy();
                 }
@@ -875,7 +875,7 @@ namespace SqlDynamiteX
                         }
                         catch (Exception ex)
                         {
-                            MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, ex.GetExceptionMessages(), new object[0]);
+                            MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, "{0}", GLib.Markup.EscapeText(ex.GetExceptionMessages()));
                             messageDialog.Run();
                             messageDialog.Destroy();
                             // The first failure stops processing of any later tnsping lines.

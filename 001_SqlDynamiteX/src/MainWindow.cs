@@ -90,7 +90,7 @@ namespace SqlDynamiteX
 
 		void ShowError (Exception ex)
 		{
-			var dialog = new MessageDialog (this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, ex.GetExceptionMessages ());
+			var dialog = new MessageDialog (this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, "{0}", GLib.Markup.EscapeText (ex.GetExceptionMessages ()));
 			dialog.Run ();
 			dialog.Destroy ();
 		}

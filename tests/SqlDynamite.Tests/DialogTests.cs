@@ -70,6 +70,14 @@ namespace SqlDynamite.Tests
         }
 
         [Fact]
+        public void TestShowsTheProvidersErrorEvenWithBraces()
+        {
+            var win = new ConfigWindow { _ServerType = "MongoDb", _Server = "127.0.0.1:1" };
+            Assert.Contains("selecting a server", Answer(() => Call(win, "OnButtonOkClicked", win, EventArgs.Empty), ResponseType.Ok));
+            win.Destroy();
+        }
+
+        [Fact]
         public void AddSavesTheProfileOnlyOnceItsFieldsPass()
         {
             var file = Path.Combine(ConfigHome, "SQL Dynamite", "SQL_Dynamite.xml");

@@ -16,10 +16,6 @@ namespace SqlDynamite.Common
     {
     }
 
-    public class MongoDbMetadataFinder : MetadataFinder
-    {
-    }
-
     public class VerticaMetadataFinder : MetadataFinder
     {
     }

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using MongoDB.Driver;
 using MongoDB.Bson;
 using App.DataAccess;
+using static DatabaseScripting.MongoMetadata;
 namespace SqlDynamite.Common
 {
   [Serializable]
@@ -56,7 +58,7 @@ namespace SqlDynamite.Common
       var details = new BsonDocument();
       var filter = new BsonDocumentFilterDefinition<BsonDocument>(details);
       FSharpFunc<Tuple<BsonDocument, FSharpList<string>, int, int, FSharpList<string>>, FSharpList<string>> composer = 
-        new ColumnNameFolder();
+        new DocumentTreeFormatter();
 
       // One document serves as the sample, so fields that appear only in other documents are not
       // described.
@@ -101,7 +103,7 @@ namespace SqlDynamite.Common
         // Only the first batch of stored functions is searched.
         cursor.MoveNext();
         var datum = cursor.Current;
-        return SeqModule.ToList<string>(new CollectionNameSequence(col2, datum, null, null, null, null, 0, null));
+        return SeqModule.ToList<string>(new CollectionScriptSource(col2, datum, null, 0, null));
       }
       else if (objtype.IsTable)
         return FSharpList<string>.Cons(this.Compose(name, null, null, null), FSharpList<string>.Empty);
@@ -132,9 +134,65 @@ namespace SqlDynamite.Common
       indexCursor.MoveNext();
       var data = indexCursor.Current;
 
-      var definitions = SeqModule.ToList<string>(new IndexDefinitionSequence(indexName, data, null, null, null, null, default(BsonElement), null, null, 0, null));
+      var definitions = SeqModule.ToList<string>(new IndexKeyElementSequence(indexName, data, null, null, 0, null));
 
       return string.Concat("{" + "\n\t" + string.Join(",\n\t", definitions), "\n}");
+    }
+
+    /// <summary>
+    /// A mongodb:// URL: the user and password when given, the server, the database, and TLS for
+    /// a hosted cluster (mongodb.net).
+    /// </summary>
+    public override string MakeConnectionString(string driver, string server, string database, string user, string password, bool sspi, ConnectionType connectionType)
+    {
+      string credentials = string.IsNullOrEmpty(user) ? "" : Uri.EscapeDataString(user) + ":" + Uri.EscapeDataString(password ?? "") + "@";
+      return "mongodb://" + credentials + server + "/" + database + ((server ?? "").Contains("mongodb.net") ? "?ssl=true" : "");
+    }
+
+    public override void EstablishConnection(string connectionString, ConnectionType connectionType, string database)
+    {
+      _connection = new MongoDbConnection(connectionString);
+      _connection.Open();
+    }
+
+    /// <summary>
+    /// The collections ("database : collection"), stored functions ("database : function") and
+    /// indexes ("database : collection : index") whose name holds search, in the URL's database or,
+    /// where it names none, in every database.
+    /// </summary>
+    public override FSharpList<Tuple<string, ObjectType, string>> FindByName(string search, FSharpList<ObjectType> types, bool caseSensitive)
+    {
+      var client = new MongoClient(_connection.ConnectionString);
+      var comparison = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+      var found = new List<Tuple<string, ObjectType, string>>();
+      foreach (var databaseName in _connection.Database != null ? ListModule.OfSeq(new[] { _connection.Database }) : GetDatabaseList(null))
+      {
+        var database = client.GetDatabase(databaseName);
+        foreach (var collection in database.ListCollectionNames().ToList())
+        {
+          if (types.Contains(ObjectType.TABLE) && collection.IndexOf(search, comparison) >= 0)
+            found.Add(Tuple.Create(databaseName + " : " + collection, ObjectType.TABLE, databaseName));
+          if (types.Contains(ObjectType.INDEX))
+            foreach (var index in database.GetCollection<BsonDocument>(collection).Indexes.List().ToList())
+              if (index.GetValue("name").ToString().IndexOf(search, comparison) >= 0)
+                found.Add(Tuple.Create(databaseName + " : " + collection + " : " + index.GetValue("name"), ObjectType.INDEX, databaseName));
+        }
+        if (types.Contains(ObjectType.PROCEDURE))
+          foreach (var function in database.GetCollection<BsonDocument>("system.js").Find(new BsonDocument()).ToList())
+            if (function.GetValue("_id").ToString().IndexOf(search, comparison) >= 0)
+              found.Add(Tuple.Create(databaseName + " : " + function.GetValue("_id"), ObjectType.PROCEDURE, databaseName));
+      }
+      return ListModule.OfSeq(found);
+    }
+
+    public override FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
+    {
+      return FSharpList<Tuple<string, ObjectType, string>>.Empty;
+    }
+
+    public override FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
+    {
+      return FSharpList<Tuple<string, ObjectType, string>>.Empty;
     }
   }
 }
