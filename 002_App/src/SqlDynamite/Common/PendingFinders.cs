@@ -8,14 +8,6 @@ using Microsoft.FSharp.Collections;
 // a finder moves to its own file when it is written.
 namespace SqlDynamite.Common
 {
-    public class Neo4jMetadataFinder : MetadataFinder
-    {
-    }
-
-    public class CassandraMetadataFinder : MetadataFinder
-    {
-    }
-
     public class VerticaMetadataFinder : MetadataFinder
     {
     }
