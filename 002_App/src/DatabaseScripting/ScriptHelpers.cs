@@ -153,9 +153,9 @@ namespace DatabaseScripting
           ? record["cRefTable"].ToString().Substring(7, record["cRefTable"].ToString().Length - 8)
           : "";
         string references = hasRef ? "REFERENCES [" + refTable + "] \n\t(" : "";
-        // The key column list is written only when cGroupName is a string. A DBNull group name
-        // leaves a foreign-key-only constraint with no key columns of its own.
-        string keyList = hasGroup
+        // The key column list is written for a key (cGroupName is a string) and for a foreign key
+        // (cRefTable is a string), whose group name is DBNull.
+        string keyList = hasGroup || hasRef
           ? "(" + string.Join("", keyColumns.Invoke(colCount, FSharpList<string>.Empty)) + "\n\t)"
           : "";
         string refList = hasRef ? string.Join("", refColumns.Invoke(colCount, FSharpList<string>.Empty)) : "";

@@ -33,6 +33,45 @@ namespace SqlDynamite.Common
             return value == null ? null : value.Replace("'", "''");
         }
 
+        public override string MakeConnectionString(string driver, string server, string database, string user, string password, bool sspi, ConnectionType connectionType)
+        {
+            if (connectionType.IsODBC)
+            {
+                var odbc = new OdbcConnectionStringBuilder { Driver = driver };
+                odbc["Server"] = server;
+                odbc["Database"] = database;
+                if (sspi)
+                    odbc["Trusted_Connection"] = "yes";
+                else
+                {
+                    odbc["Uid"] = user;
+                    odbc["Pwd"] = password;
+                }
+                return odbc.ConnectionString;
+            }
+            var builder = new SqlConnectionStringBuilder { DataSource = server ?? "", InitialCatalog = database ?? "", IntegratedSecurity = sspi };
+            if (!sspi)
+            {
+                builder.UserID = user ?? "";
+                builder.Password = password ?? "";
+            }
+            // OLE DB takes the same keywords after its provider.
+            return (connectionType.IsOLEDB ? "Provider=SQLOLEDB;" : "") + builder.ConnectionString;
+        }
+
+        public override FSharpList<string> GetDatabaseList(string scname)
+        {
+            return ListModule.OfSeq(CreateDataSet("select name from sys.databases order by name").Tables[0].Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+        }
+
+        /// <summary>
+        /// Whether the server holds a ReportServer database, whose catalog the searches then read.
+        /// </summary>
+        protected virtual bool ReportServerExists()
+        {
+            return CreateDataSet("SELECT name FROM master.dbo.sysdatabases WHERE name = 'ReportServer'").Tables[0].Rows.Count > 0;
+        }
+
         public override void EstablishConnection(string connectionString, ConnectionType connectionType, string database)
         {
             switch (connectionType.Tag)
@@ -106,43 +145,19 @@ namespace SqlDynamite.Common
 
         public override string Compose(string tablename, DataTable fields, DataTable keys, DataTable checks)
         {
-            // Builds CREATE TABLE from the three tables GetDefColumns returns: column lines first,
-            // then key rows, then check rows. On servers above 13, graph tables add AS NODE or AS
-            // EDGE. ON [PRIMARY] is always written.
+            // Builds CREATE TABLE from the three tables GetDefColumns returns (sp_MShelpcolumns,
+            // sp_MStablekeys, sp_MStablechecks): column lines first, then the named key
+            // constraints, then the checks, through the ScriptHelpers closures. On servers above
+            // 13, graph tables add AS NODE or AS EDGE. ON [PRIMARY] is always written.
             string front = "CREATE TABLE " + tablename + " (";
 
-            Func<DataRow, string> f = row =>
-                "\n" + row["name"].ToString() + " " +
-                row["col_typename"].ToString().ToUpper() +
-                (row["col_typename"].ToString().Contains("char") || row["col_typename"].ToString().Contains("binary")
-                    ? LengthClause(row)
-                    : "") +
-                (row["col_null"].ToString().ToLower().Equals("true") ? " NULL" : " NOT NULL");
+            string columns = string.Concat(new ScriptHelpers.ColumnDefinitionList(fields, new ScriptHelpers.ColumnDefinition()).Invoke(fields.Rows.Count, FSharpList<string>.Empty));
 
-            Func<DataRow, string> k = row =>
-                "\n" + row["name"].ToString() + " " +
-                row["col_typename"].ToString().ToUpper() +
-                (row["col_typename"].ToString().Contains("char") || row["col_typename"].ToString().Contains("binary")
-                    ? LengthClause(row)
-                    : "") +
-                " NOT NULL,";
+            // The last column line takes a comma when constraints follow it.
+            string keyString = (keys.Rows.Count + checks.Rows.Count > 0 ? "," : "") +
+                               string.Concat(new ScriptHelpers.KeyDefinitionList(keys, checks, new ScriptHelpers.ConstraintDefinition()).Invoke(keys.Rows.Count, FSharpList<string>.Empty));
 
-            // Line breaks are removed so each check definition stays on one line.
-            Func<DataRow, string> c = row =>
-                ",\nRULE (" +
-                row["definition"].ToString().Trim().Replace(Environment.NewLine, "") + ")";
-
-            string columns = string.Join("", fields.Rows.Cast<DataRow>().Select(f));
-
-            string keyString =
-                keys.Rows.Count > 0
-                    ? string.Join("", keys.Rows.Cast<DataRow>().Select(k))
-                    : "";
-
-            string checkString =
-                checks.Rows.Count > 0
-                    ? string.Join("", checks.Rows.Cast<DataRow>().Select(c))
-                    : "";
+            string checkString = string.Concat(new ScriptHelpers.CheckDefinitionList(checks, new ScriptHelpers.CheckConstraintDefinition()).Invoke(checks.Rows.Count, FSharpList<string>.Empty));
 
             string NodeEdge;
             if (_serverVersion > 13)
@@ -202,23 +217,17 @@ namespace SqlDynamite.Common
         {
             string front = "CREATE TYPE " + typename + " AS TABLE (";
 
-            Func<DataRow, string> f = row => "\n" + ColumnDefinition(row);
+            // Column lines with their identity, through the ScriptHelpers closures.
+            string columns = string.Concat(new ScriptHelpers.FieldDefinitionList(fields, new ScriptHelpers.IdentityColumnDefinition()).Invoke(fields.Rows.Count, FSharpList<string>.Empty));
 
-            // Primary-key columns collect as "a,b," and the trailing comma is trimmed below. With
-            // no key columns, the PRIMARY KEY block is left out.
-            Func<DataRow, string> k = row =>
-                Convert.ToBoolean(row["InPrimaryKey"])
-                    ? row["col_name"].ToString() + ","
-                    : "";
-
-            string columns = string.Join("", fields.Rows.Cast<DataRow>().Select(f));
-
-            string keyString = string.Join("", fields.Rows.Cast<DataRow>().Select(k));
+            // Primary-key columns collect as "a,b"; a trailing comma is trimmed. With no key
+            // columns, the PRIMARY KEY block is left out.
+            string keyString = string.Concat(new ScriptHelpers.PrimaryKeyColumnList(fields).Invoke(fields.Rows.Count, FSharpList<string>.Empty)).TrimEnd(',');
 
             string constraint_string =
                 keyString.Length == 0
                     ? ""
-                    : "\n\tPRIMARY KEY CLUSTERED\n\t(\n\t\t" + keyString.TrimEnd(',') + "\n\t)\n";
+                    : "\n\tPRIMARY KEY CLUSTERED\n\t(\n\t\t" + keyString + "\n\t)\n";
 
             return front + columns + constraint_string + ")";
         }
@@ -313,7 +322,7 @@ namespace SqlDynamite.Common
             // The report part uses a three-part name that can't bind without a ReportServer
             // database, so it is added only when that database is listed. This lookup runs on
             // every call.
-            bool reportServerExists = CreateDataSet("SELECT name FROM master.dbo.sysdatabases WHERE name = 'ReportServer'").Tables[0].Rows.Count > 0;
+            bool reportServerExists = ReportServerExists();
 
             bool computedClause = reportServerExists && types.Contains(ObjectType.REPORT);
 
@@ -371,7 +380,7 @@ namespace SqlDynamite.Common
 
             bool serviceFilter = types.Contains(ObjectType.SERVICE_QUEUE);
 
-            bool reportServerExists = CreateDataSet("SELECT name FROM master.dbo.sysdatabases WHERE name = 'ReportServer'").Tables[0].Rows.Count > 0;
+            bool reportServerExists = ReportServerExists();
 
             bool reportFilter = reportServerExists && types.Contains(ObjectType.REPORT);
 
@@ -547,7 +556,8 @@ namespace SqlDynamite.Common
             DataRowCollection indexKeyColumns = query.Tables[0].Rows;
             int number = indexKeyColumns.Count;
 
-            return "CREATE INDEX " + index_name + " ON " + schema + "." + table_name + "(" + GetIndexKeys(indexKeyColumns, index_name, number) + ")";
+            // sp_helpindex's description gives CLUSTERED, NONCLUSTERED and UNIQUE.
+            return new ScriptHelpers.CreateIndexScript(schema, index_name, table_name, indexKeyColumns).Invoke(number);
         }
 
         public override string GetSequenceDefinition(string sequenceName)

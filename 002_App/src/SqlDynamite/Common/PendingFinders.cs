@@ -24,10 +24,6 @@ namespace SqlDynamite.Common
     {
     }
 
-    public class SqlAzureMetadataFinder : MetadataFinder
-    {
-    }
-
     public class IngresMetadataFinder : MetadataFinder
     {
     }
