@@ -20,10 +20,6 @@ namespace SqlDynamite.Common
     {
     }
 
-    public class SsasMetadataFinder : MetadataFinder
-    {
-    }
-
     public class IngresMetadataFinder : MetadataFinder
     {
     }
