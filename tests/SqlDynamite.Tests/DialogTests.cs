@@ -78,6 +78,24 @@ namespace SqlDynamite.Tests
         }
 
         [Fact]
+        public void OracleDatabaseListComesFromTheTnsnamesBesideTnspingsSqlnet()
+        {
+            var dir = Path.Combine(ConfigHome, "oracle");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "tnsping"), "#!/bin/sh\necho 'Used parameter files:'\necho '" + Path.Combine(dir, "sqlnet.ora") + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "tnsping")).WaitForExit();
+            File.WriteAllText(Path.Combine(dir, "tnsnames.ora"), "SALES =\n  (DESCRIPTION = (ADDRESS = (PROTOCOL = TCP)(HOST = db)(PORT = 1521)))\nHR.EXAMPLE=(DESCRIPTION=)\n");
+            var path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+            var win = new ConfigWindow { _ServerType = "Oracle", _Server = "db" };
+            Call(win, "OnButton7Clicked", win, EventArgs.Empty);
+            Environment.SetEnvironmentVariable("PATH", path);
+            var model = Field<ComboBox>(win, "Database").Model;
+            Assert.Equal(new[] { "SALES", "HR.EXAMPLE" }, Enumerable.Range(0, model.IterNChildren()).Select(i => { model.IterNthChild(out TreeIter it, i); return (string)model.GetValue(it, 0); }));
+            win.Destroy();
+        }
+
+        [Fact]
         public void AddSavesTheProfileOnlyOnceItsFieldsPass()
         {
             var file = Path.Combine(ConfigHome, "SQL Dynamite", "SQL_Dynamite.xml");
