@@ -146,12 +146,21 @@ namespace SqlDynamite.Common
         public virtual string GetExtendedTriggerDefinition(string triggerName) { return ""; }
 
         /// <summary>
-        /// The values of the parameters that a finder's name, body and column scripts name; none
-        /// where the script holds the search text itself.
+        /// The values of the parameters that a finder's name and column scripts name; none where
+        /// the script holds the search text itself.
         /// </summary>
         protected virtual DbParameter[] SearchParameters(string search, bool caseSensitive)
         {
             return new DbParameter[0];
+        }
+
+        /// <summary>
+        /// The values of the parameters that a finder's body script names; the search's by
+        /// default, none where closures write the search text into the script.
+        /// </summary>
+        protected virtual DbParameter[] BodyParameters(string search, bool caseSensitive)
+        {
+            return SearchParameters(search, caseSensitive);
         }
 
         /// <summary>
@@ -168,7 +177,7 @@ namespace SqlDynamite.Common
         /// </summary>
         public virtual FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
         {
-            DataRowCollection rows = CreateDataSet(GetNameByTextColumns(search, types, caseSensitive), SearchParameters(search, caseSensitive)).Tables[0].Rows;
+            DataRowCollection rows = CreateDataSet(GetNameByTextColumns(search, types, caseSensitive), BodyParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.NameTypeListBuilderCopy { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 

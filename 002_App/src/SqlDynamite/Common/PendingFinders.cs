@@ -3,22 +3,6 @@
 // a finder moves to its own file when it is written.
 namespace SqlDynamite.Common
 {
-    public class VerticaMetadataFinder : MetadataFinder
-    {
-    }
-
-    public class InformixMetadataFinder : MetadataFinder
-    {
-    }
-
-    public class Db2MetadataFinder : MetadataFinder
-    {
-    }
-
-    public class IngresMetadataFinder : MetadataFinder
-    {
-    }
-
     public class SapHanaMetadataFinder : MetadataFinder
     {
     }
