@@ -7,6 +7,10 @@ using SqlDynamite.Util;
 using SqlDynamiteX;
 using Xunit;
 
+// ConfigWindow.CreateMetadataFinder loads the word lists of one shared syntax provider, as the
+// single-threaded program does: the test classes take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SqlDynamite.Tests
 {
     /// <summary>

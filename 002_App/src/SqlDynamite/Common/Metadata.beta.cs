@@ -1,15 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using System.Data.Odbc;
 using System.Linq;
+using DatabaseScripting;
 using Microsoft.FSharp.Collections;
+using iAnywhere.Data.UltraLite;
 
 namespace SqlDynamite.Common
 {
     [Serializable]
     public class UltraliteMetadataFinder : MetadataFinder
     {
-        internal List<Tuple<int, string>> typeMappings = new List<Tuple<int, string>>
+        internal FSharpList<Tuple<int, string>> typeMappings = ListModule.OfSeq(new List<Tuple<int, string>>
         {
             Tuple.Create(4, "INT"),
             Tuple.Create(6, "FLOAT"),
@@ -31,38 +35,67 @@ namespace SqlDynamite.Common
             Tuple.Create(53, "TIME"),
             Tuple.Create(140, "UNIQUEIDENTIFIERSTR"),
             Tuple.Create(255, "NVARCHAR")
-        };
+        });
 
+        /// <summary>
+        /// CREATE TABLE from the columns GetDefColumns reads (column_name, domain, domain_info,
+        /// nulls, default), through the SqlColumnDefinitions closures.
+        /// </summary>
         public override string Compose(string tablename, DataTable fields, DataTable keys, DataTable checks)
         {
-            Func<DataRow, string> composeField = x =>
-            {
-                // SET IDENTITY property for PK autogen field
-                string identity = Convert.ToInt32(x["allow_nulls_by_default"]) == 0 ? "IDENTITY " : "";
-                // compose length for fields that provide it.
-                string length = x["length"].ToString() == "" ? "" : string.Format("({0})", x["length"]);
-                //default value "autoincrement" does not work, replace with NULL
-                string _default = x["base_default"].ToString() == "autoincrement" ? "NULL" : x["base_default"].ToString();
-                // First throws InvalidOperationException when base_type has no entry in
-                // typeMappings, so an unmapped column type aborts the whole script; the cast also
-                // requires the column to hold a boxed int.
-                string type = typeMappings.First(line => line.Item1 == (int)x["base_type"]).Item2;
-                // compose the whole field definition string, skip "DEFAULT" keyword if there is no default value
-                return string.Format("{0} {1}{2} {3}{4},", x["col_name"], type, length, identity, _default == "" ? "" : "DEFAULT " + _default);
-            };
+            FSharpList<string> columns = new SqlColumnDefinitions.ColumnDefinitionList(fields, new SqlColumnDefinitions.ColumnDefinitionBuilder { @this = this }).Invoke(fields.Rows.Count, FSharpList<string>.Empty);
+            // Every line ends in a comma; the last one drops it.
+            return ("CREATE TABLE " + tablename + " (" + string.Concat(columns)).TrimEnd(',') + "\n)";
+        }
 
-            string createtable = "CREATE TABLE " + tablename + " (";
-
-            var fieldDefinitions = new List<string>();
-            foreach (DataRow row in fields.Rows)
+        /// <summary>
+        /// The database file chosen with Select DB.
+        /// </summary>
+        public override string MakeConnectionString(string driver, string server, string database, string user, string password, bool sspi, ConnectionType connectionType)
+        {
+            if (connectionType.IsODBC)
             {
-                fieldDefinitions.Add((bool)row["ISDELETED"] ? "" : composeField(row));
+                var odbc = new OdbcConnectionStringBuilder { Driver = driver };
+                odbc["DBF"] = database;
+                odbc["UID"] = user;
+                odbc["PWD"] = password;
+                return odbc.ConnectionString;
             }
+            return new DbConnectionStringBuilder { { "DBF", database ?? "" }, { "UID", user ?? "" }, { "PWD", password ?? "" } }.ConnectionString;
+        }
 
-            // Deleted columns add an empty entry, so joining with no separator skips them; each
-            // live entry ends in a comma and TrimEnd drops only the trailing ones, e.g. "a INT ,b
-            // VARCHAR(10) ," becomes "a INT ,b VARCHAR(10) ".
-            return createtable + string.Join("", fieldDefinitions).TrimEnd(',') + ")";
+        public override void EstablishConnection(string connectionString, ConnectionType connectionType, string database)
+        {
+            if (connectionType.IsNET)
+            {
+                _connection = new ULConnection(connectionString);
+                _connection.Open();
+            }
+            else
+                base.EstablishConnection(connectionString, connectionType, database);
+        }
+
+        /// <summary>
+        /// The column search's value; the name search holds its text itself.
+        /// </summary>
+        protected override DbParameter[] ColumnParameters(string search, bool caseSensitive)
+        {
+            DbParameter parameter = _connection.CreateCommand().CreateParameter();
+            parameter.Value = "%" + (caseSensitive ? search : search.ToLower()) + "%";
+            return new[] { parameter };
+        }
+
+        /// <summary>
+        /// UltraLite keeps no procedure, view or trigger bodies.
+        /// </summary>
+        public override string GetNameByTextColumns(string searchStr, FSharpList<ObjectType> types, bool caseSensitive)
+        {
+            return "select table_name, 'TABLE' from systable where 1 = 0";
+        }
+
+        public override string GenerateSearchScript(string search, bool caseSensitive)
+        {
+            return "select distinct t.table_name, 'TABLE' from syscolumn as c inner join systable as t on c.table_id = t.object_id where " + (caseSensitive ? "c.column_name" : "lower(c.column_name)") + " like ? order by 2, 1";
         }
 
         public override FSharpList<DataTable> GetDefColumns(string name, ObjectType objtype)

@@ -164,6 +164,15 @@ namespace SqlDynamite.Common
         }
 
         /// <summary>
+        /// The values of the parameters that a finder's column script names; the search's by
+        /// default.
+        /// </summary>
+        protected virtual DbParameter[] ColumnParameters(string search, bool caseSensitive)
+        {
+            return SearchParameters(search, caseSensitive);
+        }
+
+        /// <summary>
         /// The objects of the given kinds whose name holds search.
         /// </summary>
         public virtual FSharpList<Tuple<string, ObjectType, string>> FindByName(string search, FSharpList<ObjectType> types, bool caseSensitive)
@@ -186,7 +195,7 @@ namespace SqlDynamite.Common
         /// </summary>
         public virtual FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
         {
-            DataRowCollection rows = CreateDataSet(GenerateSearchScript(search, caseSensitive), SearchParameters(search, caseSensitive)).Tables[0].Rows;
+            DataRowCollection rows = CreateDataSet(GenerateSearchScript(search, caseSensitive), ColumnParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.RowObjectTypeListBuilder { @this = this, rows = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 
