@@ -100,6 +100,22 @@ namespace SqlDynamite.Tests
         }
 
         [Fact]
+        public void EveryServerTypeOfTheDialogHasItsFinderAndProviderInTheCore()
+        {
+            var win = new ConfigWindow();
+            var model = Field<ComboBox>(win, "ServerType").Model;
+            var offered = Enumerable.Range(0, model.IterNChildren()).Select(i => { model.IterNthChild(out TreeIter it, i); return (string)model.GetValue(it, 0); }).ToList();
+            win.Destroy();
+            Assert.Equal(25, offered.Count);
+            var providers = SqlDynamite.Common.MetadataFinderHelper.ProvidersList.ToDictionary(p => p.Item1, p => p.Item2);
+            foreach (var type in offered)
+            {
+                Assert.False(string.IsNullOrEmpty(providers[type]), type);
+                Assert.Equal(ConfigWindow.CreateMetadataFinder(type).GetType(), SqlDynamite.Common.MetadataFinderHelper.CreateMetadataFinder(type).GetType());
+            }
+        }
+
+        [Fact]
         public void AddSavesTheProfileOnlyOnceItsFieldsPass()
         {
             var file = Path.Combine(ConfigHome, "SQL Dynamite", "SQL_Dynamite.xml");

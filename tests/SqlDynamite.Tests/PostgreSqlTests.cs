@@ -96,6 +96,16 @@ namespace SqlDynamite.Tests
         }
 
         [Fact]
+        public void ClassGeneratorWritesAClassForAQuerysTable()
+        {
+            var table = Finder.Value.CreateDataSet("select c.id, c.email, o.amount, o.changed from dyn_customer c, dyn_order o").Tables[0];
+            var code = SqlDynamite.Util.ClassGenerator.GenerateClass("C#", false, "Shop", "Sale", table, true);
+            Assert.StartsWith("using System;\nusing System.Collections.Generic;\n\nnamespace Shop\n{\n\tpublic class Sale\n\t{\n", code);
+            foreach (var property in new[] { "int? id", "string email", "decimal? amount", "DateTime? changed" })
+                Assert.Contains("\t\tpublic " + property + " { get; set; }\n", code);
+        }
+
+        [Fact]
         public void DatabaseListAndAWrongPassword()
         {
             Assert.Contains("dynamite_test", Finder.Value.GetDatabaseList("Databases"));
