@@ -58,13 +58,6 @@ namespace SqlDynamite.Common
                 base.EstablishConnection(connectionString, connectionType, database);
         }
 
-        private DbParameter Parameter(object value)
-        {
-            DbParameter parameter = _connection.CreateCommand().CreateParameter();
-            parameter.Value = value;
-            return parameter;
-        }
-
         private DataTable Table(string query, params object[] values)
         {
             return CreateDataSet(query, values.Select(Parameter).ToArray()).Tables[0];

@@ -80,9 +80,7 @@ namespace SqlDynamite.Common
         /// </summary>
         protected override DbParameter[] ColumnParameters(string search, bool caseSensitive)
         {
-            DbParameter parameter = _connection.CreateCommand().CreateParameter();
-            parameter.Value = "%" + (caseSensitive ? search : search.ToLower()) + "%";
-            return new[] { parameter };
+            return new[] { Parameter("%" + (caseSensitive ? search : search.ToLower()) + "%") };
         }
 
         /// <summary>

@@ -95,6 +95,36 @@ namespace SqlDynamite.Common
         }
 
         /// <summary>
+        /// The prefix of a named parameter marker of the finder's provider.
+        /// </summary>
+        protected virtual string MarkerPrefix => "@";
+
+        /// <summary>
+        /// The parameter marker of the connection for the parameter name: ODBC's are positional.
+        /// </summary>
+        protected string Marker(string name)
+        {
+            return _connection is OdbcConnection ? "?" : MarkerPrefix + name;
+        }
+
+        /// <summary>
+        /// A parameter of the connection's provider; a positional one has no name.
+        /// </summary>
+        protected DbParameter Parameter(string name, object value)
+        {
+            DbParameter parameter = _connection.CreateCommand().CreateParameter();
+            if (name != null)
+                parameter.ParameterName = name;
+            parameter.Value = value;
+            return parameter;
+        }
+
+        protected DbParameter Parameter(object value)
+        {
+            return Parameter(null, value);
+        }
+
+        /// <summary>
         /// The connection string for these fields; "" where the finder has none for the
         /// connection type.
         /// </summary>

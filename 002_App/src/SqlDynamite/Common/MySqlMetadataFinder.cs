@@ -50,22 +50,6 @@ namespace SqlDynamite.Common
                 base.EstablishConnection(connectionString, connectionType, database);
         }
 
-        /// <summary>
-        /// The parameter marker of the connection: ODBC's are positional.
-        /// </summary>
-        private string Marker(string name)
-        {
-            return _connection is OdbcConnection ? "?" : "@" + name;
-        }
-
-        private DbParameter Parameter(string name, object value)
-        {
-            DbParameter parameter = _connection.CreateCommand().CreateParameter();
-            parameter.ParameterName = name;
-            parameter.Value = value;
-            return parameter;
-        }
-
         private IEnumerable<DataRow> Rows(string query, string name)
         {
             return CreateDataSet(query, Parameter("name", name)).Tables[0].Rows.Cast<DataRow>();

@@ -69,21 +69,7 @@ namespace SqlDynamite.Common
                 base.EstablishConnection(connectionString, connectionType, database);
         }
 
-        /// <summary>
-        /// The parameter marker of the connection: ODBC's are positional.
-        /// </summary>
-        private string Marker(string name)
-        {
-            return _connection is OdbcConnection ? "?" : ":" + name;
-        }
-
-        private DbParameter Parameter(string name, object value)
-        {
-            DbParameter parameter = _connection.CreateCommand().CreateParameter();
-            parameter.ParameterName = name;
-            parameter.Value = value;
-            return parameter;
-        }
+        protected override string MarkerPrefix => ":";
 
         private DataTable Table(string query, string name)
         {

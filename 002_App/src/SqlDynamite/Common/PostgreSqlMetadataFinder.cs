@@ -57,22 +57,6 @@ namespace SqlDynamite.Common
         }
 
         /// <summary>
-        /// The parameter marker of the connection: ODBC's are positional.
-        /// </summary>
-        private string Marker(string name)
-        {
-            return _connection is OdbcConnection ? "?" : "@" + name;
-        }
-
-        private DbParameter Parameter(string name, object value)
-        {
-            DbParameter parameter = _connection.CreateCommand().CreateParameter();
-            parameter.ParameterName = name;
-            parameter.Value = value;
-            return parameter;
-        }
-
-        /// <summary>
         /// The first column of each row of a script that takes the object's name.
         /// </summary>
         private FSharpList<string> FirstColumn(string query, string name)

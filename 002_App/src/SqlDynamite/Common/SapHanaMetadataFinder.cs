@@ -40,13 +40,6 @@ namespace SqlDynamite.Common
                 base.EstablishConnection(connectionString, connectionType, database);
         }
 
-        private DbParameter Parameter(object value)
-        {
-            DbParameter parameter = _connection.CreateCommand().CreateParameter();
-            parameter.Value = value;
-            return parameter;
-        }
-
         private IEnumerable<string> FirstColumn(string query, string name)
         {
             return CreateDataSet(query, Parameter(name)).Tables[0].Rows.Cast<DataRow>().Select(r => r[0].ToString());

@@ -55,13 +55,6 @@ namespace SqlDynamite.Common
                 base.EstablishConnection(connectionString, connectionType, database);
         }
 
-        private DbParameter Parameter(object value)
-        {
-            DbParameter parameter = _connection.CreateCommand().CreateParameter();
-            parameter.Value = value;
-            return parameter;
-        }
-
         private FSharpList<string> FirstColumn(string query, string name)
         {
             DataTable table = CreateDataSet(query, Parameter(name)).Tables[0];

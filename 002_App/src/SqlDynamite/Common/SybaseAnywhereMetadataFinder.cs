@@ -51,13 +51,6 @@ namespace SqlDynamite.Common
                 base.EstablishConnection(connectionString, connectionType, database);
         }
 
-        private DbParameter Parameter(object value)
-        {
-            DbParameter parameter = _connection.CreateCommand().CreateParameter();
-            parameter.Value = value;
-            return parameter;
-        }
-
         private DataTable Table(string query, string name)
         {
             return CreateDataSet(query, Parameter(name)).Tables[0];

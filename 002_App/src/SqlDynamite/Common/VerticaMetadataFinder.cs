@@ -45,13 +45,6 @@ namespace SqlDynamite.Common
                 base.EstablishConnection(connectionString, connectionType, database);
         }
 
-        private DbParameter Parameter(object value)
-        {
-            DbParameter parameter = _connection.CreateCommand().CreateParameter();
-            parameter.Value = value;
-            return parameter;
-        }
-
         /// <summary>
         /// The first column of a query on a "schema.name" object, whose parts fill its two markers.
         /// </summary>
