@@ -72,16 +72,6 @@ namespace SqlDynamite.Common
                     .Select(r => r[0].ToString()).Distinct().Where(n => n.IndexOf(search, comparison) >= 0).Select(n => Tuple.Create(n, k.Item1, _keyspace))));
         }
 
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
         public override FSharpList<DataTable> GetDefColumns(string name, ObjectType objtype)
         {
             return FSharpList<DataTable>.Cons(Query("select column_name, type, kind, position from system_schema.columns where keyspace_name = ? and table_name = ?", new[] { "column_name", "type", "kind", "position" }, _keyspace, name), FSharpList<DataTable>.Empty);

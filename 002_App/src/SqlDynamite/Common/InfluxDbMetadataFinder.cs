@@ -73,16 +73,6 @@ namespace SqlDynamite.Common
             return ListModule.OfSeq(measurements.Select(m => Tuple.Create(m, String2ObjectType("TABLE"), _database)));
         }
 
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
         /// <summary>
         /// The series keys of the measurement tablename, one a line.
         /// </summary>

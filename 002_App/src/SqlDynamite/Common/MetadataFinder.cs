@@ -212,20 +212,28 @@ namespace SqlDynamite.Common
         }
 
         /// <summary>
-        /// The objects of the given kinds whose body text holds search.
+        /// The objects of the given kinds whose body text holds search; a finder without a body
+        /// script finds nothing.
         /// </summary>
         public virtual FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
         {
-            DataRowCollection rows = CreateDataSet(GetNameByTextColumns(search, types, caseSensitive), BodyParameters(search, caseSensitive)).Tables[0].Rows;
+            string script = GetNameByTextColumns(search, types, caseSensitive);
+            if (script.Length == 0)
+                return FSharpList<Tuple<string, ObjectType, string>>.Empty;
+            DataRowCollection rows = CreateDataSet(script, BodyParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.NameTypeListBuilderCopy { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 
         /// <summary>
-        /// The tables and keys with a column whose name holds search.
+        /// The tables and keys with a column whose name holds search; a finder without a column
+        /// script finds nothing.
         /// </summary>
         public virtual FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
         {
-            DataRowCollection rows = CreateDataSet(GenerateSearchScript(search, caseSensitive), ColumnParameters(search, caseSensitive)).Tables[0].Rows;
+            string script = GenerateSearchScript(search, caseSensitive);
+            if (script.Length == 0)
+                return FSharpList<Tuple<string, ObjectType, string>>.Empty;
+            DataRowCollection rows = CreateDataSet(script, ColumnParameters(search, caseSensitive)).Tables[0].Rows;
             return new MetadataListBuilders.RowObjectTypeListBuilder { @this = this, rows = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 

@@ -78,16 +78,6 @@ namespace SqlDynamite.Common
             return ListModule.OfSeq(found.Where(f => f.Item1.IndexOf(search, comparison) >= 0).Select(f => Tuple.Create(f.Item1, f.Item2, _database)));
         }
 
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
         public override string Compose(string tablename, DataTable fields, DataTable keys, DataTable checks)
         {
             return ComposeSchema(tablename, Run(Constraints), Run(Indexes));

@@ -79,16 +79,6 @@ namespace SqlDynamite.Common
                 .Select(k => Tuple.Create(k, String2ObjectType("TABLE"), _database.ToString())));
         }
 
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
         private static string Quote(RedisValue value)
         {
             return "\"" + ((string)value).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";

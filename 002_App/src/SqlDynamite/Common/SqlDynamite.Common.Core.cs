@@ -184,15 +184,5 @@ namespace SqlDynamite.Common
       }
       return ListModule.OfSeq(found);
     }
-
-    public override FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
-    {
-      return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-    }
-
-    public override FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
-    {
-      return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-    }
   }
 }

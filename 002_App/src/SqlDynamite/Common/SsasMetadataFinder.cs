@@ -75,16 +75,6 @@ namespace SqlDynamite.Common
             return ListModule.OfSeq(found.Select(f => Tuple.Create(f.Item1, f.Item2, _catalog)));
         }
 
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByBody(string search, FSharpList<ObjectType> types, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
-        public override FSharpList<Tuple<string, ObjectType, string>> FindByColumn(string search, bool caseSensitive)
-        {
-            return FSharpList<Tuple<string, ObjectType, string>>.Empty;
-        }
-
         /// <summary>
         /// A cube: its dimensions and measures.
         /// </summary>
