@@ -42,7 +42,7 @@ namespace SqlDynamite.Tests
 
         static readonly Lazy<MetadataFinder> Finder = new Lazy<MetadataFinder>(() => Connect("Firebird"));
 
-        static FSharpList<ObjectType> All => ListModule.OfSeq(new[] { ObjectType.TABLE, ObjectType.PRIMARY_KEY, ObjectType.FOREIGN_KEY, ObjectType.INDEX, ObjectType.SEQUENCE, ObjectType.PROCEDURE, ObjectType.FUNCTION, ObjectType.VIEW, ObjectType.TRIGGER });
+        static FSharpList<ObjectType> All => ListModule.OfSeq(new[] { ObjectType.TABLE, ObjectType.PRIMARY_KEY, ObjectType.FOREIGN_KEY, ObjectType.INDEX, ObjectType.SEQUENCE, ObjectType.PROCEDURE, ObjectType.FUNCTION, ObjectType.VIEW, ObjectType.TRIGGER, ObjectType.TYPE });
 
         [Fact]
         public void NameSearchFindsEachKindAndShowsItsScript()
@@ -54,7 +54,8 @@ namespace SqlDynamite.Tests
                 Tuple.Create("DYN_CUSTOMER", ObjectType.TABLE), Tuple.Create("DYN_CUSTOMER_PK", ObjectType.PRIMARY_KEY),
                 Tuple.Create("DYN_ORDER_CUSTOMER_FK", ObjectType.FOREIGN_KEY), Tuple.Create("DYN_ORDER_CHANGED_IX", ObjectType.INDEX),
                 Tuple.Create("DYN_INVOICE_SEQ", ObjectType.SEQUENCE), Tuple.Create("DYN_BIG_ORDERS", ObjectType.VIEW),
-                Tuple.Create("DYN_ADD_ORDER", ObjectType.PROCEDURE), Tuple.Create("DYN_ORDER_TOUCH", ObjectType.TRIGGER)
+                Tuple.Create("DYN_ADD_ORDER", ObjectType.PROCEDURE), Tuple.Create("DYN_ORDER_TOUCH", ObjectType.TRIGGER),
+                Tuple.Create("DYN_EMAIL", ObjectType.TYPE)
             })
                 Assert.Contains(expected, found);
 
@@ -65,6 +66,7 @@ namespace SqlDynamite.Tests
             Assert.Equal("ALTER TABLE DYN_CUSTOMER ADD CONSTRAINT DYN_CUSTOMER_PK PRIMARY KEY (ID);", finder.GetDefinition("DYN_CUSTOMER_PK", ObjectType.PRIMARY_KEY));
             Assert.Equal("ALTER TABLE DYN_ORDER ADD CONSTRAINT DYN_ORDER_CUSTOMER_FK FOREIGN KEY (CUSTOMER_ID) REFERENCES DYN_CUSTOMER (ID) ON UPDATE RESTRICT ON DELETE CASCADE;", finder.GetDefinition("DYN_ORDER_CUSTOMER_FK", ObjectType.FOREIGN_KEY));
             Assert.Equal("CREATE DESCENDING INDEX DYN_ORDER_CHANGED_IX ON DYN_ORDER (CHANGED, AMOUNT);", finder.GetDefinition("DYN_ORDER_CHANGED_IX", ObjectType.INDEX));
+            Assert.Equal("CREATE DOMAIN DYN_EMAIL AS VARCHAR(80) default 'x@y' NOT NULL check (value containing '@');", finder.GetDefinition("DYN_EMAIL", ObjectType.TYPE));
             Assert.Equal("CREATE SEQUENCE DYN_INVOICE_SEQ START WITH 100 INCREMENT BY 1;", finder.GetDefinition("DYN_INVOICE_SEQ", ObjectType.SEQUENCE));
             Assert.Equal("CREATE OR ALTER VIEW DYN_BIG_ORDERS AS\nselect id, amount from dyn_order where amount > 1000;", finder.GetDefinition("DYN_BIG_ORDERS", ObjectType.VIEW));
             Assert.Equal("CREATE OR ALTER PROCEDURE DYN_ADD_ORDER (P_ID INTEGER, P_CUSTOMER INTEGER)\nRETURNS (P_COUNT INTEGER)\nAS\nbegin\n  insert into dyn_order (id, customer_id, amount) values (:p_id, :p_customer, 0);\n  select count(*) from dyn_order into :p_count;\nend;",
@@ -86,6 +88,16 @@ namespace SqlDynamite.Tests
             Assert.Contains(Tuple.Create("DYN_ORDER_CUSTOMER_FK", ObjectType.FOREIGN_KEY), columns);
             Assert.Empty(finder.FindByColumn("customer_ID", true));
             Assert.Empty(finder.FindByName("dyn", ListModule.OfSeq(new[] { ObjectType.JOB, ObjectType.SYNONYM }), false));
+        }
+
+        [Fact]
+        public void CaseSensitiveNameAndBodySearchesKeepTheCase()
+        {
+            var finder = Finder.Value;
+            Assert.Empty(finder.FindByName("dyn_email", All, true));
+            Assert.Equal(new[] { Tuple.Create("DYN_EMAIL", ObjectType.TYPE) }, finder.FindByName("DYN_EMAIL", All, true).Select(f => Tuple.Create(f.Item1, f.Item2)));
+            Assert.Empty(finder.FindByBody("INSERT INTO DYN_ORDER", All, true));
+            Assert.Equal(new[] { "DYN_ADD_ORDER" }, finder.FindByBody("insert into dyn_order", All, true).Select(f => f.Item1));
         }
 
         [Fact]

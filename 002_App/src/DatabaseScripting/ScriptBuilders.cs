@@ -175,7 +175,7 @@ namespace DatabaseScripting
                             // The name is cast to varchar(20) in every part so that all union all
                             // branches return the same column shape (name, typ). Callers read the
                             // object kind from the typ text.
-                            var queryPart = string.Format("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where rdb$procedure_source containing ('{0}')" + additionalUnions, EscapeLiteral(searchStr));
+                            var queryPart = string.Format("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where position('{0}' in rdb$procedure_source) > 0" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -184,7 +184,7 @@ namespace DatabaseScripting
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
                         {
                             int next = n - 1;
-                            var queryPart = string.Format("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where rdb$trigger_source containing ('{0}')" + additionalUnions, EscapeLiteral(searchStr));
+                            var queryPart = string.Format("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where position('{0}' in rdb$trigger_source) > 0" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -193,7 +193,7 @@ namespace DatabaseScripting
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
                         {
                             int next = n - 1;
-                            var queryPart = string.Format("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where rdb$view_source containing ('{0}')" + additionalUnions, EscapeLiteral(searchStr));
+                            var queryPart = string.Format("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where position('{0}' in rdb$view_source) > 0" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -202,7 +202,7 @@ namespace DatabaseScripting
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
                         {
                             int next = n - 1;
-                            var queryPart = string.Format("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where rdb$entrypoint containing ('{0}')" + additionalUnions, EscapeLiteral(searchStr));
+                            var queryPart = string.Format("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where position('{0}' in rdb$entrypoint) > 0" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -215,7 +215,7 @@ namespace DatabaseScripting
                             // computed expression text, or the name of a field that has a computed
                             // source. The {0} placeholder appears twice and both uses take the
                             // same escaped value.
-                            var queryPart = string.Format("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relation_fields r left join rdb$fields f on r.rdb$field_source = f.rdb$field_name where f.rdb$computed_source containing ('{0}') or (f.rdb$computed_source is not null and r.rdb$field_name containing ('{0}'))" + additionalUnions, EscapeLiteral(searchStr));
+                            var queryPart = string.Format("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relation_fields r left join rdb$fields f on r.rdb$field_source = f.rdb$field_name where position('{0}' in f.rdb$computed_source) > 0 or (f.rdb$computed_source is not null and position('{0}' in r.rdb$field_name) > 0)" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -270,7 +270,7 @@ namespace DatabaseScripting
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer))
                         {
                             int next = n - 1;
-                            // Same query as the case-sensitive form, but both sides are
+                            // The case-sensitive form's match, as containing with both sides
                             // upper-cased. The .NET ToUpper uses the current culture, so non-ASCII
                             // text may map differently from the database's upper().
                             var queryPart = string.Format("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relation_fields r left join rdb$fields f on r.rdb$field_source = f.rdb$field_name where upper(f.rdb$computed_source) containing ('{0}') or (f.rdb$computed_source is not null and upper(r.rdb$field_name) containing ('{0}'))" + additionalUnions, EscapeLiteral(searchStr.ToUpper()));
@@ -321,7 +321,7 @@ namespace DatabaseScripting
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
                         {
                             int next = n - 1;
-                            var queryPart = "select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where rdb$procedure_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                            var queryPart = "select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where position('" + EscapeLiteral(search) + "' in rdb$procedure_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -330,7 +330,7 @@ namespace DatabaseScripting
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
                         {
                             int next = n - 1;
-                            var queryPart = "select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where rdb$trigger_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                            var queryPart = "select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where position('" + EscapeLiteral(search) + "' in rdb$trigger_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -341,7 +341,7 @@ namespace DatabaseScripting
                             int next = n - 1;
                             // A view is a relation with view BLR. The TABLE branch uses the
                             // opposite test, so the two kinds never overlap.
-                            var queryPart = "select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where rdb$view_blr is not null and rdb$relation_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                            var queryPart = "select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where rdb$view_blr is not null and position('" + EscapeLiteral(search) + "' in rdb$relation_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -350,7 +350,7 @@ namespace DatabaseScripting
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
                         {
                             int next = n - 1;
-                            var queryPart = "select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where rdb$function_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                            var queryPart = "select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where position('" + EscapeLiteral(search) + "' in rdb$function_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -360,7 +360,7 @@ namespace DatabaseScripting
                         {
                             int next = n - 1;
                             // Keeps tables apart from views by requiring rdb$view_blr to be null.
-                            var queryPart = "select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relations where rdb$view_blr is null and rdb$relation_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                            var queryPart = "select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relations where rdb$view_blr is null and position('" + EscapeLiteral(search) + "' in rdb$relation_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -369,7 +369,7 @@ namespace DatabaseScripting
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
                         {
                             int next = n - 1;
-                            var queryPart = "select rdb$constraint_name as name, cast('FOREIGN_KEY' as varchar(20)) as typ from rdb$ref_constraints where rdb$constraint_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                            var queryPart = "select rdb$constraint_name as name, cast('FOREIGN_KEY' as varchar(20)) as typ from rdb$ref_constraints where position('" + EscapeLiteral(search) + "' in rdb$constraint_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                             continue;
@@ -380,7 +380,7 @@ namespace DatabaseScripting
                             int next = n - 1;
                             // Unlike the other branches, this one carries no continue. The
                             // following else makes the loop go on to the next n anyway.
-                            var queryPart = "select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and rdb$constraint_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                            var queryPart = "select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and position('" + EscapeLiteral(search) + "' in rdb$constraint_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                             n = next;
                         }
@@ -389,7 +389,7 @@ namespace DatabaseScripting
                             if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
                             {
                                 int next = n - 1;
-                                var queryPart = "select rdb$index_name as name, cast('INDEX' as varchar(20)) as typ from rdb$indices where rdb$index_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                                var queryPart = "select rdb$index_name as name, cast('INDEX' as varchar(20)) as typ from rdb$indices where position('" + EscapeLiteral(search) + "' in rdb$index_name) > 0 " + additionalUnions;
                                 acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                                 n = next;
                                 continue;
@@ -398,7 +398,7 @@ namespace DatabaseScripting
                             if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
                             {
                                 int next = n - 1;
-                                var queryPart = "select rdb$generator_name as name, cast('SEQUENCE' as varchar(20)) as typ from rdb$generators where rdb$generator_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                                var queryPart = "select rdb$generator_name as name, cast('SEQUENCE' as varchar(20)) as typ from rdb$generators where position('" + EscapeLiteral(search) + "' in rdb$generator_name) > 0 " + additionalUnions;
                                 acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                                 n = next;
                                 continue;
@@ -407,7 +407,7 @@ namespace DatabaseScripting
                             if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer))
                             {
                                 int next = n - 1;
-                                var queryPart = "select rdb$field_name as name, cast('TYPE' as varchar(20)) as typ from rdb$fields where rdb$field_name containing ('" + EscapeLiteral(search) + "') " + additionalUnions;
+                                var queryPart = "select rdb$field_name as name, cast('TYPE' as varchar(20)) as typ from rdb$fields where position('" + EscapeLiteral(search) + "' in rdb$field_name) > 0 " + additionalUnions;
                                 acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
                                 n = next;
                                 continue;

@@ -1,4 +1,5 @@
-create table dyn_customer (id integer not null constraint dyn_customer_pk primary key, email varchar(80) not null, constraint dyn_customer_email_uq unique (email));
+create domain dyn_email as varchar(80) default 'x@y' not null check (value containing '@');
+create table dyn_customer (id integer not null constraint dyn_customer_pk primary key, email dyn_email, constraint dyn_customer_email_uq unique (email));
 create table dyn_order (id integer not null primary key, customer_id integer constraint dyn_order_customer_fk references dyn_customer (id) on delete cascade, amount numeric(10, 2) check (amount >= 0), changed timestamp, total computed by (amount * 2));
 create descending index dyn_order_changed_ix on dyn_order (changed, amount);
 create sequence dyn_invoice_seq start with 100;

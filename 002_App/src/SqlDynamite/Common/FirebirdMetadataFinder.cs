@@ -28,6 +28,12 @@ namespace SqlDynamite.Common
         private const string SubTypeName = "case when f.rdb$field_type in (7, 8, 16) and f.rdb$field_sub_type = 1 then 'NUMERIC' when f.rdb$field_type in (7, 8, 16) and f.rdb$field_sub_type = 2 then 'DECIMAL'" +
                                            " when f.rdb$field_type = 261 and f.rdb$field_sub_type = 1 then 'BLOB SUB_TYPE TEXT' end";
 
+        /// <summary>
+        /// The type of the rdb$fields row f with its length, or its precision and scale.
+        /// </summary>
+        private const string SizedTypeName = "trim(coalesce(" + SubTypeName + ", " + TypeName + ")) || case when f.rdb$field_type in (14, 37) then '(' || f.rdb$character_length || ')'" +
+                                             " when f.rdb$field_type in (7, 8, 16) and f.rdb$field_sub_type in (1, 2) then '(' || f.rdb$field_precision || ', ' || (0 - f.rdb$field_scale) || ')' else '' end";
+
         public override string MakeConnectionString(string driver, string server, string database, string user, string password, bool sspi, ConnectionType connectionType)
         {
             // The Server field may end in ":port".
@@ -148,8 +154,7 @@ namespace SqlDynamite.Common
                 return FirstColumn("select coalesce('CREATE OR ALTER FUNCTION ' || trim(rdb$function_name) || ascii_char(10) || rdb$function_source," +
                                    " 'DECLARE EXTERNAL FUNCTION ' || trim(rdb$function_name) || ' ENTRY_POINT ''' || trim(rdb$entrypoint) || ''' MODULE_NAME ''' || trim(rdb$module_name) || '''') || ';' from rdb$functions where rdb$function_name = " + marker, name);
             // A procedure: its parameters in, then out, and the text after AS.
-            ILookup<bool, string> parameters = Table("select trim(p.rdb$parameter_name) || ' ' || trim(coalesce(" + SubTypeName + ", " + TypeName + ")) || case when f.rdb$field_type in (14, 37) then '(' || f.rdb$character_length || ')'" +
-                                                     " when f.rdb$field_type in (7, 8, 16) and f.rdb$field_sub_type in (1, 2) then '(' || f.rdb$field_precision || ', ' || (0 - f.rdb$field_scale) || ')' else '' end, p.rdb$parameter_type" +
+            ILookup<bool, string> parameters = Table("select trim(p.rdb$parameter_name) || ' ' || " + SizedTypeName + ", p.rdb$parameter_type" +
                                                      " from rdb$procedure_parameters p join rdb$fields f on f.rdb$field_name = p.rdb$field_source where p.rdb$procedure_name = " + marker + " order by p.rdb$parameter_type, p.rdb$parameter_number", name)
                 .Rows.Cast<DataRow>().ToLookup(p => Convert.ToInt32(p[1]) == 1, p => p[0].ToString());
             string header = "CREATE OR ALTER PROCEDURE " + name + (parameters[false].Any() ? " (" + string.Join(", ", parameters[false]) + ")" : "") +
@@ -177,6 +182,15 @@ namespace SqlDynamite.Common
             DataTable indexes = Table("select i.rdb$unique_flag, i.rdb$index_type, trim(i.rdb$index_name), trim(i.rdb$relation_name), coalesce('COMPUTED BY (' || i.rdb$expression_source || ')'," +
                                       " '(' || (select list(trim(s.rdb$field_name), ', ') from rdb$index_segments s where s.rdb$index_name = i.rdb$index_name) || ')') from rdb$indices i where i.rdb$index_name = " + Marker("name"), constraintName);
             return string.Join("\n", indexes.Rows.Cast<DataRow>().Select(i => "CREATE " + (i[0].ToString() == "1" ? "UNIQUE " : "") + (i[1].ToString() == "1" ? "DESCENDING " : "") + "INDEX " + i[2] + " ON " + i[3] + " " + i[4] + ";"));
+        }
+
+        /// <summary>
+        /// A domain: its type, then its DEFAULT, NOT NULL and CHECK as the catalog keeps their text.
+        /// </summary>
+        public override string GetTypeDefinition(string typeName)
+        {
+            return string.Join("\n", FirstColumn("select 'CREATE DOMAIN ' || trim(f.rdb$field_name) || ' AS ' || " + SizedTypeName + " || coalesce(' ' || f.rdb$default_source, '')" +
+                                                 " || case when f.rdb$null_flag = 1 then ' NOT NULL' else '' end || coalesce(' ' || f.rdb$validation_source, '') || ';' from rdb$fields f where f.rdb$field_name = " + Marker("name"), typeName));
         }
 
         public override string GetSequenceDefinition(string sequenceName)
