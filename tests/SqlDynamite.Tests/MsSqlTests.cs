@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using System.Data.SqlClient;
+using System.Linq;
 using Microsoft.FSharp.Collections;
 using SqlDynamite.Common;
 using SqlDynamiteX;
@@ -21,6 +25,115 @@ namespace SqlDynamite.Tests
             foreach (var row in rows)
                 table.Rows.Add(row);
             return table;
+        }
+
+        /// <summary>
+        /// Answers each query with the table of the first key that the query holds, as a server
+        /// would with the catalog rows the test gives.
+        /// </summary>
+        class CatalogConnection : DbConnection
+        {
+            public readonly List<KeyValuePair<string, DataTable>> Answers = new List<KeyValuePair<string, DataTable>>();
+            public readonly List<DbParameterCollection> Parameters = new List<DbParameterCollection>();
+            public void Answer(string key, DataTable table) => Answers.Add(new KeyValuePair<string, DataTable>(key, table));
+            public override string ConnectionString { get; set; }
+            public override string Database => "shop";
+            public override string DataSource => "";
+            public override string ServerVersion => "14.0";
+            public override ConnectionState State => ConnectionState.Open;
+            public override void ChangeDatabase(string databaseName) { }
+            public override void Close() { }
+            public override void Open() { }
+            protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) => throw new NotSupportedException();
+            protected override DbCommand CreateDbCommand() => new Command { Connection = this };
+            protected override DbProviderFactory DbProviderFactory => new Factory();
+
+            class Factory : DbProviderFactory
+            {
+                public override DbDataAdapter CreateDataAdapter() => new Adapter();
+            }
+
+            class Adapter : DbDataAdapter { }
+
+            class Command : DbCommand
+            {
+                readonly SqlParameterCollection parameters = new SqlCommand().Parameters;
+                public override string CommandText { get; set; }
+                public override int CommandTimeout { get; set; }
+                public override CommandType CommandType { get; set; }
+                public override bool DesignTimeVisible { get; set; }
+                public override UpdateRowSource UpdatedRowSource { get; set; }
+                protected override DbConnection DbConnection { get; set; }
+                protected override DbParameterCollection DbParameterCollection => parameters;
+                protected override DbTransaction DbTransaction { get; set; }
+                public override void Cancel() { }
+                public override void Prepare() { }
+                public override int ExecuteNonQuery() => throw new NotSupportedException();
+                public override object ExecuteScalar() => throw new NotSupportedException();
+                protected override DbParameter CreateDbParameter() => new SqlParameter();
+
+                protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+                {
+                    var connection = (CatalogConnection)DbConnection;
+                    connection.Parameters.Add(parameters);
+                    return connection.Answers.First(a => CommandText.Contains(a.Key)).Value.CreateDataReader();
+                }
+            }
+        }
+
+        [Fact]
+        public void EachServiceBrokerKindShowsItsOwnScript()
+        {
+            var finder = (MsSqlMetadataFinder)ConfigWindow.CreateMetadataFinder("SQL Azure");
+            var connection = new CatalogConnection();
+            finder._connection = connection;
+            connection.Answer("as broker", Table(new[] { "kind" }, new object[] { "SERVICE_QUEUE" }, new object[] { "SERVICE" }, new object[] { "SERVICE_MESSAGE_TYPE" }, new object[] { "SERVICE_CONTRACT" },
+                new object[] { "ROUTE" }, new object[] { "REMOTE_SERVICE_BINDING" }, new object[] { "SERVICE_BROKER_PRIORITY" }));
+            connection.Answer("FROM sys.service_queues", Table(new[] { "name", "max_readers", "activation_procedure", "user_name", "is_activation_enabled", "is_receive_enabled", "is_enqueue_enabled", "is_retention_enabled", "is_poison_message_handling_enabled" },
+                new object[] { "orders", (short)2, "[dbo].[take_order]", "dbo", true, true, true, false, true }));
+            connection.Answer("FROM sys.services", Table(new[] { "name", "queue_name", "contract_name" }, new object[] { "dbo.orders", "orders", "order_contract" }));
+            connection.Answer("FROM sys.service_message_types", Table(new[] { "name", "validation" }, new object[] { "dbo.orders", "X" }));
+            connection.Answer("FROM sys.service_contracts", Table(new[] { "name", "message_type_name", "is_sent_by_initiator", "is_sent_by_target" }, new object[] { "dbo.orders", "order_message", true, false }));
+            connection.Answer("FROM sys.routes", Table(new[] { "name", "remote_service_name", "broker_instance", "lifetime", "address", "mirror_address" }, new object[] { "dbo.orders", "far", DBNull.Value, DBNull.Value, "TCP://far:4022", DBNull.Value }));
+            connection.Answer("FROM sys.remote_service_bindings", Table(new[] { "name", "user_name", "remote_service_name", "is_anonymous_on" }, new object[] { "dbo.orders", "dbo", "far", false }));
+            connection.Answer("FROM sys.conversation_priorities", Table(new[] { "name", "contract_name", "service_name", "remote_service_name", "priority" }, new object[] { "dbo.orders", DBNull.Value, "orders", DBNull.Value, (byte)7 }));
+
+            var found = MetadataFinder.String2ObjectType("ROUTE");
+            Assert.Equal(string.Join(Environment.NewLine,
+                    "CREATE QUEUE [dbo.orders] WITH STATUS = ON, RETENTION = OFF, ACTIVATION (STATUS = ON, PROCEDURE_NAME = [dbo].[take_order], MAX_QUEUE_READERS = 2, EXECUTE AS N'dbo'), POISON_MESSAGE_HANDLING (STATUS = ON) ON [PRIMARY]",
+                    "CREATE SERVICE [dbo.orders] ON QUEUE orders ([order_contract])",
+                    "CREATE MESSAGE TYPE [dbo.orders] VALIDATION WELL_FORMED_XML",
+                    "CREATE CONTRACT [dbo.orders] (\t[order_message]  SENT BY INITIATOR)",
+                    "CREATE ROUTE [dbo.orders] WITH SERVICE_NAME = N'far', ADDRESS = N'TCP://far:4022', ",
+                    "CREATE REMOTE SERVICE BINDING [dbo.orders] TO SERVICE N'far' WITH USER = [dbo],  ANONYMOUS = OFF",
+                    "CREATE BROKER PRIORITY [dbo.orders] FOR CONVERSATION SET(\n  LOCAL_SERVICE_NAME = N'orders', \n  PRIORITY_LEVEL = 7)"),
+                finder.GetDefinition("dbo.orders", found));
+            Assert.Equal("dbo.orders", connection.Parameters[0]["name"].Value);
+
+            connection.Answers[0] = new KeyValuePair<string, DataTable>("as broker", Table(new[] { "kind" }));
+            Assert.Equal("", finder.GetDefinition("gone", found));
+        }
+
+        [Fact]
+        public void ObjectsWithoutAModuleReachTheirExtendedScripts()
+        {
+            var finder = ConfigWindow.CreateMetadataFinder("MSSQL");
+            var connection = new CatalogConnection();
+            finder._connection = connection;
+            connection.Answer("sys.sql_modules", Table(new[] { "definition" }));
+            connection.Answer("ret_param", Table(new[] { "Name", "DataType", "Length", "NumericPrecision", "NumericScale", "AssemblyName", "ClassName", "MethodName" },
+                new object[] { "to_upper", "nvarchar", 50, 0, 0, "text_tools", "Text", "ToUpper" }));
+            connection.Answer("param.is_output = 0", Table(new[] { "name", "DataType", "SystemType", "Length", "precision", "scale", "is_nullable", "has_default_value", "default_value" },
+                new object[] { "value", "nvarchar", "nvarchar", 50, 0, 0, true, false, DBNull.Value }));
+            connection.Answer("clmns", Table(new[] { "col_name" }));
+            connection.Answer("sys.trigger_events", Table(new[] { "Name", "TableName", "AssemblyName", "ClassName", "MethodName", "InsteadOf", "Insert", "Update", "Delete" },
+                new object[] { "audit", "orders", "audit_tools", "Audit", "Write", false, false, true, false }));
+
+            var nl = Environment.NewLine;
+            Assert.Equal("CREATE FUNCTION dbo.to_upper" + nl + "(@value NVARCHAR (50) NULL)" + nl + "RETURNS nvarchar (50)" + nl + "WITH EXECUTE AS CALLER AS EXTERNAL NAME text_tools.Text.ToUpper",
+                finder.GetDefinition("dbo.to_upper", MetadataFinder.String2ObjectType("FS")));
+            Assert.Equal("CREATE TRIGGER dbo.audit ON orders WITH EXECUTE AS CALLER AFTER UPDATE" + nl + "AS EXTERNAL NAME audit_tools.Audit.Write",
+                finder.GetDefinition("dbo.audit", MetadataFinder.String2ObjectType("TA")));
         }
 
         [Fact]

@@ -238,8 +238,8 @@ namespace SqlDynamite.Common
         }
 
         /// <summary>
-        /// The definition script of a found object. A procedure or trigger with no body text is
-        /// an extended one.
+        /// The definition script of a found object. A procedure, function or trigger with no body
+        /// text is an extended one.
         /// </summary>
         public string GetDefinition(string name, ObjectType type)
         {
@@ -257,7 +257,7 @@ namespace SqlDynamite.Common
             if (type.IsJob) return GetJobDefinition(name);
             if (type.IsReport) return GetReportDefinition(name);
             string text = string.Join("", GetTextColumns(name, type));
-            if (text.Length == 0 && type.IsProcedure) return GetExtendedProcedureDefinition(name);
+            if (text.Length == 0 && (type.IsProcedure || type.IsFunction)) return GetExtendedProcedureDefinition(name);
             if (text.Length == 0 && type.IsTrigger) return GetExtendedTriggerDefinition(name);
             return text;
         }

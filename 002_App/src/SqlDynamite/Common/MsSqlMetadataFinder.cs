@@ -287,20 +287,41 @@ namespace SqlDynamite.Common
             return ListModule.OfSeq(new[] { mshelpcolumns, mstablekeys, mstablechecks });
         }
 
+        /// <summary>
+        /// The Service Broker objects called name, each written by its own kind's script: the name
+        /// search lists them all as SERVICE_QUEUE, a queue with its schema and the others by name.
+        /// </summary>
+        private FSharpList<string> GetServiceBrokerDefinitions(string name)
+        {
+            var scripts = new Dictionary<string, Func<string, string>>
+            {
+                { "SERVICE_QUEUE", GetServiceQueueDefinition }, { "SERVICE", GetServiceDefinition }, { "SERVICE_MESSAGE_TYPE", GetServiceMessageTypeDefinition }, { "SERVICE_CONTRACT", GetServiceContractDefinition },
+                { "ROUTE", GetServiceRouteDefinition }, { "REMOTE_SERVICE_BINDING", GetRemoteServiceBinding }, { "SERVICE_BROKER_PRIORITY", GetBrokerPriority }
+            };
+            DataRowCollection kinds = CreateDataSet("select kind from (select 'SERVICE_QUEUE' as kind, (s.name + '.' + q.name) COLLATE DATABASE_DEFAULT as name from sys.service_queues q join sys.schemas s on s.schema_id = q.schema_id" +
+                                                    " union all select 'SERVICE', name COLLATE DATABASE_DEFAULT from sys.services union all select 'SERVICE_MESSAGE_TYPE', name COLLATE DATABASE_DEFAULT from sys.service_message_types" +
+                                                    " union all select 'SERVICE_CONTRACT', name COLLATE DATABASE_DEFAULT from sys.service_contracts union all select 'ROUTE', name COLLATE DATABASE_DEFAULT from sys.routes" +
+                                                    " union all select 'REMOTE_SERVICE_BINDING', name COLLATE DATABASE_DEFAULT from sys.remote_service_bindings union all select 'SERVICE_BROKER_PRIORITY', name COLLATE DATABASE_DEFAULT from sys.conversation_priorities) as broker" +
+                                                    " where name = " + Marker("name"), Parameter("name", name)).Tables[0].Rows;
+            return kinds.Count == 0 ? FSharpList<string>.Empty : ListModule.OfSeq(new[] { string.Join(Environment.NewLine, kinds.Cast<DataRow>().Select(kind => scripts[kind[0].ToString()](name))) });
+        }
+
         public override FSharpList<string> GetTextColumns(string name, ObjectType objtype)
         {
+            if (objtype.IsServiceQueue)
+                return GetServiceBrokerDefinitions(name);
             string[] nameParts = name.Split('.');
             string owner = nameParts[0];
             string orig_name = nameParts[1];
 
             // Reads the object's text from sys.sql_modules and returns it as a one-item list. An
-            // object with no module row throws on Rows[0].
+            // extended or CLR object has no module row, and its text is empty.
             string query =
                 "select definition from sys.sql_modules c, sys.objects o, sys.schemas s where o.schema_id = s.schema_id and s.name = '" +
                 Escape(owner) + "' and o.name = '" + Escape(orig_name) + "' and o.object_id = c.object_id";
 
-            DataSet dataSet = CreateDataSet(query.ToString());
-            return FSharpList<string>.Cons(dataSet.Tables[0].Rows[0][0].ToString(), FSharpList<string>.Empty);
+            DataRowCollection rows = CreateDataSet(query.ToString()).Tables[0].Rows;
+            return rows.Count == 0 ? FSharpList<string>.Empty : FSharpList<string>.Cons(rows[0][0].ToString(), FSharpList<string>.Empty);
         }
 
         public override string GetNameByTextColumns(string searchStr, FSharpList<ObjectType> types, bool caseSensitive)
