@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using App.Scripting;
 using IBM.Data.Informix;
 using Microsoft.FSharp.Collections;
@@ -47,6 +48,45 @@ namespace SqlDynamite.Tests
         }
 
         [Fact]
+        public void Db2ViewsTriggersAndSequencesAreLookedUpByTheOwnerTheirNamesCarry()
+        {
+            var finder = ConfigWindow.CreateMetadataFinder("DB2");
+            var connection = new CatalogConnection();
+            finder._connection = connection;
+            connection.Answer("SYSCAT", Table(new[] { "TEXT" }, new object[] { "create view app.v_items as select * from items" }));
+            Assert.Equal("create view app.v_items as select * from items", finder.GetDefinition("ALICE.V_ITEMS", ObjectType.VIEW));
+            finder.GetDefinition("ALICE.ITEMS_TOUCH", ObjectType.TRIGGER);
+            finder.GetDefinition("ALICE.ITEM_SEQ", ObjectType.SEQUENCE);
+            Assert.All(connection.Queries, query => Assert.Contains(" where OWNER = ? and ", query));
+            Assert.Equal(new[] { "ALICE", "ITEM_SEQ" }, connection.Parameters[2].Cast<System.Data.Common.DbParameter>().Select(p => p.Value));
+        }
+
+        [Fact]
+        public void InformixKeysIndexesAndSequencesFromTheCatalog()
+        {
+            var finder = ConfigWindow.CreateMetadataFinder("Informix");
+            var connection = new CatalogConnection();
+            finder._connection = connection;
+            string[] indexColumns = new[] { "idxname", "tabid", "idxtype", "clustered", "tabname" }.Concat(Enumerable.Range(1, 16).Select(i => "part" + i)).ToArray();
+            object[] Index(string name, int tabid, string type, string clustered, params int[] parts) =>
+                new object[] { name, tabid, type, clustered, tabid == 100 ? "orders" : "customer" }.Concat(Enumerable.Range(0, 16).Select(i => (object)(i < parts.Length ? parts[i] : 0))).ToArray();
+            string[] keyColumns = { "constrtype", "idxname", "tabname", "delrule", "ptabname", "pidxname" };
+            connection.Answer("sysconstraints|fk_orders_customer", Table(keyColumns, new object[] { "R", " r100_1", "orders", "C", "customer", " u101_1" }));
+            connection.Answer("sysconstraints|pk_customer", Table(keyColumns, new object[] { "P", " u101_1", "customer", DBNull.Value, DBNull.Value, DBNull.Value }));
+            connection.Answer("sysindexes|r100_1", Table(indexColumns, Index(" r100_1", 100, "D", " ", 2)));
+            connection.Answer("sysindexes|u101_1", Table(indexColumns, Index(" u101_1", 101, "U", " ", 1)));
+            connection.Answer("sysindexes|ix_orders_placed", Table(indexColumns, Index("ix_orders_placed", 100, "U", "C", 3, -2)));
+            connection.Answer("syscolumns|100", Table(new[] { "colno", "colname" }, new object[] { 1, "id" }, new object[] { 2, "customer_id" }, new object[] { 3, "placed" }));
+            connection.Answer("syscolumns|101", Table(new[] { "colno", "colname" }, new object[] { 1, "id" }));
+            connection.Answer("syssequences", Table(new[] { "inc_val", "start_val", "min_val", "max_val", "cycle" }, new object[] { 1, 100, 1, 999, "0" }));
+
+            Assert.Equal("ALTER TABLE orders ADD CONSTRAINT FOREIGN KEY (customer_id) REFERENCES customer (id) ON DELETE CASCADE CONSTRAINT fk_orders_customer;", finder.GetDefinition("fk_orders_customer", ObjectType.FOREIGN_KEY));
+            Assert.Equal("ALTER TABLE customer ADD CONSTRAINT PRIMARY KEY (id) CONSTRAINT pk_customer;", finder.GetDefinition("pk_customer", ObjectType.PRIMARY_KEY));
+            Assert.Equal("CREATE UNIQUE CLUSTER INDEX ix_orders_placed ON orders (placed, customer_id DESC);", finder.GetDefinition("ix_orders_placed", ObjectType.INDEX));
+            Assert.Equal("CREATE SEQUENCE order_seq INCREMENT BY 1 START WITH 100 MINVALUE 1 MAXVALUE 999 NOCYCLE;", finder.GetDefinition("order_seq", ObjectType.SEQUENCE));
+        }
+
+        [Fact]
         public void Informix()
         {
             var finder = (InformixMetadataFinder)ConfigWindow.CreateMetadataFinder("Informix");
@@ -77,6 +117,17 @@ namespace SqlDynamite.Tests
             Assert.Equal("CREATE TABLE public.items (\n\tid int NOT NULL IDENTITY,\n\tname varchar(80) NULL DEFAULT 'x',\n\tCONSTRAINT C_PRIMARY PRIMARY KEY (id)\n);",
                 finder.Compose("public.items", fields, Table(new[] { "key" }, new object[] { "CONSTRAINT C_PRIMARY PRIMARY KEY (id)" }), null));
             Assert.ThrowsAny<Exception>(() => finder.EstablishConnection(finder.MakeConnectionString("", "127.0.0.1:1", "vmart", "u", "p", false, ConnectionType.NET), ConnectionType.NET, "vmart"));
+        }
+
+        [Fact]
+        public void VerticaTypeIsWrittenWithItsCreationParameters()
+        {
+            var finder = ConfigWindow.CreateMetadataFinder("Vertica");
+            var connection = new CatalogConnection();
+            finder._connection = connection;
+            connection.Answer("V_CATALOG.TYPES|Numeric", Table(new[] { "type" }, new object[] { "Numeric(precision,scale)" }));
+            Assert.Equal("Numeric(precision,scale)", finder.GetDefinition("Numeric", ObjectType.TYPE));
+            Assert.Contains("from V_CATALOG.TYPES where type_name = ?", connection.Queries.Single());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Microsoft.FSharp.Collections;
 using SqlDynamite.Common;
 using SqlDynamiteX;
@@ -38,6 +39,17 @@ namespace SqlDynamite.Tests
             Assert.Contains(") where upper(column_name) like :search order by 2, 1", finder.GenerateSearchScript("id", false));
 
             Assert.ThrowsAny<Exception>(() => finder.EstablishConnection(finder.MakeConnectionString("", "127.0.0.1", "ORCL", "scott", "tiger", false, ConnectionType.NET), ConnectionType.NET, "ORCL"));
+        }
+
+        [Fact]
+        public void AJobIsTheSchedulerCallThatMakesIt()
+        {
+            var finder = ConfigWindow.CreateMetadataFinder("Oracle");
+            var connection = new CatalogConnection();
+            finder._connection = connection;
+            connection.Answer("all_scheduler_jobs|NIGHTLY", Table(new[] { "script" }, new object[] { "BEGIN\n  DBMS_SCHEDULER.CREATE_JOB(job_name => 'NIGHTLY');\nEND;\n/" }));
+            Assert.Equal("BEGIN\n  DBMS_SCHEDULER.CREATE_JOB(job_name => 'NIGHTLY');\nEND;\n/", finder.GetDefinition("NIGHTLY", MetadataFinder.String2ObjectType("JOB")));
+            Assert.EndsWith(" from all_scheduler_jobs where owner = user and job_name = :name", connection.Queries.Single());
         }
 
         [Fact]

@@ -127,9 +127,9 @@ namespace SqlDynamite.Common
         public override FSharpList<string> GetTextColumns(string name, ObjectType objtype)
         {
             if (objtype.IsView)
-                return FirstColumn("select TEXT from SYSCAT.VIEWS where VIEWSCHEMA = ? and VIEWNAME = ?", name);
+                return FirstColumn("select TEXT from SYSCAT.VIEWS where OWNER = ? and VIEWNAME = ?", name);
             if (objtype.IsTrigger)
-                return FirstColumn("select TEXT from SYSCAT.TRIGGERS where TRIGSCHEMA = ? and TRIGNAME = ?", name);
+                return FirstColumn("select TEXT from SYSCAT.TRIGGERS where OWNER = ? and TRIGNAME = ?", name);
             return FirstColumn("select TEXT from SYSCAT.ROUTINES where ROUTINESCHEMA = ? and ROUTINENAME = ? and ROUTINETYPE = '" + (objtype.IsFunction ? "F" : "P") + "'", name);
         }
 
@@ -159,7 +159,7 @@ namespace SqlDynamite.Common
         public override string GetSequenceDefinition(string sequenceName)
         {
             return string.Join("\n", FirstColumn("select 'CREATE SEQUENCE ' || TRIM(SEQSCHEMA) || '.' || SEQNAME || ' START WITH ' || START || ' INCREMENT BY ' || INCREMENT || ' MINVALUE ' || MINVALUE || ' MAXVALUE ' || MAXVALUE ||" +
-                " case CYCLE when 'Y' then ' CYCLE' else ' NO CYCLE' end || ';' from SYSCAT.SEQUENCES where SEQSCHEMA = ? and SEQNAME = ?", sequenceName));
+                " case CYCLE when 'Y' then ' CYCLE' else ' NO CYCLE' end || ';' from SYSCAT.SEQUENCES where OWNER = ? and SEQNAME = ?", sequenceName));
         }
 
         /// <summary>

@@ -129,6 +129,54 @@ namespace SqlDynamite.Common
             return ("CREATE TABLE " + tablename + " (" + string.Concat(columns)).TrimEnd(',') + "\n);";
         }
 
+        /// <summary>
+        /// The index idxname with its table's name: sysindexes keeps the numbers of its columns in
+        /// part1 to part16, a descending one negative.
+        /// </summary>
+        private DataRow[] Indexes(string idxname)
+        {
+            return CreateDataSet("select i.*, t.tabname from sysindexes i join systables t on t.tabid = i.tabid where i.idxname = ?", Parameter(idxname)).Tables[0].Rows.Cast<DataRow>().ToArray();
+        }
+
+        private string IndexColumns(DataRow index)
+        {
+            Dictionary<int, string> names = CreateDataSet("select colno, colname from syscolumns where tabid = ?", Parameter(index["tabid"])).Tables[0].Rows.Cast<DataRow>()
+                .ToDictionary(c => Convert.ToInt32(c[0]), c => c[1].ToString().Trim());
+            return string.Join(", ", Enumerable.Range(1, 16).Select(i => Convert.ToInt32(index["part" + i])).Where(part => part != 0).Select(part => names[Math.Abs(part)] + (part < 0 ? " DESC" : "")));
+        }
+
+        private string KeyDefinition(string constraintName)
+        {
+            DataTable keys = CreateDataSet("select c.constrtype, c.idxname, t.tabname, r.delrule, p.tabname as ptabname, pc.idxname as pidxname from sysconstraints c join systables t on t.tabid = c.tabid" +
+                                           " left join sysreferences r on r.constrid = c.constrid left join sysconstraints pc on pc.constrid = r.primary left join systables p on p.tabid = r.ptabid where c.constrname = ?", Parameter(constraintName)).Tables[0];
+            return string.Join("\n", keys.Rows.Cast<DataRow>().Select(k => "ALTER TABLE " + k["tabname"].ToString().Trim() + " ADD CONSTRAINT " + (k["constrtype"].ToString() == "P" ? "PRIMARY" : "FOREIGN") + " KEY (" + string.Concat(Indexes(k["idxname"].ToString()).Select(IndexColumns)) + ")" +
+                (k["ptabname"] is DBNull ? "" : " REFERENCES " + k["ptabname"].ToString().Trim() + " (" + string.Concat(Indexes(k["pidxname"].ToString()).Select(IndexColumns)) + ")" + (k["delrule"].ToString() == "C" ? " ON DELETE CASCADE" : "")) +
+                " CONSTRAINT " + constraintName + ";"));
+        }
+
+        public override string GetPrimaryKeyDefinition(string constraintName)
+        {
+            return KeyDefinition(constraintName);
+        }
+
+        public override string GetForeignKeyDefinition(string constraintName)
+        {
+            return KeyDefinition(constraintName);
+        }
+
+        public override string GetIndexDefinition(string constraintName)
+        {
+            return string.Join("\n", Indexes(constraintName).Select(i => "CREATE " + (i["idxtype"].ToString().Trim() == "U" ? "UNIQUE " : "") + (i["clustered"].ToString().Trim() == "C" ? "CLUSTER " : "") +
+                                                                            "INDEX " + constraintName + " ON " + i["tabname"].ToString().Trim() + " (" + IndexColumns(i) + ");"));
+        }
+
+        public override string GetSequenceDefinition(string sequenceName)
+        {
+            DataTable sequences = CreateDataSet("select s.* from syssequences s join systables t on t.tabid = s.tabid where t.tabname = ?", Parameter(sequenceName)).Tables[0];
+            return string.Join("\n", sequences.Rows.Cast<DataRow>().Select(q => "CREATE SEQUENCE " + sequenceName + " INCREMENT BY " + q["inc_val"] + " START WITH " + q["start_val"] + " MINVALUE " + q["min_val"] + " MAXVALUE " + q["max_val"] +
+                                                                               (q["cycle"].ToString().Trim() == "1" ? " CYCLE" : " NOCYCLE") + ";"));
+        }
+
         public override FSharpList<string> GetTextColumns(string name, ObjectType objtype)
         {
             if (objtype.IsView)

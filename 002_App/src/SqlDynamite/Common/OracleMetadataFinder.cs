@@ -208,6 +208,18 @@ namespace SqlDynamite.Common
                 .Rows.Cast<DataRow>().Select(r => r[0].ToString()));
         }
 
+        /// <summary>
+        /// A scheduler job as the DBMS_SCHEDULER.CREATE_JOB call that makes it: its program, or its
+        /// type and action, its schedule and whether it is enabled.
+        /// </summary>
+        public override string GetJobDefinition(string jobName)
+        {
+            return string.Join("\n", Table("select 'BEGIN' || chr(10) || '  DBMS_SCHEDULER.CREATE_JOB(job_name => ''' || job_name || '''' ||" +
+                " nvl2(program_name, ', program_name => ''' || program_owner || '.' || program_name || '''', ', job_type => ''' || job_type || ''', job_action => ''' || replace(job_action, '''', '''''') || '''') ||" +
+                " nvl2(schedule_name, ', schedule_name => ''' || schedule_owner || '.' || schedule_name || '''', nvl2(repeat_interval, ', repeat_interval => ''' || repeat_interval || '''', '')) ||" +
+                " ', enabled => ' || enabled || ');' || chr(10) || 'END;' || chr(10) || '/' from all_scheduler_jobs where owner = user and job_name = " + Marker("name"), jobName).Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+        }
+
         public override string GetTypeDefinition(string typeName)
         {
             return string.Concat(GetTextColumns(typeName, ObjectType.TYPE));

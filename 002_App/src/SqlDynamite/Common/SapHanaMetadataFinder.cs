@@ -137,6 +137,24 @@ namespace SqlDynamite.Common
                 " from SYS.INDEX_COLUMNS where SCHEMA_NAME = CURRENT_SCHEMA and INDEX_NAME = ? group by INDEX_NAME, TABLE_NAME", constraintName));
         }
 
+        public override string GetPrimaryKeyDefinition(string constraintName)
+        {
+            return string.Join("\n", FirstColumn("select 'ALTER TABLE ' || TABLE_NAME || ' ADD CONSTRAINT ' || CONSTRAINT_NAME || ' PRIMARY KEY (' || STRING_AGG(COLUMN_NAME, ', ' order by POSITION) || ')'" +
+                " from SYS.CONSTRAINTS where SCHEMA_NAME = CURRENT_SCHEMA and IS_PRIMARY_KEY = 'TRUE' and CONSTRAINT_NAME = ? group by TABLE_NAME, CONSTRAINT_NAME", constraintName));
+        }
+
+        public override string GetForeignKeyDefinition(string constraintName)
+        {
+            return string.Join("\n", FirstColumn("select 'ALTER TABLE ' || TABLE_NAME || ' ADD CONSTRAINT ' || CONSTRAINT_NAME || ' FOREIGN KEY (' || STRING_AGG(COLUMN_NAME, ', ' order by POSITION) || ') REFERENCES ' ||" +
+                " REFERENCED_SCHEMA_NAME || '.' || REFERENCED_TABLE_NAME || ' (' || STRING_AGG(REFERENCED_COLUMN_NAME, ', ' order by POSITION) || ') ON UPDATE ' || UPDATE_RULE || ' ON DELETE ' || DELETE_RULE from SYS.REFERENTIAL_CONSTRAINTS" +
+                " where SCHEMA_NAME = CURRENT_SCHEMA and CONSTRAINT_NAME = ? group by TABLE_NAME, CONSTRAINT_NAME, REFERENCED_SCHEMA_NAME, REFERENCED_TABLE_NAME, UPDATE_RULE, DELETE_RULE", constraintName));
+        }
+
+        public override string GetSynonymDefinition(string synonymName)
+        {
+            return string.Concat(FirstColumn("select 'CREATE SYNONYM ' || SYNONYM_NAME || ' FOR ' || OBJECT_SCHEMA || '.' || OBJECT_NAME from SYS.SYNONYMS where SCHEMA_NAME = CURRENT_SCHEMA and SYNONYM_NAME = ?", synonymName));
+        }
+
         public override string GetSequenceDefinition(string sequenceName)
         {
             return string.Concat(FirstColumn("select 'CREATE SEQUENCE ' || SEQUENCE_NAME || ' START WITH ' || START_NUMBER || ' INCREMENT BY ' || INCREMENT_BY || ' MINVALUE ' || MIN_VALUE || ' MAXVALUE ' || MAX_VALUE ||" +

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
+using System.Linq;
 using Advantage.Data.Provider;
 using App.DataAccess;
 using Microsoft.FSharp.Collections;
@@ -113,7 +115,40 @@ namespace SqlDynamite.Common
                 return FirstColumn("select Trig_Container from SYSTEM.TRIGGERS where Name = ?", name);
             if (objtype.IsFunction)
                 return FirstColumn("select Implementation from SYSTEM.FUNCTIONS where Name = ?", name);
+            if (objtype.IsPackage)
+                return ListModule.OfSeq(new[] { string.Join("\n", FirstColumn("select Name from SYSTEM.PACKAGES where Name = ?", name).Select(p => "CREATE PACKAGE " + p + ";")
+                                                                      .Concat(FirstColumn("select Implementation from SYSTEM.FUNCTIONS where Package = ?", name))) });
             return FirstColumn("select SQL_Script from SYSTEM.STOREDPROCEDURES where Name = ?", name);
+        }
+
+        private IEnumerable<DataRow> Rows(string query, string name)
+        {
+            return CreateDataSet(query, Parameter(name)).Tables[0].Rows.Cast<DataRow>();
+        }
+
+        /// <summary>
+        /// A referential integrity rule, made by the procedure that Advantage keeps for it: its
+        /// parent and child tables, the child's index and the update and delete rules.
+        /// </summary>
+        public override string GetForeignKeyDefinition(string constraintName)
+        {
+            return string.Join("\n", Rows("select Name, RI_Primary_Table, RI_Foreign_Table, RI_Foreign_Index, RI_UpdateRule, RI_DeleteRule from SYSTEM.RELATIONS where Name = ?", constraintName)
+                .Select(r => "EXECUTE PROCEDURE sp_CreateReferentialIntegrity('" + r["Name"] + "', '" + r["RI_Primary_Table"] + "', '" + r["RI_Foreign_Table"] + "', '" + r["RI_Foreign_Index"] + "', " +
+                             r["RI_UpdateRule"] + ", " + r["RI_DeleteRule"] + ", NULL, NULL, NULL);"));
+        }
+
+        /// <summary>
+        /// An index from its expression, whose columns are separated by semicolons; option 1 is
+        /// unique and 8 descending.
+        /// </summary>
+        public override string GetIndexDefinition(string constraintName)
+        {
+            return string.Join("\n", Rows("select Name, Parent, Index_Options, Index_Expression from SYSTEM.INDEXES where Name = ?", constraintName).Select(i =>
+            {
+                int options = Convert.ToInt32(i["Index_Options"]);
+                IEnumerable<string> columns = i["Index_Expression"].ToString().Split(';').Select(c => c.Trim() + ((options & 8) != 0 ? " DESC" : ""));
+                return "CREATE " + ((options & 1) != 0 ? "UNIQUE " : "") + "INDEX " + i["Name"] + " ON " + i["Parent"] + " (" + string.Join(", ", columns) + ");";
+            }));
         }
     }
 }

@@ -81,12 +81,13 @@ namespace SqlDynamite.Common
                 objects += " union all select type_name, 'TYPE' from SYS.SYSUSERTYPE";
             if (ListModule.Exists(new ScriptGenerator.IsJobObject(), types))
                 objects += " union all select event_name, 'JOB' from SYS.SYSEVENT";
-            return "select name, type from (" + objects + ") as objects where " + Like("name", caseSensitive) + " order by 2, 1";
+            // Here a function's type is F, which other servers give a foreign key.
+            return "select name, case trim(type) when 'F' then 'FUNCTION' else type end as type from (" + objects + ") as objects where " + Like("name", caseSensitive) + " order by 2, 1";
         }
 
         public override string GetNameByTextColumns(string searchStr, FSharpList<ObjectType> types, bool caseSensitive)
         {
-            return "select distinct o.name, o.type from dbo.sysobjects o join dbo.syscomments c on c.id = o.id where o.type in (null" +
+            return "select distinct o.name, case trim(o.type) when 'F' then 'FUNCTION' else o.type end as type from dbo.sysobjects o join dbo.syscomments c on c.id = o.id where o.type in (null" +
                    string.Concat(new ScriptGenerator.TypeCodeListBuilder(types).Invoke(types.Length, FSharpList<string>.Empty)) + ") and " + Like("c.text", caseSensitive) + " order by 2, 1";
         }
 
@@ -123,6 +124,42 @@ namespace SqlDynamite.Common
         public override string GetSequenceDefinition(string sequenceName)
         {
             return string.Join("\n", FirstColumn("select 'CREATE SEQUENCE ' || sequence_name || ' START WITH ' || start_with || ' INCREMENT BY ' || increment_by || ' MINVALUE ' || min_value || ' MAXVALUE ' || max_value || ';' from SYS.SYSSEQUENCE where sequence_name = ?", sequenceName));
+        }
+
+        /// <summary>
+        /// A primary key, unique constraint or foreign key, by its constraint or index name, with
+        /// the columns of its index and, for a foreign key, the table and columns it refers to.
+        /// </summary>
+        private string KeyDefinition(string constraintName)
+        {
+            const string columns = "(select list(col.column_name, ', ' order by ic.sequence) from SYS.SYSIDXCOL ic join SYS.SYSTABCOL col on col.table_id = {0} and col.column_id = ic.{1} where ic.table_id = i.table_id and ic.index_id = i.index_id)";
+            DataTable keys = Table("select c.constraint_name, c.constraint_type, t.table_name, " + string.Format(columns, "ic.table_id", "column_id") + " as columns, p.table_name as primary_table, " + string.Format(columns, "f.primary_table_id", "primary_column_id") + " as primary_columns" +
+                                   " from SYS.SYSCONSTRAINT c join SYS.SYSIDX i on i.object_id = c.ref_object_id join SYS.SYSTAB t on t.table_id = i.table_id left join SYS.SYSFKEY f on f.foreign_table_id = i.table_id and f.foreign_index_id = i.index_id" +
+                                   " left join SYS.SYSTAB p on p.table_id = f.primary_table_id where ? in (c.constraint_name, i.index_name)", constraintName);
+            return string.Join("\n", keys.Rows.Cast<DataRow>().Select(k => "ALTER TABLE " + k["table_name"] + " ADD CONSTRAINT " + k["constraint_name"] + " " +
+                (k["constraint_type"].ToString() == "P" ? "PRIMARY KEY" : k["constraint_type"].ToString() == "U" ? "UNIQUE" : "FOREIGN KEY") + " (" + k["columns"] + ")" +
+                (k["primary_table"] is DBNull ? "" : " REFERENCES " + k["primary_table"] + " (" + k["primary_columns"] + ")") + ";"));
+        }
+
+        public override string GetPrimaryKeyDefinition(string constraintName)
+        {
+            return KeyDefinition(constraintName);
+        }
+
+        public override string GetForeignKeyDefinition(string constraintName)
+        {
+            return KeyDefinition(constraintName);
+        }
+
+        public override string GetIndexDefinition(string constraintName)
+        {
+            return KeyDefinition(constraintName);
+        }
+
+        public override string GetTypeDefinition(string typeName)
+        {
+            return string.Join("\n", FirstColumn("select 'CREATE DOMAIN ' || type_name || ' ' || base_type_str || case nulls when 'N' then ' NOT NULL' when 'Y' then ' NULL' else '' end ||" +
+                                                 " coalesce(' DEFAULT ' || \"default\", '') || coalesce(' CHECK (' || \"check\" || ')', '') || ';' from SYS.SYSUSERTYPE where type_name = ?", typeName));
         }
 
         public override string GetJobDefinition(string jobName)

@@ -129,9 +129,17 @@ namespace SqlDynamite.Common
             return ListModule.OfSeq(new[] { string.Concat(Table("select c.text from syscomments c join sysobjects o on o.id = c.id where o.name = ? order by c.number, c.colid2, c.colid", name).Rows.Cast<DataRow>().Select(r => r[0].ToString())) });
         }
 
+        /// <summary>
+        /// A foreign key from sysreferences, which keeps the numbers of its keycnt columns and of
+        /// the referenced ones in fokey1 to fokey16 and refkey1 to refkey16.
+        /// </summary>
         public override string GetForeignKeyDefinition(string constraintName)
         {
-            return string.Concat(GetTextColumns(constraintName, ObjectType.FOREIGN_KEY));
+            DataTable keys = Table("select object_name(r.tableid) as table_name, object_name(r.reftabid) as referenced_table, r.keycnt" +
+                                   string.Concat(Enumerable.Range(1, 16).Select(i => ", col_name(r.tableid, r.fokey" + i + ") as f" + i + ", col_name(r.reftabid, r.refkey" + i + ") as r" + i)) +
+                                   " from sysreferences r join sysobjects o on o.id = r.constrid where o.name = ?", constraintName);
+            Func<DataRow, string, string> columns = (k, prefix) => string.Join(", ", Enumerable.Range(1, Convert.ToInt32(k["keycnt"])).Select(i => k[prefix + i]));
+            return string.Join("\n", keys.Rows.Cast<DataRow>().Select(k => "ALTER TABLE " + k["table_name"] + " ADD CONSTRAINT " + constraintName + " FOREIGN KEY (" + columns(k, "f") + ") REFERENCES " + k["referenced_table"] + " (" + columns(k, "r") + ")"));
         }
 
         public override string GetIndexDefinition(string constraintName)

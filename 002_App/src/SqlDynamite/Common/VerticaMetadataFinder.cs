@@ -141,6 +141,16 @@ namespace SqlDynamite.Common
             return KeyDefinition(constraintName);
         }
 
+        /// <summary>
+        /// Vertica's types are its own, with no CREATE script: a type is written as a column takes
+        /// it, with the parameters it is created with.
+        /// </summary>
+        public override string GetTypeDefinition(string typeName)
+        {
+            DataTable table = CreateDataSet("select type_name || case when coalesce(creation_parameters, '') = '' then '' else '(' || creation_parameters || ')' end from V_CATALOG.TYPES where type_name = ?", Parameter(typeName)).Tables[0];
+            return string.Join("\n", new CatalogScripts.ColumnNameAccumulator(table).Invoke(table.Rows.Count, FSharpList<string>.Empty));
+        }
+
         public override string GetSequenceDefinition(string sequenceName)
         {
             return string.Join("\n", FirstColumn("select 'CREATE SEQUENCE ' || sequence_schema || '.' || sequence_name || ' INCREMENT BY ' || increment_by || ' MINVALUE ' || minimum || ' MAXVALUE ' || maximum || ' START ' || current_value ||" +
