@@ -1,69 +1,26 @@
 // A plain stand-in for SAP's HANA .NET provider, which SqlDynamite's SapHanaMetadataFinder calls: only its
 // connection. No HANA server, file engine or client can be had here and the stand-in reads
 // no database: opening checks a file that isn't there, or the server's port (Server), and fails as the provider does when neither answers; otherwise it says it can't.
-using System;
-using System.Data;
 using System.Data.Common;
-using System.IO;
-using System.Net.Sockets;
+using Stubs;
 
 namespace Sap.Data.Hana
 {
-    public class HanaConnection : DbConnection
+    public class HanaConnection : StandInConnection
     {
-        public HanaConnection(string connectionString)
+        public HanaConnection(string connectionString) : base(connectionString)
         {
-            ConnectionString = connectionString;
         }
-
-        public override string ConnectionString { get; set; }
-
-        public override string Database => "";
-
-        public override string DataSource => "";
-
-        public override string ServerVersion => "";
-
-        public override ConnectionState State => ConnectionState.Closed;
 
         public override void Open()
         {
-            var fields = new DbConnectionStringBuilder { ConnectionString = ConnectionString };
-            if (fields.TryGetValue("Server", out object h) && h.ToString() != "")
-            {
-                // The server may end in ":port".
-                string[] hostPort = h.ToString().Split(':');
-                int port = hostPort.Length > 1 ? int.Parse(hostPort[1]) : fields.TryGetValue("Port", out object p) ? int.Parse(p.ToString()) : 30015;
-                try
-                {
-                    using (var client = new TcpClient())
-                        client.Connect(hostPort[0], port);
-                }
-                catch (SocketException e)
-                {
-                    throw new HanaException("Unable to connect to the HANA server " + hostPort[0] + ":" + port + ": " + e.Message);
-                }
-            }
-            throw new HanaException("This stand-in of the HANA provider can't open a database.");
+            CheckServer("Server", 30015, "the HANA server");
+            throw Error("This stand-in of the HANA provider can't open a database.");
         }
 
-        public override void Close()
+        protected override DbException Error(string message)
         {
-        }
-
-        public override void ChangeDatabase(string databaseName)
-        {
-            throw new NotSupportedException();
-        }
-
-        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
-        {
-            throw new NotSupportedException();
-        }
-
-        protected override DbCommand CreateDbCommand()
-        {
-            throw new NotSupportedException();
+            return new HanaException(message);
         }
     }
 

@@ -2,64 +2,29 @@
 // connection. No Vertica server or client can be had here and the stand-in speaks no protocol:
 // opening tries the server's port (Host and Port) and fails as the provider does when no
 // server answers.
-using System;
-using System.Data;
 using System.Data.Common;
-using System.Net.Sockets;
+using Stubs;
 
 namespace Vertica.Data.VerticaClient
 {
-    public class VerticaConnection : DbConnection
+    public class VerticaConnection : StandInConnection
     {
-        public VerticaConnection(string connectionString)
+        public VerticaConnection(string connectionString) : base(connectionString)
         {
-            ConnectionString = connectionString;
         }
-
-        public override string ConnectionString { get; set; }
-
-        public override string Database => "";
-
-        public override string DataSource => "";
-
-        public override string ServerVersion => "";
-
-        public override ConnectionState State => ConnectionState.Closed;
 
         public override void Open()
         {
-            var fields = new DbConnectionStringBuilder { ConnectionString = ConnectionString };
+            DbConnectionStringBuilder fields = Fields;
             string host = fields.TryGetValue("Host", out object h) ? h.ToString() : "localhost";
             int port = fields.TryGetValue("Port", out object p) && int.TryParse(p.ToString(), out int number) ? number : 5433;
-            try
-            {
-                using (var client = new TcpClient())
-                    client.Connect(host, port);
-            }
-            catch (SocketException e)
-            {
-                throw new VerticaException("Unable to connect to Vertica server " + host + ":" + port + ": " + e.Message);
-            }
-            throw new VerticaException("Unable to connect to Vertica server " + host + ":" + port + ": this stand-in of the provider speaks no protocol.");
+            CheckPort(host, port, "Vertica server");
+            throw Error("Unable to connect to Vertica server " + host + ":" + port + ": this stand-in of the provider speaks no protocol.");
         }
 
-        public override void Close()
+        protected override DbException Error(string message)
         {
-        }
-
-        public override void ChangeDatabase(string databaseName)
-        {
-            throw new NotSupportedException();
-        }
-
-        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
-        {
-            throw new NotSupportedException();
-        }
-
-        protected override DbCommand CreateDbCommand()
-        {
-            throw new NotSupportedException();
+            return new VerticaException(message);
         }
     }
 
