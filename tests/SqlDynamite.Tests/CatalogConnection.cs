@@ -17,6 +17,19 @@ namespace SqlDynamite.Tests
         public readonly List<string> Queries = new List<string>();
         public readonly List<DbParameterCollection> Parameters = new List<DbParameterCollection>();
         public void Answer(string key, DataTable table) => Answers.Add(new KeyValuePair<string, DataTable>(key, table));
+
+        /// <summary>
+        /// A table of catalog rows, its columns untyped.
+        /// </summary>
+        public static DataTable Table(string[] columns, params object[][] rows)
+        {
+            var table = new DataTable();
+            foreach (var column in columns)
+                table.Columns.Add(column, typeof(object));
+            foreach (var row in rows)
+                table.Rows.Add(row);
+            return table;
+        }
         public override string ConnectionString { get; set; }
         public override string Database => "shop";
         public override string DataSource => "";

@@ -7,6 +7,7 @@ using Microsoft.FSharp.Collections;
 using SqlDynamite.Common;
 using SqlDynamiteX;
 using Xunit;
+using static SqlDynamite.Tests.CatalogConnection;
 
 namespace SqlDynamite.Tests
 {
@@ -17,16 +18,6 @@ namespace SqlDynamite.Tests
     /// </summary>
     public class CatalogFinderTests
     {
-        static DataTable Table(string[] columns, params object[][] rows)
-        {
-            var table = new DataTable();
-            foreach (var column in columns)
-                table.Columns.Add(column, typeof(object));
-            foreach (var row in rows)
-                table.Rows.Add(row);
-            return table;
-        }
-
         static FSharpList<ObjectType> Kinds(params ObjectType[] kinds) => ListModule.OfSeq(kinds);
 
         [Fact]

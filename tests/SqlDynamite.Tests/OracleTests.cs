@@ -5,6 +5,7 @@ using Microsoft.FSharp.Collections;
 using SqlDynamite.Common;
 using SqlDynamiteX;
 using Xunit;
+using static SqlDynamite.Tests.CatalogConnection;
 
 namespace SqlDynamite.Tests
 {
@@ -14,16 +15,6 @@ namespace SqlDynamite.Tests
     /// </summary>
     public class OracleTests
     {
-        static DataTable Table(string[] columns, params object[][] rows)
-        {
-            var table = new DataTable();
-            foreach (var column in columns)
-                table.Columns.Add(column, typeof(object));
-            foreach (var row in rows)
-                table.Rows.Add(row);
-            return table;
-        }
-
         [Fact]
         public void ConnectionStringsSearchesAndAClientThatIsNotThere()
         {

@@ -5,6 +5,7 @@ using Microsoft.FSharp.Collections;
 using SqlDynamite.Common;
 using SqlDynamiteX;
 using Xunit;
+using static SqlDynamite.Tests.CatalogConnection;
 
 namespace SqlDynamite.Tests
 {
@@ -15,16 +16,6 @@ namespace SqlDynamite.Tests
     /// </summary>
     public class SapTests
     {
-        static DataTable Table(string[] columns, params object[][] rows)
-        {
-            var table = new DataTable();
-            foreach (var column in columns)
-                table.Columns.Add(column, typeof(object));
-            foreach (var row in rows)
-                table.Rows.Add(row);
-            return table;
-        }
-
         static FSharpList<ObjectType> Kinds(params ObjectType[] kinds) => ListModule.OfSeq(kinds);
 
         static string Missing => "/nonexistent/dynamite.db";
