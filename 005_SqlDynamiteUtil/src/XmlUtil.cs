@@ -162,10 +162,11 @@ namespace SqlDynamite.Util
                 {
                     newDefault = child;
                 }
-                else
+                else if (child.Attributes != null)
                 {
-                    // Other profiles are cleared while scanning. If no profile matches, the method
-                    // returns before writing, so the file stays unchanged.
+                    // Other profiles are cleared while scanning; a comment has no attributes. If
+                    // no profile matches, the method returns before writing, so the file stays
+                    // unchanged.
                     child.Attributes["Default"].InnerText = false.ToString();
                 }
             }
