@@ -86,7 +86,8 @@ namespace SqlDynamite.Tests
         {
             var dir = Path.Combine(ConfigHome, "oracle");
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "tnsping"), "#!/bin/sh\necho 'Used parameter files:'\necho '" + Path.Combine(dir, "sqlnet.ora") + "'\n");
+            // The last line reaches the pipe after tnsping itself has exited.
+            File.WriteAllText(Path.Combine(dir, "tnsping"), "#!/bin/sh\necho 'Used parameter files:'\n(sleep 1; echo '" + Path.Combine(dir, "sqlnet.ora") + "') &\n");
             System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "tnsping")).WaitForExit();
             File.WriteAllText(Path.Combine(dir, "tnsnames.ora"), "SALES =\n  (DESCRIPTION = (ADDRESS = (PROTOCOL = TCP)(HOST = db)(PORT = 1521)))\nHR.EXAMPLE=(DESCRIPTION=)\n");
             var path = Environment.GetEnvironmentVariable("PATH");

@@ -95,6 +95,7 @@ namespace SqlDynamite.Tests
         {
             var finder = Finder.Value;
             Assert.Empty(finder.FindByName("dyn_email", All, true));
+            Assert.DoesNotContain(Tuple.Create("DYN_ORDER_CUSTOMER_FK", ObjectType.PRIMARY_KEY), finder.FindByName("DYN_", All, true).Select(f => Tuple.Create(f.Item1, f.Item2)));
             Assert.Equal(new[] { Tuple.Create("DYN_EMAIL", ObjectType.TYPE) }, finder.FindByName("DYN_EMAIL", All, true).Select(f => Tuple.Create(f.Item1, f.Item2)));
             Assert.Empty(finder.FindByBody("INSERT INTO DYN_ORDER", All, true));
             Assert.Equal(new[] { "DYN_ADD_ORDER" }, finder.FindByBody("insert into dyn_order", All, true).Select(f => f.Item1));

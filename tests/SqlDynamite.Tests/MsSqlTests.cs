@@ -37,7 +37,7 @@ namespace SqlDynamite.Tests
                     "CREATE SERVICE [dbo.orders] ON QUEUE orders ([order_contract])",
                     "CREATE MESSAGE TYPE [dbo.orders] VALIDATION WELL_FORMED_XML",
                     "CREATE CONTRACT [dbo.orders] (\t[order_message]  SENT BY INITIATOR)",
-                    "CREATE ROUTE [dbo.orders] WITH SERVICE_NAME = N'far', ADDRESS = N'TCP://far:4022', ",
+                    "CREATE ROUTE [dbo.orders] WITH SERVICE_NAME = N'far', ADDRESS = N'TCP://far:4022'",
                     "CREATE REMOTE SERVICE BINDING [dbo.orders] TO SERVICE N'far' WITH USER = [dbo],  ANONYMOUS = OFF",
                     "CREATE BROKER PRIORITY [dbo.orders] FOR CONVERSATION SET(\n  LOCAL_SERVICE_NAME = N'orders', \n  PRIORITY_LEVEL = 7)"),
                 finder.GetDefinition("dbo.orders", found));
@@ -83,7 +83,7 @@ namespace SqlDynamite.Tests
                 new object[] { "PK_orders", "1", "PRIMARY", DBNull.Value, 1, "id", DBNull.Value },
                 new object[] { "FK_orders_customer", "3", DBNull.Value, "[dbo].[customer]", 1, "customer_id", "id" });
             var checks = Table(new[] { "name", "text" }, new object[] { "CK_total", "([total]>=(0))" });
-            Assert.Equal("CREATE TABLE dbo.orders (\n\tid int IDENTITY(1, 1) NOT NULL,\n\tname nvarchar (max) COLLATE Latin1_General_CI_AS NULL,\n\ttotal decimal AS ([price]*(2)),"
+            Assert.Equal("CREATE TABLE dbo.orders (\n\tid int IDENTITY(1, 1) NOT NULL,\n\tname nvarchar (max) COLLATE Latin1_General_CI_AS NULL,\n\ttotal AS ([price]*(2)),"
                          + "\n\t CONSTRAINT [PK_orders] PRIMARY KEY CLUSTERED\n\t(\n\t\t[id]\n\t)\n\tON [PRIMARY],"
                          + "\n\t CONSTRAINT [FK_orders_customer] FOREIGN KEY\n\t(\n\t\t[customer_id]\n\t)\n\tREFERENCES [customer] \n\t(\n\t\t[id]\n\t),"
                          + "\n\tCONSTRAINT [CK_total] CHECK ([total]>=(0))\n) ON [PRIMARY]\n",
@@ -93,7 +93,13 @@ namespace SqlDynamite.Tests
             var typeFields = Table(new[] { "col_name", "col_len", "col_prec", "col_scale", "col_null", "col_typename", "InPrimaryKey", "col_identity", "col_seed", "col_increment" },
                 new object[] { "id", 4, 10, 0, false, "int", true, true, 1, 1 },
                 new object[] { "code", 10, 0, 0, true, "varchar", false, false, 0, 0 });
-            Assert.Equal("CREATE TYPE dbo.ids AS TABLE (\n\tid int  IDENTITY(1, 1) NOT NULL,\n\tcode varchar (10) NULL\n\tPRIMARY KEY CLUSTERED\n\t(\n\t\tid\n\t)\n)", finder.ComposeTableType("dbo.ids", typeFields));
+            Assert.Equal("CREATE TYPE dbo.ids AS TABLE (\n\tid int  IDENTITY(1, 1) NOT NULL,\n\tcode varchar (10) NULL,\n\tPRIMARY KEY CLUSTERED\n\t(\n\t\tid\n\t)\n)", finder.ComposeTableType("dbo.ids", typeFields));
+
+            var connection = new CatalogConnection();
+            finder._connection = connection;
+            connection.Answer("inner join sys.types t", Table(new[] { "is_assembly_type", "is_table_type" }, new object[] { false, false }));
+            connection.Answer("sys.types AS st", Table(new[] { "col_len", "col_prec", "col_scale", "col_null", "col_typename" }, new object[] { 11, 0, 0, false, "varchar" }));
+            Assert.Equal("CREATE TYPE dbo.ssn FROM varchar (11)  NOT NULL", finder.GetDefinition("dbo.ssn", ObjectType.TYPE));
         }
 
         [Fact]

@@ -62,6 +62,11 @@ namespace SqlDynamite.Tests
             var fields = Table(new[] { "column_name", "domain", "domain_info", "nulls", "default" }, new object[] { "id", "4", "", "N", "autoincrement" }, new object[] { "name", "37", "40", "Y", "" });
             Assert.Equal("CREATE TABLE items (\n\tid INT  NOT NULL DEFAULT autoincrement,\n\tname VARCHAR (40) NULL\n)", finder.Compose("items", fields, null, null));
             Assert.Equal("select distinct t.table_name, 'TABLE' from syscolumn as c inner join systable as t on c.table_id = t.object_id where lower(c.column_name) like ? order by 2, 1", finder.GenerateSearchScript("x", false));
+            Assert.Equal("select table_name name, 'TABLE' from systable where lower(table_name) like '%x%' order by 2, 1", finder.GenerateNameScript("x", Kinds(ObjectType.TABLE), false));
+            var connection = new CatalogConnection();
+            finder._connection = connection;
+            connection.Answer("sysindex", Table(new[] { "table_name", "column_name", "primary_table_name", "primary_column_name" }, new object[] { "items", "maker_id", "maker", "id" }, new object[] { "items", "maker_region", "maker", "region" }));
+            Assert.Equal("FOREIGN KEY ON items (maker_id,maker_region) REFERENCES maker (id,region)", finder.GetDefinition("(FOREIGN) items_maker", ObjectType.FOREIGN_KEY));
             Assert.Contains("Specified database file not found", Assert.ThrowsAny<Exception>(() => finder.EstablishConnection(finder.MakeConnectionString("", "", Missing, "DBA", "sql", false, ConnectionType.NET), ConnectionType.NET, Missing)).Message);
         }
 

@@ -59,8 +59,8 @@ namespace DatabaseScripting
         int isComputed = (int)record["col_iscomputed"];
         string computedColText = isComputed == 1 ? "AS " + record["text1"].ToString().Trim() : "";
 
-        // colname already holds the type name, so a computed column reads "name type AS expr".
-        return colname + (isComputed == 1 ? computedColText : typeSize + collation + identity + nullability);
+        // colname holds the type name, so a computed column starts again from its name alone.
+        return isComputed == 1 ? "\n\t" + record["col_name"].ToString() + " " + computedColText : colname + typeSize + collation + identity + nullability;
       }
     }
 
@@ -349,12 +349,11 @@ namespace DatabaseScripting
       {
         while (n > 0)
         {
-          // Only rows flagged InPrimaryKey are listed. The comma test uses the row index, not the
-          // count of key rows, so a non-key last row leaves a trailing comma on the final key
-          // column.
+          // Only rows flagged InPrimaryKey are listed. Walking from the back, a key column takes a
+          // comma when a later key column is already in the list, so the list starts empty.
           if ((bool)fields.Rows[n - 1]["InPrimaryKey"])
           {
-            string name = fields.Rows[n - 1]["col_name"].ToString() + (n < fields.Rows.Count ? "," : "");
+            string name = fields.Rows[n - 1]["col_name"].ToString() + (acc.IsEmpty ? "" : ",");
             acc = FSharpList<string>.Cons(name, acc);
           }
           n--;

@@ -240,7 +240,7 @@ namespace DatabaseScripting
                     string columnName = this.rows[n - 1]["column_name"].ToString();
                     string order;
 
-                    if (string.Equals(this.rows[n - 1]["column_name"].ToString(), "A"))
+                    if (string.Equals(this.rows[n - 1]["order"].ToString(), "A"))
                     {
                         order = " ASC";
                     }

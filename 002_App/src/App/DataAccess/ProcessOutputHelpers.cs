@@ -204,13 +204,15 @@ namespace App.DataAccess
 
             /// <summary>
             /// Polls in one-second slices until the process exits; there is no overall timeout, so
-            /// a process that never exits blocks this call forever.
+            /// a process that never exits blocks this call forever. The parameterless wait then
+            /// returns once both redirected streams are drained.
             /// </summary>
             public override Unit Invoke(Unit unitVar)
             {
                 while (!Process.WaitForExit(1000))
                 {
                 }
+                Process.WaitForExit();
                 return null;
             }
         }

@@ -230,10 +230,12 @@ namespace App.Scripting
             {
                 // Polls in one-second slices and never times out, so a process that never exits
                 // blocks here forever. The timed WaitForExit overload can return before the
-                // asynchronous output and error handlers have seen their last lines.
+                // asynchronous output and error handlers have seen their last lines, so the
+                // parameterless one then waits for both streams to be drained.
                 while (!this.process.WaitForExit(1000))
                 {
                 }
+                this.process.WaitForExit();
                 return null;
             }
         }

@@ -119,9 +119,8 @@ namespace SqlDynamite.Common
             bool b3 = types.Any(x => x.Equals(ObjectType.FUNCTION) || x.Equals(ObjectType.PROCEDURE));
 
             string q5;
-            // Index, key and constraint rows are added when any object type is requested, so table
-            // names and index names are both searched in that case.
-            if (b1 || b2 || b3)
+            // Index, key and constraint rows are added only when a key or index type is requested.
+            if (b2)
             {
                 string indexQuery = "select case when index_name = 'primary' then '(PRIMARY) ' + table_name when i.type = 'foreign' then '(FOREIGN) ' + index_name else index_name end as name, case when type = 'foreign' then 'FOREIGN_KEY' when type = 'primary' then 'PRIMARY_KEY' else 'INDEX' end as type from sysindex as i inner join systable as t on i.table_id = t.object_id";
                 q5 = caseSensitive
@@ -143,12 +142,14 @@ namespace SqlDynamite.Common
             // the catalog lookup sees the bare index name.
             string indexName = constraintName.Replace("(FOREIGN) ", "");
 
-            string cmdtext = string.Format(@"select distinct t.table_name, c.column_name, t2.table_name as primary_table_name
+            string cmdtext = string.Format(@"select distinct t.table_name, c.column_name, t2.table_name as primary_table_name, c2.column_name as primary_column_name
         from sysindex as i
         inner join sysixcol as ix on i.object_id = ix.index_id
         inner join syscolumn as c on ix.column_id = c.object_id and c.table_id = i.table_id
         inner join systable as t on i.table_id = t.object_id and c.table_id = t.object_id and ix.table_id = t.object_id
         inner join systable as t2 on i.primary_table_id = t2.object_id
+        inner join sysixcol as ix2 on ix2.table_id = i.primary_table_id and ix2.index_id = i.primary_index_id and ix2.sequence = ix.sequence
+        inner join syscolumn as c2 on ix2.column_id = c2.object_id and c2.table_id = i.primary_table_id
         where i.index_name = '{0}' order by ix.sequence", EscapeLiteral(indexName)).Replace("\r\n", "\n");
 
             DataRowCollection rows = CreateDataSet(cmdtext).Tables[0].Rows;
@@ -158,9 +159,8 @@ namespace SqlDynamite.Common
             string primaryTableName = rows[0][2].ToString();
             string columns = JoinColumn(rows, "column_name");
 
-            // The same column list is written on both sides of REFERENCES, so the referenced
-            // columns are taken to share the names of the referencing ones.
-            return "FOREIGN KEY ON " + tableName + " (" + columns + ") REFERENCES " + primaryTableName + " (" + columns + ")";
+            // Each referenced column is the primary index's column at the same sequence.
+            return "FOREIGN KEY ON " + tableName + " (" + columns + ") REFERENCES " + primaryTableName + " (" + JoinColumn(rows, "primary_column_name") + ")";
         }
 
         public override string GetPrimaryKeyDefinition(string constraintName)

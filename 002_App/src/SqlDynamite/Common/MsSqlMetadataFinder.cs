@@ -220,14 +220,14 @@ namespace SqlDynamite.Common
             // Column lines with their identity, through the ScriptHelpers closures.
             string columns = string.Concat(new ScriptHelpers.FieldDefinitionList(fields, new ScriptHelpers.IdentityColumnDefinition()).Invoke(fields.Rows.Count, FSharpList<string>.Empty));
 
-            // Primary-key columns collect as "a,b"; a trailing comma is trimmed. With no key
-            // columns, the PRIMARY KEY block is left out.
-            string keyString = string.Concat(new ScriptHelpers.PrimaryKeyColumnList(fields).Invoke(fields.Rows.Count, FSharpList<string>.Empty)).TrimEnd(',');
+            // Primary-key columns collect as "a,b". With no key columns, the PRIMARY KEY block is
+            // left out; else a comma parts it from the last column.
+            string keyString = string.Concat(new ScriptHelpers.PrimaryKeyColumnList(fields).Invoke(fields.Rows.Count, FSharpList<string>.Empty));
 
             string constraint_string =
                 keyString.Length == 0
                     ? ""
-                    : "\n\tPRIMARY KEY CLUSTERED\n\t(\n\t\t" + keyString + "\n\t)\n";
+                    : ",\n\tPRIMARY KEY CLUSTERED\n\t(\n\t\t" + keyString + "\n\t)\n";
 
             return front + columns + constraint_string + ")";
         }
@@ -725,7 +725,7 @@ namespace SqlDynamite.Common
                             break;
                     }
                     string cNull = (bool)row["col_null"] ? " NULL" : " NOT NULL";
-                    return "CREATE " + typeName + " FROM " + row["col_typename"].ToString() + cLen.Replace("-1", "max") + cNull;
+                    return "CREATE TYPE " + typeName + " FROM " + row["col_typename"].ToString() + cLen.Replace("-1", "max") + cNull;
                 }
                 else
                 {
@@ -1184,7 +1184,8 @@ namespace SqlDynamite.Common
                     ? ""
                     : "MIRROR_ADDRESS = N'" + mirrorAddress.ToString().Trim() + "'";
 
-            return "CREATE ROUTE [" + serviceRouteName + "] WITH " + remoteServiceClause + brokerInstanceClause + liftimeClause + addressClause + mirrorAddressClause;
+            // Each clause but the mirror address ends in ", ", which the last clause written drops.
+            return "CREATE ROUTE [" + serviceRouteName + "] WITH " + (remoteServiceClause + brokerInstanceClause + liftimeClause + addressClause + mirrorAddressClause).TrimEnd(',', ' ');
         }
 
         public string GetRemoteServiceBinding(string remoteServiceBindingName)

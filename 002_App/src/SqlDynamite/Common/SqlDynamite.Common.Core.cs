@@ -99,11 +99,13 @@ namespace SqlDynamite.Common
         var details = new BsonDocument();
         var filter = new BsonDocumentFilterDefinition<BsonDocument>(details);
 
-        var cursor = collection.Find(filter).ToCursor();
-        // Only the first batch of stored functions is searched.
-        cursor.MoveNext();
-        var datum = cursor.Current;
-        return SeqModule.ToList<string>(new CollectionScriptSource(col2, datum, null, 0, null));
+        using (var cursor = collection.Find(filter).ToCursor())
+        {
+          // Only the first batch of stored functions is searched.
+          cursor.MoveNext();
+          var datum = cursor.Current;
+          return SeqModule.ToList<string>(new CollectionScriptSource(col2, datum, null, 0, null));
+        }
       }
       else if (objtype.IsTable)
         return FSharpList<string>.Cons(this.Compose(name, null, null, null), FSharpList<string>.Empty);
