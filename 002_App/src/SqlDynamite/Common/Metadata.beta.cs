@@ -114,9 +114,7 @@ namespace SqlDynamite.Common
             // Closes the LIKE pattern opened in q1, giving a contains match such as '%abc%'.
             string q4 = "%'";
 
-            bool b1 = types.Any(x => x.Equals(ObjectType.TABLE));
             bool b2 = types.Any(x => x.Equals(ObjectType.PRIMARY_KEY) || x.Equals(ObjectType.FOREIGN_KEY) || x.Equals(ObjectType.INDEX));
-            bool b3 = types.Any(x => x.Equals(ObjectType.FUNCTION) || x.Equals(ObjectType.PROCEDURE));
 
             string q5;
             // Index, key and constraint rows are added only when a key or index type is requested.
