@@ -9,15 +9,15 @@ namespace SqlDynamiteX
 
 		private global::Gtk.TreeView Connections;
 
-		private global::Gtk.Button buttonCancel;
+		private global::Gtk.Button buttonAdd;
 
-		private global::Gtk.Button button43;
+		private global::Gtk.Button buttonEdit;
 
-		private global::Gtk.Button button44;
+		private global::Gtk.Button buttonDelete;
 
-		private global::Gtk.Button button45;
+		private global::Gtk.Button buttonDefault;
 
-		private global::Gtk.Button button46;
+		private global::Gtk.Button buttonOk;
 
 		protected virtual void Build ()
 		{
@@ -33,7 +33,7 @@ namespace SqlDynamiteX
 			// Internal child SqlDynamiteX.ListWindow.VBox
 			global::Gtk.VBox w1 = this.VBox;
 			w1.Name = "dialog1_VBox";
-			w1.BorderWidth = ((uint)(2));
+			w1.BorderWidth = 2;
 			// Container child dialog1_VBox.Gtk.Box+BoxChild
 			this.GtkScrolledWindow = new global::Gtk.ScrolledWindow ();
 			this.GtkScrolledWindow.Name = "GtkScrolledWindow";
@@ -50,64 +50,64 @@ namespace SqlDynamiteX
 			global::Gtk.HButtonBox w4 = this.ActionArea;
 			w4.Name = "dialog1_ActionArea";
 			w4.Spacing = 10;
-			w4.BorderWidth = ((uint)(5));
+			w4.BorderWidth = 5;
 			w4.LayoutStyle = global::Gtk.ButtonBoxStyle.End;
 			// Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-			this.buttonCancel = new global::Gtk.Button ();
-			this.buttonCancel.CanDefault = true;
-			this.buttonCancel.CanFocus = true;
-			this.buttonCancel.Name = "buttonCancel";
-			this.buttonCancel.UseUnderline = true;
-			this.buttonCancel.Label = global::Mono.Unix.Catalog.GetString ("Add");
-			// Response id -6 is GTK's Cancel response, so the Add button also ends a running Run
-			// loop with Cancel while still firing its own Clicked handler.
-			this.AddActionWidget (this.buttonCancel, -6);
-			global::Gtk.ButtonBox.ButtonBoxChild w5 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.buttonCancel]));
+			this.buttonAdd = new global::Gtk.Button ();
+			this.buttonAdd.CanDefault = true;
+			this.buttonAdd.CanFocus = true;
+			this.buttonAdd.Name = "buttonAdd";
+			this.buttonAdd.UseUnderline = true;
+			this.buttonAdd.Label = global::Mono.Unix.Catalog.GetString ("Add");
+			// The Add button also ends a running Run loop with Cancel while still firing its own
+			// Clicked handler.
+			this.AddActionWidget (this.buttonAdd, global::Gtk.ResponseType.Cancel);
+			global::Gtk.ButtonBox.ButtonBoxChild w5 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.buttonAdd]));
 			w5.Expand = false;
 			w5.Fill = false;
 			// Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-			this.button43 = new global::Gtk.Button ();
-			this.button43.CanFocus = true;
-			this.button43.Name = "button43";
-			this.button43.UseUnderline = true;
-			this.button43.Label = global::Mono.Unix.Catalog.GetString ("Edit");
+			this.buttonEdit = new global::Gtk.Button ();
+			this.buttonEdit.CanFocus = true;
+			this.buttonEdit.Name = "buttonEdit";
+			this.buttonEdit.UseUnderline = true;
+			this.buttonEdit.Label = global::Mono.Unix.Catalog.GetString ("Edit");
 			// The other buttons all use response id 0; their effect comes from the Clicked
 			// handlers wired at the end.
-			this.AddActionWidget (this.button43, 0);
-			global::Gtk.ButtonBox.ButtonBoxChild w6 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.button43]));
+			this.AddActionWidget (this.buttonEdit, 0);
+			global::Gtk.ButtonBox.ButtonBoxChild w6 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.buttonEdit]));
 			w6.Position = 1;
 			w6.Expand = false;
 			w6.Fill = false;
 			// Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-			this.button44 = new global::Gtk.Button ();
-			this.button44.CanFocus = true;
-			this.button44.Name = "button44";
-			this.button44.UseUnderline = true;
-			this.button44.Label = global::Mono.Unix.Catalog.GetString ("Delete");
-			this.AddActionWidget (this.button44, 0);
-			global::Gtk.ButtonBox.ButtonBoxChild w7 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.button44]));
+			this.buttonDelete = new global::Gtk.Button ();
+			this.buttonDelete.CanFocus = true;
+			this.buttonDelete.Name = "buttonDelete";
+			this.buttonDelete.UseUnderline = true;
+			this.buttonDelete.Label = global::Mono.Unix.Catalog.GetString ("Delete");
+			this.AddActionWidget (this.buttonDelete, 0);
+			global::Gtk.ButtonBox.ButtonBoxChild w7 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.buttonDelete]));
 			w7.Position = 2;
 			w7.Expand = false;
 			w7.Fill = false;
 			// Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-			this.button45 = new global::Gtk.Button ();
-			this.button45.CanFocus = true;
-			this.button45.Name = "button45";
-			this.button45.UseUnderline = true;
-			this.button45.Label = global::Mono.Unix.Catalog.GetString ("Default");
-			this.AddActionWidget (this.button45, 0);
-			global::Gtk.ButtonBox.ButtonBoxChild w8 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.button45]));
+			this.buttonDefault = new global::Gtk.Button ();
+			this.buttonDefault.CanFocus = true;
+			this.buttonDefault.Name = "buttonDefault";
+			this.buttonDefault.UseUnderline = true;
+			this.buttonDefault.Label = global::Mono.Unix.Catalog.GetString ("Default");
+			this.AddActionWidget (this.buttonDefault, 0);
+			global::Gtk.ButtonBox.ButtonBoxChild w8 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.buttonDefault]));
 			w8.Position = 3;
 			w8.Expand = false;
 			w8.Fill = false;
 			// Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-			this.button46 = new global::Gtk.Button ();
-			this.button46.CanFocus = true;
-			this.button46.Name = "button46";
-			this.button46.UseUnderline = true;
-			this.button46.Label = global::Mono.Unix.Catalog.GetString ("OK");
-			this.AddActionWidget (this.button46, 0);
-			global::Gtk.ButtonBox.ButtonBoxChild w9 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.button46]));
+			this.buttonOk = new global::Gtk.Button ();
+			this.buttonOk.CanFocus = true;
+			this.buttonOk.Name = "buttonOk";
+			this.buttonOk.UseUnderline = true;
+			this.buttonOk.Label = global::Mono.Unix.Catalog.GetString ("OK");
+			this.AddActionWidget (this.buttonOk, 0);
+			global::Gtk.ButtonBox.ButtonBoxChild w9 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w4 [this.buttonOk]));
 			w9.Position = 4;
 			w9.Expand = false;
 			w9.Fill = false;
@@ -121,11 +121,11 @@ namespace SqlDynamiteX
 			// Handlers are connected only after Show, so showing the dialog cannot fire them
 			// before the fields are set up.
 			this.Connections.RowActivated += new global::Gtk.RowActivatedHandler (this.OnConnectionsRowActivated);
-			this.buttonCancel.Clicked += new global::System.EventHandler (this.OnButtonCancelClicked);
-			this.button43.Clicked += new global::System.EventHandler (this.OnButton43Clicked);
-			this.button44.Clicked += new global::System.EventHandler (this.OnButton44Clicked);
-			this.button45.Clicked += new global::System.EventHandler (this.OnButton45Clicked);
-			this.button46.Clicked += new global::System.EventHandler (this.OnButton46Clicked);
+			this.buttonAdd.Clicked += new global::System.EventHandler (this.OnButtonAddClicked);
+			this.buttonEdit.Clicked += new global::System.EventHandler (this.OnButtonEditClicked);
+			this.buttonDelete.Clicked += new global::System.EventHandler (this.OnButtonDeleteClicked);
+			this.buttonDefault.Clicked += new global::System.EventHandler (this.OnButtonDefaultClicked);
+			this.buttonOk.Clicked += new global::System.EventHandler (this.OnButtonOkClicked);
 		}
 	}
 }

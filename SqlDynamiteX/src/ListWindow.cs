@@ -46,7 +46,7 @@ namespace SqlDynamiteX
 
 		string _defaultConnection;
 
-		protected virtual void OnButton46Clicked (object sender, EventArgs e)
+		protected virtual void OnButtonOkClicked (object sender, EventArgs e)
 		{
 			this.Hide ();
 		}
@@ -91,10 +91,7 @@ namespace SqlDynamiteX
 			(cell as CellRendererText).Background = o.ToString () == _defaultConnection ? "LightPink" : "White";
 		}
 
-		/// <summary>
-		/// Despite its name, this handler backs the "Add" button.
-		/// </summary>
-		protected virtual void OnButtonCancelClicked (object sender, EventArgs e)
+		protected virtual void OnButtonAddClicked (object sender, EventArgs e)
 		{
 			ConfigWindow win = new ConfigWindow ();
 			var result = (ResponseType)win.Run ();
@@ -119,7 +116,7 @@ namespace SqlDynamiteX
 			win.Destroy ();
 		}
 
-		protected virtual void OnButton43Clicked (object sender, EventArgs e)
+		protected virtual void OnButtonEditClicked (object sender, EventArgs e)
 		{
 			// Nothing happens when no row is selected.
 			if (GtkExtensions.GetSelectedItem (Connections, 0) != null)
@@ -182,7 +179,7 @@ namespace SqlDynamiteX
 			}
 		}
 
-		protected virtual void OnButton44Clicked (object sender, EventArgs e)
+		protected virtual void OnButtonDeleteClicked (object sender, EventArgs e)
 		{
 			if (GtkExtensions.GetSelectedItem (Connections, 0) != null)
 			{
@@ -208,7 +205,7 @@ namespace SqlDynamiteX
 			}
 		}
 
-		protected virtual void OnButton45Clicked (object sender, EventArgs e)
+		protected virtual void OnButtonDefaultClicked (object sender, EventArgs e)
 		{
 			if (GtkExtensions.GetSelectedItem (Connections, 0) != null)
 			{
@@ -226,7 +223,7 @@ namespace SqlDynamiteX
 		/// </summary>
 		protected virtual void OnConnectionsRowActivated (object o, RowActivatedArgs args)
 		{
-			OnButton43Clicked (o, null);
+			OnButtonEditClicked (o, null);
 		}
 	}
 }

@@ -138,7 +138,7 @@ namespace SqlDynamite.Tests
                 warning = Answer(ok.Click, ResponseType.Ok);
                 return true;
             });
-            Call(list, "OnButtonCancelClicked", list, EventArgs.Empty);
+            Call(list, "OnButtonAddClicked", list, EventArgs.Empty);
             GLib.Source.Remove(user);
             Assert.Equal("Connection name is empty" + Environment.NewLine, warning);
             var saved = XmlUtil.LoadConfig(file);
@@ -162,13 +162,13 @@ namespace SqlDynamite.Tests
             Assert.Equal(2, view.Model.IterNChildren());
 
             view.Selection.SelectPath(new TreePath("1"));
-            Call(list, "OnButton45Clicked", list, EventArgs.Empty);
+            Call(list, "OnButtonDefaultClicked", list, EventArgs.Empty);
             Assert.Equal(new[] { Tuple.Create("one", false), Tuple.Create("two", true) }, XmlUtil.SelectConfig(file).ToArray());
 
             view.Selection.SelectPath(new TreePath("0"));
-            Assert.Equal("Do you want to delete this entry?", Answer(() => Call(list, "OnButton44Clicked", list, EventArgs.Empty), ResponseType.No));
+            Assert.Equal("Do you want to delete this entry?", Answer(() => Call(list, "OnButtonDeleteClicked", list, EventArgs.Empty), ResponseType.No));
             Assert.Equal(2, XmlUtil.LoadConfig(file).Count);
-            Answer(() => Call(list, "OnButton44Clicked", list, EventArgs.Empty), ResponseType.Yes);
+            Answer(() => Call(list, "OnButtonDeleteClicked", list, EventArgs.Empty), ResponseType.Yes);
             Assert.Equal(new[] { "two" }, XmlUtil.LoadConfig(file).Select(i => i.Name));
             Assert.Equal(1, Field<TreeView>(list, "Connections").Model.IterNChildren());
             list.Destroy();
