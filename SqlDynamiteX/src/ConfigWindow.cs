@@ -59,18 +59,18 @@ namespace SqlDynamiteX
         private Gtk.Label label7;
         private Gtk.Entry Password;
         private Gtk.HBox hbox6;
-        private Gtk.Label label6;
+        private Gtk.Label labelDatabase;
         private Gtk.ComboBoxEntry Database;
-        private Gtk.Button button7;
+        private Gtk.Button buttonDatabase;
         private Gtk.HBox hbox9;
         private Gtk.ScrolledWindow GtkScrolledWindow;
         private Gtk.TextView ConnectionStringEntry;
         private Gtk.HBox hbox7;
         private Gtk.CheckButton ODBC;
         private Gtk.CheckButton SSPI;
-        private Gtk.Button buttonCancel;
         private Gtk.Button buttonOk;
-        private Gtk.Button button263;
+        private Gtk.Button buttonTest;
+        private Gtk.Button buttonCancel;
 
         /// <summary>
         /// Returns the raw entry text. The OK handler only rejects an exact empty string here, so
@@ -217,10 +217,10 @@ namespace SqlDynamiteX
                 Driver.AppendText(drv);
             }
 
-            // The order matters. OnButton7Clicked treats active index 2, which is "Oracle", as the
-            // tnsping branch. Inserting or reordering entries before Oracle would send a different
-            // server type there. Every name must also match a case in CreateMetadataFinder, or the
-            // preview and test find no finder.
+            // The order matters. OnButtonDatabaseClicked treats active index 2, which is "Oracle",
+            // as the tnsping branch. Inserting or reordering entries before Oracle would send a
+            // different server type there. Every name must also match a case in
+            // CreateMetadataFinder, or the preview and test find no finder.
             ServerType.AppendText("MSSQL");
             ServerType.AppendText("SQL Analysis Services");
             ServerType.AppendText("Oracle");
@@ -287,10 +287,10 @@ namespace SqlDynamiteX
                 this.CombineConnectionString();
                 // The label changes after the preview is rebuilt. The button's behavior also
                 // depends on fileDbs, so the label and the action stay in step.
-                if (Array.Exists<string>(fileDbs, (string x) => x == ServerType.ActiveText))
-                    this.button7.Label = "Select DB";
+                if (Array.Exists(fileDbs, x => x == ServerType.ActiveText))
+                    this.buttonDatabase.Label = "Select DB";
                 else
-                    this.button7.Label = "DB List";
+                    this.buttonDatabase.Label = "DB List";
             }
         }
 
@@ -322,7 +322,7 @@ namespace SqlDynamiteX
             if (this.ODBC.Active)
             {
                 this.Driver.Sensitive = true;
-                this.button7.Visible = false;
+                this.buttonDatabase.Visible = false;
             }
             else
             {
@@ -330,13 +330,13 @@ namespace SqlDynamiteX
                 // the rebuild below.
                 this.Driver.Active = -1;
                 this.Driver.Sensitive = false;
-                this.button7.Visible = true;
+                this.buttonDatabase.Visible = true;
             }
             if (this.ServerType.Active > -1)
             {
                 // Informix expects the instance and database in this field, so the label is
                 // switched.
-                this.label6.Text = (this.ServerType.ActiveText.Contains("Informix") ? "Instance/DB" : "Database");
+                this.labelDatabase.Text = (this.ServerType.ActiveText.Contains("Informix") ? "Instance/DB" : "Database");
                 this.CombineConnectionString();
             }
         }
@@ -352,20 +352,19 @@ namespace SqlDynamiteX
         }
 
         /// <summary>
-        /// This button is labeled "Cancel" in Build. It hides the dialog without validation, and no
-        /// values are reset.
+        /// Cancel hides the dialog without validation, and no values are reset.
         /// </summary>
-        protected virtual void OnButton263Clicked(object sender, System.EventArgs e)
+        protected virtual void OnButtonCancelClicked(object sender, System.EventArgs e)
         {
             this.Hide();
         }
 
         /// <summary>
-        /// This button is labeled "OK" in Build. It ends the dialog with response Ok only when the
-        /// name, the server type and, for server-based types, the server are filled in. Otherwise
-        /// it shows one warning that lists every missing field, and the dialog stays open.
+        /// OK ends the dialog with response Ok only when the name, the server type and, for
+        /// server-based types, the server are filled in. Otherwise it shows one warning that lists
+        /// every missing field, and the dialog stays open.
         /// </summary>
-        protected virtual void OnButtonCancelClicked(object sender, System.EventArgs e)
+        protected virtual void OnButtonOkClicked(object sender, System.EventArgs e)
         {
             string text = "";
             if (this.ConnectionName.Text == "")
@@ -379,7 +378,7 @@ namespace SqlDynamiteX
                 text += "Server name or IP address is empty";
             if (text != "")
             {
-                MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Warning, ButtonsType.Ok, text, new object[0]);
+                MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Warning, ButtonsType.Ok, text);
                 messageDialog.Run();
                 messageDialog.Destroy();
             }
@@ -388,11 +387,10 @@ namespace SqlDynamiteX
         }
 
         /// <summary>
-        /// This button is labeled "Test". It builds a connection string from the current fields and
-        /// opens a connection, reporting success or the exception text. It does not close the
-        /// dialog.
+        /// Test builds a connection string from the current fields and opens a connection,
+        /// reporting success or the exception text. It does not close the dialog.
         /// </summary>
-        protected virtual void OnButtonOkClicked(object sender, System.EventArgs e)
+        protected virtual void OnButtonTestClicked(object sender, System.EventArgs e)
         {
             string text = "";
             if (string.IsNullOrWhiteSpace(this.ServerType.ActiveText))
@@ -401,7 +399,7 @@ namespace SqlDynamiteX
                 text += "Server name or IP address is empty";
             if (text != "")
             {
-                MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Warning, ButtonsType.Ok, text, new object[0]);
+                MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Warning, ButtonsType.Ok, text);
                 messageDialog.Run();
                 messageDialog.Destroy();
             }
@@ -420,17 +418,17 @@ namespace SqlDynamiteX
                     // connection.
                     if (string.IsNullOrWhiteSpace(connectionString))
                     {
-                        MessageDialog messageDialog2 = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, "Connection string is empty", new object[0])
+                        MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, "Connection string is empty")
                         {
                             Title = "Error"
                         };
-                        messageDialog2.Run();
-                        messageDialog2.Destroy();
+                        messageDialog.Run();
+                        messageDialog.Destroy();
                     }
                     else
                     {
                         metadataFinder.EstablishConnection(connectionString, this.ODBC.Active ? ConnectionType.ODBC : ConnectionType.NET, this.Database.ActiveText);
-                        MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Info, ButtonsType.Ok, "Connection successfull", new object[0]);
+                        MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Info, ButtonsType.Ok, "Connection successfull");
                         messageDialog.Run();
                         messageDialog.Destroy();
                     }
@@ -453,104 +451,96 @@ namespace SqlDynamiteX
         /// </summary>
         public static MetadataFinder CreateMetadataFinder(string serverType)
         {
-            MetadataFinder result;
             // Dialect functions use FunctionNoAnsiColor, while the static constructor uses
             // FunctionColor for the ANSI functions.
-            var keywordColor = ConfigWindow.gtkSyntaxProvider.KeywordColor;
-            var functionNoAnsiColor = ConfigWindow.gtkSyntaxProvider.FunctionNoAnsiColor;
-            var typeColor = ConfigWindow.gtkSyntaxProvider.TypeColor;
-            string text = serverType;
-            if (text != null)
+            var keywordColor = gtkSyntaxProvider.KeywordColor;
+            var functionNoAnsiColor = gtkSyntaxProvider.FunctionNoAnsiColor;
+            var typeColor = gtkSyntaxProvider.TypeColor;
+            if (serverType != null)
             {
-                if (!(text == "SAP ASE"))
+                if (serverType != "SAP ASE")
                 {
-                    if (!(text == "SAP Anywhere") && !(text == "SAP IQ"))
+                    if (serverType != "SAP Anywhere" && serverType != "SAP IQ")
                     {
-                        if (!(text == "SAP Advantage"))
+                        if (serverType != "SAP Advantage")
                         {
-                            if (!(text == "SAP HANA"))
+                            if (serverType != "SAP HANA")
                             {
-                                if (!(text == "Oracle"))
+                                if (serverType != "Oracle")
                                 {
-                                    if (!(text == "Firebird"))
+                                    if (serverType != "Firebird")
                                     {
-                                        if (!(text == "Ingres"))
+                                        if (serverType != "Ingres")
                                         {
-                                            if (!(text == "SQL Azure"))
+                                            if (serverType != "SQL Azure")
                                             {
                                                 // Azure Redis Cache uses the same finder as Redis.
-                                                if (!(text == "Azure Redis Cache"))
+                                                if (serverType != "Azure Redis Cache")
                                                 {
-                                                    if (!(text == "PostgreSQL"))
+                                                    if (serverType != "PostgreSQL")
                                                     {
-                                                        if (!(text == "MySQL"))
+                                                        if (serverType != "MySQL")
                                                         {
-                                                            if (!(text == "SQL Analysis Services"))
+                                                            if (serverType != "SQL Analysis Services")
                                                             {
-                                                                if (!(text == "MSSQL"))
+                                                                if (serverType != "MSSQL")
                                                                 {
-                                                                    if (!(text == "DB2"))
+                                                                    if (serverType != "DB2")
                                                                     {
-                                                                        if (!(text == "SQLite"))
+                                                                        if (serverType != "SQLite")
                                                                         {
-                                                                            if (!(text == "Informix"))
+                                                                            if (serverType != "Informix")
                                                                             {
-                                                                                if (!(text == "Interbase"))
+                                                                                if (serverType != "Interbase")
                                                                                 {
                                                                                     // UltraLite shares the watcom word lists with SAP
                                                                                     // Anywhere and SAP IQ.
-                                                                                    if (!(text == "SAP UltraLite"))
+                                                                                    if (serverType != "SAP UltraLite")
                                                                                     {
-                                                                                        if (!(text == "Vertica"))
+                                                                                        if (serverType != "Vertica")
                                                                                         {
-                                                                                            if (!(text == "MongoDb"))
+                                                                                            if (serverType != "MongoDb")
                                                                                             {
-                                                                                                if (!(text == "Redis"))
+                                                                                                if (serverType != "Redis")
                                                                                                 {
-                                                                                                    if (!(text == "Cassandra"))
+                                                                                                    if (serverType != "Cassandra")
                                                                                                     {
                                                                                                         // After the Cassandra check, only Neo4j and InfluxDb
                                                                                                         // remain. Any other name falls through to the null
                                                                                                         // result.
-                                                                                                        if (text == "Neo4j")
+                                                                                                        if (serverType == "Neo4j")
                                                                                                         {
                                                                                                             gtkSyntaxProvider.UnloadWords();
-                                                                                                            result = new Neo4jMetadataFinder();
-                                                                                                            return result;
+                                                                                                            return new Neo4jMetadataFinder();
                                                                                                         }
-                                                                                                        if (text == "InfluxDb")
+                                                                                                        if (serverType == "InfluxDb")
                                                                                                         {
                                                                                                             gtkSyntaxProvider.UnloadWords();
-                                                                                                            result = new InfluxDbMetadataFinder();
-                                                                                                            return result;
+                                                                                                            return new InfluxDbMetadataFinder();
                                                                                                         }
                                                                                                     }
                                                                                                     else
                                                                                                     {
                                                                                                         gtkSyntaxProvider.UnloadWords();
-                                                                                                        result = new CassandraMetadataFinder();
-                                                                                                        return result;
+                                                                                                        return new CassandraMetadataFinder();
                                                                                                     }
                                                                                                 }
                                                                                                 else
                                                                                                 {
                                                                                                     gtkSyntaxProvider.UnloadWords();
-                                                                                                    result = new RedisMetadataFinder();
-                                                                                                    return result;
+                                                                                                    return new RedisMetadataFinder();
                                                                                                 }
                                                                                             }
                                                                                             else
                                                                                             {
                                                                                                 gtkSyntaxProvider.UnloadWords();
-                                                                                                result = new MongoDbMetadataFinder();
-                                                                                                return result;
+                                                                                                return new MongoDbMetadataFinder();
                                                                                             }
                                                                                         }
                                                                                         else
                                                                                         {
                                                                                             gtkSyntaxProvider.UnloadWords();
-                                                                                            result = new VerticaMetadataFinder();
-                                                                                            return result;
+                                                                                            return new VerticaMetadataFinder();
                                                                                         }
                                                                                     }
                                                                                     else
@@ -559,8 +549,7 @@ namespace SqlDynamiteX
                                                                                         gtkSyntaxProvider.LoadWords(Resources.watcom_keywords, keywordColor);
                                                                                         gtkSyntaxProvider.LoadWords(Resources.watcom_functions, functionNoAnsiColor);
                                                                                         gtkSyntaxProvider.LoadWords(Resources.watcom_types, typeColor);
-                                                                                        result = new UltraliteMetadataFinder();
-                                                                                        return result;
+                                                                                        return new UltraliteMetadataFinder();
                                                                                     }
                                                                                 }
                                                                                 else
@@ -570,22 +559,19 @@ namespace SqlDynamiteX
                                                                                     gtkSyntaxProvider.LoadWords(Resources.psql_keywords, keywordColor);
                                                                                     gtkSyntaxProvider.LoadWords(Resources.psql_functions, functionNoAnsiColor);
                                                                                     gtkSyntaxProvider.LoadWords(Resources.psql_types, typeColor);
-                                                                                    result = new InterbaseMetadataFinder();
-                                                                                    return result;
+                                                                                    return new InterbaseMetadataFinder();
                                                                                 }
                                                                             }
                                                                             else
                                                                             {
                                                                                 gtkSyntaxProvider.UnloadWords();
-                                                                                result = new InformixMetadataFinder();
-                                                                                return result;
+                                                                                return new InformixMetadataFinder();
                                                                             }
                                                                         }
                                                                         else
                                                                         {
                                                                             gtkSyntaxProvider.UnloadWords();
-                                                                            result = new SqliteMetadataFinder();
-                                                                            return result;
+                                                                            return new SqliteMetadataFinder();
                                                                         }
                                                                     }
                                                                     else
@@ -594,8 +580,7 @@ namespace SqlDynamiteX
                                                                         gtkSyntaxProvider.LoadWords(Resources.db2_keywords, keywordColor);
                                                                         gtkSyntaxProvider.LoadWords(Resources.db2_functions, functionNoAnsiColor);
                                                                         gtkSyntaxProvider.LoadWords(Resources.db2_types, typeColor);
-                                                                        result = new Db2MetadataFinder();
-                                                                        return result;
+                                                                        return new Db2MetadataFinder();
                                                                     }
                                                                 }
                                                                 else
@@ -606,15 +591,13 @@ namespace SqlDynamiteX
                                                                     gtkSyntaxProvider.LoadWords(Resources.transact_keywords, keywordColor);
                                                                     gtkSyntaxProvider.LoadWords(Resources.transact_functions, functionNoAnsiColor);
                                                                     gtkSyntaxProvider.LoadWords(Resources.transact_types, typeColor);
-                                                                    result = new MsSqlMetadataFinder();
-                                                                    return result;
+                                                                    return new MsSqlMetadataFinder();
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 gtkSyntaxProvider.UnloadWords();
-                                                                result = new SsasMetadataFinder();
-                                                                return result;
+                                                                return new SsasMetadataFinder();
                                                             }
                                                         }
                                                         else
@@ -623,8 +606,7 @@ namespace SqlDynamiteX
                                                             gtkSyntaxProvider.LoadWords(Resources.mysql_keywords, keywordColor);
                                                             gtkSyntaxProvider.LoadWords(Resources.mysql_functions, functionNoAnsiColor);
                                                             gtkSyntaxProvider.LoadWords(Resources.mysql_types, typeColor);
-                                                            result = new MySqlMetadataFinder();
-                                                            return result;
+                                                            return new MySqlMetadataFinder();
                                                         }
                                                     }
                                                     else
@@ -634,15 +616,13 @@ namespace SqlDynamiteX
                                                         gtkSyntaxProvider.LoadWords(Resources.pl_keywords, keywordColor);
                                                         gtkSyntaxProvider.LoadWords(Resources.pl_functions, functionNoAnsiColor);
                                                         gtkSyntaxProvider.LoadWords(Resources.pl_types, typeColor);
-                                                        result = new PostgreSqlMetadataFinder();
-                                                        return result;
+                                                        return new PostgreSqlMetadataFinder();
                                                     }
                                                 }
                                                 else
                                                 {
                                                     gtkSyntaxProvider.UnloadWords();
-                                                    result = new RedisMetadataFinder();
-                                                    return result;
+                                                    return new RedisMetadataFinder();
                                                 }
                                             }
                                             else
@@ -651,15 +631,13 @@ namespace SqlDynamiteX
                                                 gtkSyntaxProvider.LoadWords(Resources.transact_keywords, keywordColor);
                                                 gtkSyntaxProvider.LoadWords(Resources.transact_functions, functionNoAnsiColor);
                                                 gtkSyntaxProvider.LoadWords(Resources.transact_types, typeColor);
-                                                result = new SqlAzureMetadataFinder();
-                                                return result;
+                                                return new SqlAzureMetadataFinder();
                                             }
                                         }
                                         else
                                         {
                                             gtkSyntaxProvider.UnloadWords();
-                                            result = new IngresMetadataFinder();
-                                            return result;
+                                            return new IngresMetadataFinder();
                                         }
                                     }
                                     else
@@ -668,8 +646,7 @@ namespace SqlDynamiteX
                                         gtkSyntaxProvider.LoadWords(Resources.psql_keywords, keywordColor);
                                         gtkSyntaxProvider.LoadWords(Resources.psql_functions, functionNoAnsiColor);
                                         gtkSyntaxProvider.LoadWords(Resources.psql_types, typeColor);
-                                        result = new FirebirdMetadataFinder();
-                                        return result;
+                                        return new FirebirdMetadataFinder();
                                     }
                                 }
                                 else
@@ -678,22 +655,19 @@ namespace SqlDynamiteX
                                     gtkSyntaxProvider.LoadWords(Resources.pl_keywords, keywordColor);
                                     gtkSyntaxProvider.LoadWords(Resources.pl_functions, functionNoAnsiColor);
                                     gtkSyntaxProvider.LoadWords(Resources.pl_types, typeColor);
-                                    result = new OracleMetadataFinder();
-                                    return result;
+                                    return new OracleMetadataFinder();
                                 }
                             }
                             else
                             {
                                 gtkSyntaxProvider.UnloadWords();
-                                result = new SapHanaMetadataFinder();
-                                return result;
+                                return new SapHanaMetadataFinder();
                             }
                         }
                         else
                         {
                             gtkSyntaxProvider.UnloadWords();
-                            result = new SybaseAdvantageMetadataFinder();
-                            return result;
+                            return new SybaseAdvantageMetadataFinder();
                         }
                     }
                     else
@@ -702,8 +676,7 @@ namespace SqlDynamiteX
                         gtkSyntaxProvider.LoadWords(Resources.watcom_keywords, keywordColor);
                         gtkSyntaxProvider.LoadWords(Resources.watcom_functions, functionNoAnsiColor);
                         gtkSyntaxProvider.LoadWords(Resources.watcom_types, typeColor);
-                        result = new SybaseAnywhereMetadataFinder();
-                        return result;
+                        return new SybaseAnywhereMetadataFinder();
                     }
                 }
                 else
@@ -712,14 +685,12 @@ namespace SqlDynamiteX
                     gtkSyntaxProvider.LoadWords(Resources.transact_keywords, keywordColor);
                     gtkSyntaxProvider.LoadWords(Resources.transact_functions, functionNoAnsiColor);
                     gtkSyntaxProvider.LoadWords(Resources.transact_types, typeColor);
-                    result = new SybaseMetadataFinder();
-                    return result;
+                    return new SybaseMetadataFinder();
                 }
             }
             // Reached for a null name or one not listed above. Callers must handle null.
             // CombineConnectionString does, while the button handlers rely on their catch blocks.
-            result = null;
-            return result;
+            return null;
         }
 
         /// <summary>
@@ -727,18 +698,18 @@ namespace SqlDynamiteX
         /// Oracle, at combo index 2, it reads tnsnames.ora found through tnsping. For any other
         /// server type, it connects and lists the server's databases.
         /// </summary>
-        protected virtual void OnButton7Clicked(object sender, System.EventArgs e)
+        protected virtual void OnButtonDatabaseClicked(object sender, System.EventArgs e)
         {
             string text = "";
             if (string.IsNullOrWhiteSpace(this.ServerType.ActiveText))
                 text = text + "Database server type is empty" + Environment.NewLine;
             // For file types, Server may be empty. This check uses fileDbs, unlike the narrower
             // list in the OK and Test handlers.
-            if (string.IsNullOrWhiteSpace(this.Server.Text) && (this.ServerType.ActiveText == null || !Array.Exists<string>(fileDbs, (string x) => x == ServerType.ActiveText)))
+            if (string.IsNullOrWhiteSpace(this.Server.Text) && (this.ServerType.ActiveText == null || !Array.Exists(fileDbs, x => x == ServerType.ActiveText)))
                 text += "Server name or IP address is empty";
             if (text != "")
             {
-                MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Warning, ButtonsType.Ok, text, new object[0]);
+                MessageDialog messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Warning, ButtonsType.Ok, text);
                 messageDialog.Run();
                 messageDialog.Destroy();
             }
@@ -750,22 +721,22 @@ namespace SqlDynamiteX
                     string connectionString = metadataFinder.MakeConnectionString(string.IsNullOrWhiteSpace(this.Driver.ActiveText) ? "" : this.Driver.ActiveText, this.Server.Text, this.Database.ActiveText, this.User.Text, this.Password.Text, this.SSPI.Active, this.ODBC.Active ? ConnectionType.ODBC : ConnectionType.NET);
                     // File types skip the connection, because the chooser only needs a path.
                     // Server types must connect first so the database list can be queried.
-                    if (!string.IsNullOrWhiteSpace(connectionString) && !Array.Exists<string>(fileDbs, (string x) => x == ServerType.ActiveText))
+                    if (!string.IsNullOrWhiteSpace(connectionString) && !Array.Exists(fileDbs, x => x == ServerType.ActiveText))
                     {
                         metadataFinder.EstablishConnection(connectionString, this.ODBC.Active ? ConnectionType.ODBC : ConnectionType.NET, this.Database.ActiveText);
                     }
-                    else if (!Array.Exists<string>(fileDbs, (string x) => x == ServerType.ActiveText))
+                    else if (!Array.Exists(fileDbs, x => x == ServerType.ActiveText))
                     {
-                        var messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, "Connection string is empty", Array.Empty<object>()) { Title = "Error" };
+                        var messageDialog = new MessageDialog(this, DialogFlags.Modal, MessageType.Error, ButtonsType.Ok, "Connection string is empty") { Title = "Error" };
                         messageDialog.Run();
                         messageDialog.Destroy();
                         // Returns before any list or chooser, because a server type without a
                         // connection string cannot be listed.
                         return;
                     }
-                    if (Array.Exists<string>(fileDbs, (string x) => x == ServerType.ActiveText))
+                    if (Array.Exists(fileDbs, x => x == ServerType.ActiveText))
                     {
-                        var fileChooserDialog = new FileChooserDialog("Open Database File", this, FileChooserAction.Open, Array.Empty<object>());
+                        var fileChooserDialog = new FileChooserDialog("Open Database File", this, FileChooserAction.Open);
                         fileChooserDialog.AddButton(Stock.Cancel, ResponseType.Cancel);
                         fileChooserDialog.AddButton(Stock.Open, ResponseType.Ok);
                         fileChooserDialog.DefaultResponse = ResponseType.Ok;
@@ -820,17 +791,14 @@ namespace SqlDynamiteX
                         FSharpList<string> databaseList = metadataFinder.GetDatabaseList("Databases");
                         CellRendererText cellRendererText = new CellRendererText();
                         this.Database.PackStart(cellRendererText, false);
-                        Gtk.ListStore listStore = new Gtk.ListStore(new Type[]
-                        {
-                            typeof (string)
-                        });
+                        Gtk.ListStore listStore = new Gtk.ListStore(typeof(string));
                         // A new empty store replaces the previous model, so each click lists only
                         // the current server's databases. A new cell renderer is packed on every
                         // click.
                         this.Database.Model = listStore;
-                        foreach (string text2 in databaseList)
+                        foreach (string database in databaseList)
                         {
-                            this.Database.AppendText(text2);
+                            this.Database.AppendText(database);
                         }
                     }
                 }
@@ -861,16 +829,13 @@ namespace SqlDynamiteX
                             FSharpList<string> databases = OracleMetadataFinder.GetDatabases(tnsnamesPath);
                             CellRendererText cellRendererText = new CellRendererText();
                             this.Database.PackStart(cellRendererText, false);
-                            Gtk.ListStore listStore = new Gtk.ListStore(new Type[]
-                            {
-                            typeof (string)
-                            });
+                            Gtk.ListStore listStore = new Gtk.ListStore(typeof(string));
                             // Each matching line replaces the model, so the last matching line
                             // decides the list.
                             this.Database.Model = listStore;
-                            foreach (string text2 in databases)
+                            foreach (string database in databases)
                             {
-                                this.Database.AppendText(text2);
+                                this.Database.AppendText(database);
                             }
                         }
                         catch (Exception ex)
@@ -906,7 +871,7 @@ namespace SqlDynamiteX
             // The password is masked before display, so the preview never shows it. Only the first
             // Password= or Pwd= occurrence is masked.
             connectionString = HidePswd(connectionString);
-            ConnectionStringEntry.Buffer.Text = (connectionString);
+            ConnectionStringEntry.Buffer.Text = connectionString;
         }
 
         /// <summary>
@@ -918,29 +883,29 @@ namespace SqlDynamiteX
         /// </summary>
         private static string HidePswd(string cstring)
         {
-            int num = cstring.IndexOf("Password=", StringComparison.OrdinalIgnoreCase);
-            if (num == -1)
+            int start = cstring.IndexOf("Password=", StringComparison.OrdinalIgnoreCase);
+            if (start == -1)
             {
-                num = cstring.IndexOf("Pwd=", StringComparison.OrdinalIgnoreCase);
-                if (num != -1)
+                start = cstring.IndexOf("Pwd=", StringComparison.OrdinalIgnoreCase);
+                if (start != -1)
                 {
-                    // 4 is the length of "Pwd=", so num points at the first value character.
-                    num += 4;
+                    // 4 is the length of "Pwd=", so start points at the first value character.
+                    start += 4;
                 }
             }
             else
             {
                 // 9 is the length of "Password=".
-                num += 9;
+                start += 9;
             }
-            if (num != -1)
+            if (start != -1)
             {
-                int num2 = cstring.IndexOf(';', num);
-                string text = num2 != -1 ? cstring.Substring(num, num2 - num) : cstring.Substring(num);
-                if (!string.IsNullOrWhiteSpace(text))
+                int end = cstring.IndexOf(';', start);
+                string value = end != -1 ? cstring.Substring(start, end - start) : cstring.Substring(start);
+                if (!string.IsNullOrWhiteSpace(value))
                 {
                     // Only the value characters change, and the text after them is kept exactly.
-                    cstring = cstring.Substring(0, num) + new string('*', text.Length) + cstring.Substring(num + text.Length);
+                    cstring = cstring.Substring(0, start) + new string('*', value.Length) + cstring.Substring(start + value.Length);
                 }
             }
             return cstring;
@@ -1154,11 +1119,11 @@ namespace SqlDynamiteX
             this.hbox6.Name = "hbox6";
             this.hbox6.Spacing = 6;
             // Container child hbox6.Gtk.Box+BoxChild
-            this.label6 = new Gtk.Label();
-            this.label6.Name = "label6";
-            this.label6.LabelProp = Mono.Unix.Catalog.GetString("Database");
-            this.hbox6.Add(this.label6);
-            Gtk.Box.BoxChild w19 = ((Gtk.Box.BoxChild)(this.hbox6[this.label6]));
+            this.labelDatabase = new Gtk.Label();
+            this.labelDatabase.Name = "labelDatabase";
+            this.labelDatabase.LabelProp = Mono.Unix.Catalog.GetString("Database");
+            this.hbox6.Add(this.labelDatabase);
+            Gtk.Box.BoxChild w19 = ((Gtk.Box.BoxChild)(this.hbox6[this.labelDatabase]));
             w19.Position = 0;
             w19.Expand = false;
             w19.Fill = false;
@@ -1169,13 +1134,13 @@ namespace SqlDynamiteX
             Gtk.Box.BoxChild w20 = ((Gtk.Box.BoxChild)(this.hbox6[this.Database]));
             w20.Position = 1;
             // Container child hbox6.Gtk.Box+BoxChild
-            this.button7 = new Gtk.Button();
-            this.button7.CanFocus = true;
-            this.button7.Name = "button7";
-            this.button7.UseUnderline = true;
-            this.button7.Label = Mono.Unix.Catalog.GetString("DB list");
-            this.hbox6.Add(this.button7);
-            Gtk.Box.BoxChild w21 = ((Gtk.Box.BoxChild)(this.hbox6[this.button7]));
+            this.buttonDatabase = new Gtk.Button();
+            this.buttonDatabase.CanFocus = true;
+            this.buttonDatabase.Name = "buttonDatabase";
+            this.buttonDatabase.UseUnderline = true;
+            this.buttonDatabase.Label = Mono.Unix.Catalog.GetString("DB list");
+            this.hbox6.Add(this.buttonDatabase);
+            Gtk.Box.BoxChild w21 = ((Gtk.Box.BoxChild)(this.hbox6[this.buttonDatabase]));
             w21.Position = 2;
             w21.Expand = false;
             w21.Fill = false;
@@ -1243,40 +1208,38 @@ namespace SqlDynamiteX
             w29.BorderWidth = 5u;
             w29.LayoutStyle = Gtk.ButtonBoxStyle.End;
             // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-            this.buttonCancel = new Gtk.Button();
-            this.buttonCancel.CanDefault = true;
-            this.buttonCancel.CanFocus = true;
-            this.buttonCancel.Name = "buttonCancel";
-            this.buttonCancel.UseUnderline = true;
-            // The field named buttonCancel shows "OK", and buttonOk shows "Test". The handler
-            // names follow the field names, not the labels.
-            this.buttonCancel.Label = Mono.Unix.Catalog.GetString("OK");
-            // OK sends its response itself, once the fields pass the check.
-            w29.Add(this.buttonCancel);
-            Gtk.ButtonBox.ButtonBoxChild w30 = ((Gtk.ButtonBox.ButtonBoxChild)(w29[this.buttonCancel]));
-            w30.Expand = false;
-            w30.Fill = false;
-            // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
             this.buttonOk = new Gtk.Button();
             this.buttonOk.CanDefault = true;
             this.buttonOk.CanFocus = true;
             this.buttonOk.Name = "buttonOk";
             this.buttonOk.UseUnderline = true;
-            this.buttonOk.Label = Mono.Unix.Catalog.GetString("Test");
-            // Test reports and leaves the dialog open, so it sends no response.
+            this.buttonOk.Label = Mono.Unix.Catalog.GetString("OK");
+            // OK sends its response itself, once the fields pass the check.
             w29.Add(this.buttonOk);
-            Gtk.ButtonBox.ButtonBoxChild w31 = ((Gtk.ButtonBox.ButtonBoxChild)(w29[this.buttonOk]));
+            Gtk.ButtonBox.ButtonBoxChild w30 = ((Gtk.ButtonBox.ButtonBoxChild)(w29[this.buttonOk]));
+            w30.Expand = false;
+            w30.Fill = false;
+            // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
+            this.buttonTest = new Gtk.Button();
+            this.buttonTest.CanDefault = true;
+            this.buttonTest.CanFocus = true;
+            this.buttonTest.Name = "buttonTest";
+            this.buttonTest.UseUnderline = true;
+            this.buttonTest.Label = Mono.Unix.Catalog.GetString("Test");
+            // Test reports and leaves the dialog open, so it sends no response.
+            w29.Add(this.buttonTest);
+            Gtk.ButtonBox.ButtonBoxChild w31 = ((Gtk.ButtonBox.ButtonBoxChild)(w29[this.buttonTest]));
             w31.Position = 1;
             w31.Expand = false;
             w31.Fill = false;
             // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-            this.button263 = new Gtk.Button();
-            this.button263.CanFocus = true;
-            this.button263.Name = "button263";
-            this.button263.UseUnderline = true;
-            this.button263.Label = Mono.Unix.Catalog.GetString("Cancel");
-            this.AddActionWidget(this.button263, -6);
-            Gtk.ButtonBox.ButtonBoxChild w32 = ((Gtk.ButtonBox.ButtonBoxChild)(w29[this.button263]));
+            this.buttonCancel = new Gtk.Button();
+            this.buttonCancel.CanFocus = true;
+            this.buttonCancel.Name = "buttonCancel";
+            this.buttonCancel.UseUnderline = true;
+            this.buttonCancel.Label = Mono.Unix.Catalog.GetString("Cancel");
+            this.AddActionWidget(this.buttonCancel, ResponseType.Cancel);
+            Gtk.ButtonBox.ButtonBoxChild w32 = ((Gtk.ButtonBox.ButtonBoxChild)(w29[this.buttonCancel]));
             w32.Position = 2;
             w32.Expand = false;
             w32.Fill = false;
@@ -1296,12 +1259,12 @@ namespace SqlDynamiteX
             this.User.Changed += new System.EventHandler(this.User_Changed);
             this.Password.Changed += new System.EventHandler(this.Password_Changed);
             this.Database.Changed += new System.EventHandler(this.Database_Changed);
-            this.button7.Clicked += new System.EventHandler(this.OnButton7Clicked);
+            this.buttonDatabase.Clicked += new System.EventHandler(this.OnButtonDatabaseClicked);
             this.ODBC.Toggled += new System.EventHandler(this.OnODBCToggled);
             this.SSPI.Toggled += new System.EventHandler(this.OnSSPIToggled);
-            this.buttonCancel.Clicked += new System.EventHandler(this.OnButtonCancelClicked);
             this.buttonOk.Clicked += new System.EventHandler(this.OnButtonOkClicked);
-            this.button263.Clicked += new System.EventHandler(this.OnButton263Clicked);
+            this.buttonTest.Clicked += new System.EventHandler(this.OnButtonTestClicked);
+            this.buttonCancel.Clicked += new System.EventHandler(this.OnButtonCancelClicked);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace SqlDynamite.Tests
         public void ConfigWindowChecksItsFieldsAndMasksThePassword()
         {
             var win = new ConfigWindow();
-            var warning = Answer(() => Call(win, "OnButtonCancelClicked", win, EventArgs.Empty), ResponseType.Ok);
+            var warning = Answer(() => Call(win, "OnButtonOkClicked", win, EventArgs.Empty), ResponseType.Ok);
             Assert.Contains("Connection name is empty", warning);
             Assert.Contains("Database server type is empty", warning);
             Assert.Contains("Server name or IP address is empty", warning);
@@ -69,7 +69,7 @@ namespace SqlDynamite.Tests
             Assert.Equal("Host=db.example;Database=;Username=me;Password=******", Field<TextView>(win, "ConnectionStringEntry").Buffer.Text);
 
             win._ConnectionName = "pg";
-            Assert.Null(Answer(() => Call(win, "OnButtonCancelClicked", win, EventArgs.Empty), ResponseType.Ok));
+            Assert.Null(Answer(() => Call(win, "OnButtonOkClicked", win, EventArgs.Empty), ResponseType.Ok));
             win.Destroy();
         }
 
@@ -77,7 +77,7 @@ namespace SqlDynamite.Tests
         public void TestShowsTheProvidersErrorEvenWithBraces()
         {
             var win = new ConfigWindow { _ServerType = "MongoDb", _Server = "127.0.0.1:1" };
-            Assert.Contains("selecting a server", Answer(() => Call(win, "OnButtonOkClicked", win, EventArgs.Empty), ResponseType.Ok));
+            Assert.Contains("selecting a server", Answer(() => Call(win, "OnButtonTestClicked", win, EventArgs.Empty), ResponseType.Ok));
             win.Destroy();
         }
 
@@ -93,7 +93,7 @@ namespace SqlDynamite.Tests
             var path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
             var win = new ConfigWindow { _ServerType = "Oracle", _Server = "db" };
-            Call(win, "OnButton7Clicked", win, EventArgs.Empty);
+            Call(win, "OnButtonDatabaseClicked", win, EventArgs.Empty);
             Environment.SetEnvironmentVariable("PATH", path);
             var model = Field<ComboBox>(win, "Database").Model;
             Assert.Equal(new[] { "SALES", "HR.EXAMPLE" }, Enumerable.Range(0, model.IterNChildren()).Select(i => { model.IterNthChild(out TreeIter it, i); return (string)model.GetValue(it, 0); }));
@@ -127,7 +127,7 @@ namespace SqlDynamite.Tests
                 var win = Window.ListToplevels().OfType<ConfigWindow>().FirstOrDefault(d => d.Visible);
                 if (win == null)
                     return true;
-                var ok = Field<Button>(win, "buttonCancel");
+                var ok = Field<Button>(win, "buttonOk");
                 if (warning != null)
                 {
                     win._ConnectionName = "added";
