@@ -55,13 +55,13 @@ namespace SqlDynamiteX {
         
                 private global::Gtk.CheckButton search_in_def;
         
-                private global::Gtk.Button buttonCancel;
-        
-                private global::Gtk.Button button83;
-        
-                private global::Gtk.Button button76;
-        
                 private global::Gtk.Button buttonOk;
+        
+                private global::Gtk.Button buttonSelectAll;
+        
+                private global::Gtk.Button buttonDeselectAll;
+        
+                private global::Gtk.Button buttonCancel;
 
         /// <summary>
         /// Returns a fresh 18-element snapshot on every read. The index order is a contract shared
@@ -123,7 +123,7 @@ namespace SqlDynamiteX {
             search_in_def.Active = values[17];
         }
 
-        protected virtual void OnButton83Clicked(object sender, System.EventArgs e)
+        protected virtual void OnButtonSelectAllClicked(object sender, System.EventArgs e)
         {
         // Children[0] is the dialog's own VBox and its Children[0] is vbox2, so this walk depends
         // on vbox2 staying at position 0 and on vbox2 holding only HBoxes.
@@ -157,10 +157,10 @@ namespace SqlDynamiteX {
         }
 
         /// <summary>
-        /// Mirror of OnButton83Clicked: it clears every object-type check and depends on the same
-        /// tree shape and "Look" label rule.
+        /// Mirror of OnButtonSelectAllClicked: it clears every object-type check and depends on the
+        /// same tree shape and "Look" label rule.
         /// </summary>
-        protected virtual void OnButton76Clicked(object sender, System.EventArgs e)
+        protected virtual void OnButtonDeselectAllClicked(object sender, System.EventArgs e)
         {
         Widget[] wl = (((this.Children [0] as VBox).Children [0]) as VBox).Children;
             foreach (HBox w in wl) {
@@ -182,7 +182,7 @@ namespace SqlDynamiteX {
         /// The dialog is hidden rather than destroyed, so the check states survive and can still be
         /// read through Boxes after it closes.
         /// </summary>
-        protected virtual void OnButtonOkClicked(object sender, System.EventArgs e)
+        protected virtual void OnButtonCancelClicked(object sender, System.EventArgs e)
         {
             this.Hide ();
         }
@@ -191,7 +191,7 @@ namespace SqlDynamiteX {
         /// Hidden for the same reason as the other close handler, so the current check states are
         /// kept.
         /// </summary>
-        protected virtual void OnButtonCancelClicked(object sender, System.EventArgs e)
+        protected virtual void OnButtonOkClicked(object sender, System.EventArgs e)
         {
             this.Hide ();
         }
@@ -208,13 +208,13 @@ namespace SqlDynamiteX {
                 // The title and every label go through Catalog.GetString, so displayed text can
                 // change with the locale.
                 this.Title = global::Mono.Unix.Catalog.GetString ("Search options");
-                this.WindowPosition = ((global::Gtk.WindowPosition)(4));
+                this.WindowPosition = global::Gtk.WindowPosition.CenterOnParent;
                 this.Resizable = false;
                 this.AllowGrow = false;
                 // Internal child SqlDynamiteX.CheckBoxes.VBox
                 global::Gtk.VBox w1 = this.VBox;
                 w1.Name = "dialog1_VBox";
-                w1.BorderWidth = ((uint)(2));
+                w1.BorderWidth = 2;
                 // Container child dialog1_VBox.Gtk.Box+BoxChild
                 this.vbox2 = new global::Gtk.VBox ();
                 this.vbox2.Name = "vbox2";
@@ -499,54 +499,54 @@ namespace SqlDynamiteX {
                 global::Gtk.HButtonBox w27 = this.ActionArea;
                 w27.Name = "dialog1_ActionArea";
                 w27.Spacing = 10;
-                w27.BorderWidth = ((uint)(5));
-                w27.LayoutStyle = ((global::Gtk.ButtonBoxStyle)(4));
-                // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-                this.buttonCancel = new global::Gtk.Button ();
-                this.buttonCancel.CanDefault = true;
-                this.buttonCancel.CanFocus = true;
-                this.buttonCancel.Name = "buttonCancel";
-                this.buttonCancel.UseUnderline = true;
-                this.buttonCancel.Label = global::Mono.Unix.Catalog.GetString ("OK");
-                // Action widgets added this way emit the given response id when activated, in
-                // addition to their Clicked handlers.
-                this.AddActionWidget (this.buttonCancel, -5);
-                global::Gtk.ButtonBox.ButtonBoxChild w28 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w27[this.buttonCancel]));
-                w28.Expand = false;
-                w28.Fill = false;
-                // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-                this.button83 = new global::Gtk.Button ();
-                this.button83.CanFocus = true;
-                this.button83.Name = "button83";
-                this.button83.UseUnderline = true;
-                this.button83.Label = global::Mono.Unix.Catalog.GetString ("Select all");
-                // Select all and Deselect all are added as action widgets too, so clicking them
-                // also emits a response id besides changing the checks.
-                this.AddActionWidget (this.button83, -5);
-                global::Gtk.ButtonBox.ButtonBoxChild w29 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w27[this.button83]));
-                w29.Position = 1;
-                w29.Expand = false;
-                w29.Fill = false;
-                // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
-                this.button76 = new global::Gtk.Button ();
-                this.button76.CanFocus = true;
-                this.button76.Name = "button76";
-                this.button76.UseUnderline = true;
-                this.button76.Label = global::Mono.Unix.Catalog.GetString ("Deselect all");
-                this.AddActionWidget (this.button76, -5);
-                global::Gtk.ButtonBox.ButtonBoxChild w30 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w27[this.button76]));
-                w30.Position = 2;
-                w30.Expand = false;
-                w30.Fill = false;
+                w27.BorderWidth = 5;
+                w27.LayoutStyle = global::Gtk.ButtonBoxStyle.End;
                 // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
                 this.buttonOk = new global::Gtk.Button ();
                 this.buttonOk.CanDefault = true;
                 this.buttonOk.CanFocus = true;
                 this.buttonOk.Name = "buttonOk";
                 this.buttonOk.UseUnderline = true;
-                this.buttonOk.Label = global::Mono.Unix.Catalog.GetString ("Cancel");
-                this.AddActionWidget (this.buttonOk, -6);
-                global::Gtk.ButtonBox.ButtonBoxChild w31 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w27[this.buttonOk]));
+                this.buttonOk.Label = global::Mono.Unix.Catalog.GetString ("OK");
+                // Action widgets added this way emit the given response id when activated, in
+                // addition to their Clicked handlers.
+                this.AddActionWidget (this.buttonOk, global::Gtk.ResponseType.Ok);
+                global::Gtk.ButtonBox.ButtonBoxChild w28 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w27[this.buttonOk]));
+                w28.Expand = false;
+                w28.Fill = false;
+                // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
+                this.buttonSelectAll = new global::Gtk.Button ();
+                this.buttonSelectAll.CanFocus = true;
+                this.buttonSelectAll.Name = "buttonSelectAll";
+                this.buttonSelectAll.UseUnderline = true;
+                this.buttonSelectAll.Label = global::Mono.Unix.Catalog.GetString ("Select all");
+                // Select all and Deselect all are added as action widgets too, so clicking them
+                // also emits a response id besides changing the checks.
+                this.AddActionWidget (this.buttonSelectAll, global::Gtk.ResponseType.Ok);
+                global::Gtk.ButtonBox.ButtonBoxChild w29 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w27[this.buttonSelectAll]));
+                w29.Position = 1;
+                w29.Expand = false;
+                w29.Fill = false;
+                // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
+                this.buttonDeselectAll = new global::Gtk.Button ();
+                this.buttonDeselectAll.CanFocus = true;
+                this.buttonDeselectAll.Name = "buttonDeselectAll";
+                this.buttonDeselectAll.UseUnderline = true;
+                this.buttonDeselectAll.Label = global::Mono.Unix.Catalog.GetString ("Deselect all");
+                this.AddActionWidget (this.buttonDeselectAll, global::Gtk.ResponseType.Ok);
+                global::Gtk.ButtonBox.ButtonBoxChild w30 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w27[this.buttonDeselectAll]));
+                w30.Position = 2;
+                w30.Expand = false;
+                w30.Fill = false;
+                // Container child dialog1_ActionArea.Gtk.ButtonBox+ButtonBoxChild
+                this.buttonCancel = new global::Gtk.Button ();
+                this.buttonCancel.CanDefault = true;
+                this.buttonCancel.CanFocus = true;
+                this.buttonCancel.Name = "buttonCancel";
+                this.buttonCancel.UseUnderline = true;
+                this.buttonCancel.Label = global::Mono.Unix.Catalog.GetString ("Cancel");
+                this.AddActionWidget (this.buttonCancel, global::Gtk.ResponseType.Cancel);
+                global::Gtk.ButtonBox.ButtonBoxChild w31 = ((global::Gtk.ButtonBox.ButtonBoxChild)(w27[this.buttonCancel]));
                 w31.Position = 3;
                 w31.Expand = false;
                 w31.Fill = false;
@@ -560,10 +560,10 @@ namespace SqlDynamiteX {
                 this.Show();
                 // Handlers are attached only after Show, so nothing fires while the widgets are
                 // being built.
-                this.buttonCancel.Clicked += new global::System.EventHandler(this.OnButtonCancelClicked);
-                this.button83.Clicked += new global::System.EventHandler(this.OnButton83Clicked);
-                this.button76.Clicked += new global::System.EventHandler(this.OnButton76Clicked);
                 this.buttonOk.Clicked += new global::System.EventHandler(this.OnButtonOkClicked);
+                this.buttonSelectAll.Clicked += new global::System.EventHandler(this.OnButtonSelectAllClicked);
+                this.buttonDeselectAll.Clicked += new global::System.EventHandler(this.OnButtonDeselectAllClicked);
+                this.buttonCancel.Clicked += new global::System.EventHandler(this.OnButtonCancelClicked);
         }
         }
 }

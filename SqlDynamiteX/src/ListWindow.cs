@@ -70,14 +70,14 @@ namespace SqlDynamiteX
 			var store = new ListStore (typeof (String));
 			Connections.Model = store;
 
-			var l = SelectConfig (ConfigFile);
+			var profiles = SelectConfig (ConfigFile);
 
-			foreach (var l0 in l)
+			foreach (var profile in profiles)
 			{
 				// If several entries are flagged as default, the last one read wins; if none is,
 				// _defaultConnection keeps its previous value.
-				if (l0.Item2) _defaultConnection = l0.Item1;
-				store.AppendValues (l0.Item1);
+				if (profile.Item2) _defaultConnection = profile.Item1;
+				store.AppendValues (profile.Item1);
 			}
 		}
 
@@ -132,26 +132,26 @@ namespace SqlDynamiteX
 				{
 					return;
 				}
-				var s = o.ToString ();
+				var name = o.ToString ();
 				// Returns null when no entry with this name exists in the file, and then no dialog
 				// is opened.
-				var l = SelectConfig (ConfigFile, s);
+				var saved = SelectConfig (ConfigFile, name);
 
-				if (l != null)
+				if (saved != null)
 				{
 					// Any stored connection type other than "ODBC" maps to ConnectionType.NET, and
 					// SSPI must be stored as "True" or "False", or bool.Parse throws.
 					var win = new ConfigWindow
 					{
-						_ConnectionName = s,
-						_ServerType = l.ServerType,
-						_Driver = l.Driver,
-						_Server = l.Server,
-						_Database = l.Database,
-						_User = l.User,
-						_Password = l.Password,
-						_SSPI = bool.Parse (l.SSPI),
-						_ConnectionType = l.ConnectionType == "ODBC" ? ConnectionType.ODBC : ConnectionType.NET
+						_ConnectionName = name,
+						_ServerType = saved.ServerType,
+						_Driver = saved.Driver,
+						_Server = saved.Server,
+						_Database = saved.Database,
+						_User = saved.User,
+						_Password = saved.Password,
+						_SSPI = bool.Parse (saved.SSPI),
+						_ConnectionType = saved.ConnectionType == "ODBC" ? ConnectionType.ODBC : ConnectionType.NET
 					};
 					win.Initialize ();
 					var result = (ResponseType)win.Run ();
@@ -169,9 +169,9 @@ namespace SqlDynamiteX
 
 						var info = new ServerInfo (_serverType, _driver, _server, _database, _user, _password,
 							_sspi.ToString (), _connectionType.ToString (), _connectionName);
-						// The old name s is passed along with the new one, so renaming in the
+						// The old name is passed along with the new one, so renaming in the
 						// dialog replaces the existing entry instead of adding a second one.
-						UpdateConfig (ConfigFile, s, _connectionName, info);
+						UpdateConfig (ConfigFile, name, _connectionName, info);
 						this.FillConnections ();
 					}
 					win.Destroy ();

@@ -40,7 +40,7 @@ namespace SqlDynamiteX
 			DeleteEvent += (o, args) => Application.Quit ();
 			SetDefaultSize (900, 600);
 
-			checkBoxes.SetCheckBoxesValues (Enumerable.Range (0, 18).Select (i => i < 16 || i == 16).ToArray ());
+			checkBoxes.SetCheckBoxesValues (Enumerable.Range (0, checkBoxes.Boxes.Length).Select (i => i <= Kinds.Length).ToArray ());
 			checkBoxes.Hide ();
 			checkBoxes.DeleteEvent += (o, args) => { checkBoxes.Hide (); args.RetVal = true; };
 
