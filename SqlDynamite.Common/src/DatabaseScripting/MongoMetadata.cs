@@ -45,7 +45,7 @@ namespace DatabaseScripting
                     Type[] types = new Type[] { indexType.IsGenericType ? indexType.GetGenericTypeDefinition() : indexType };
                     // Looks up the string indexer through reflection and reads the field by name.
                     // A name that isn't in the document makes this call throw.
-                    BsonValue value = (BsonValue)((object)document).GetType().GetProperty("Item", types).GetValue(document, new object[] { name });
+                    BsonValue value = (BsonValue)document.GetType().GetProperty("Item", types).GetValue(document, new object[] { name });
                     BsonType bsonType = value.BsonType;
                     // Each nesting level adds one tab. At depth 2 a line reads "\t\tname : Int32".
                     string indent = StringModule.Replicate(depth, "\t");
@@ -54,7 +54,7 @@ namespace DatabaseScripting
                     // their type.
                     if (bsonType == BsonType.Document)
                     {
-                        BsonDocument child = (BsonDocument)(object)value;
+                        BsonDocument child = (BsonDocument)value;
                         FSharpList<string> childNames = ListModule.OfSeq<string>(child.Names);
                         // The child walk starts from a list that holds only the closing brace, so
                         // the brace ends up after every child line. Only this call recurses, so
@@ -133,7 +133,7 @@ namespace DatabaseScripting
                         if (string.Equals(id, col))
                         {
                             // The cast throws when a matching document's value isn't JavaScript.
-                            BsonJavaScript function = (BsonJavaScript)(object)document.GetValue("value");
+                            BsonJavaScript function = (BsonJavaScript)document.GetValue("value");
                             pc = 2;
                             current = function.Code;
                             return 1;
@@ -294,7 +294,7 @@ namespace DatabaseScripting
                             }
 
                             // The cast throws when an index's key isn't a document.
-                            BsonDocument key = (BsonDocument)(object)index.GetValue("key");
+                            BsonDocument key = (BsonDocument)index.GetValue("key");
                             IEnumerable<BsonElement> elements = key.Elements;
                             enum0 = elements.GetEnumerator();
                             pc = 2;

@@ -437,7 +437,7 @@ namespace DatabaseScripting
       public override bool Invoke(ObjectType x)
       {
         // Comparison uses F# generic equality on the boxed enum value.
-        return x.Equals((object)ObjectType.JOB, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.JOB, LanguagePrimitives.GenericEqualityComparer);
       }
     }
 
@@ -451,7 +451,7 @@ namespace DatabaseScripting
 
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object)ObjectType.REPORT, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.REPORT, LanguagePrimitives.GenericEqualityComparer);
       }
     }
 
@@ -465,7 +465,7 @@ namespace DatabaseScripting
 
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object)ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer);
       }
     }
 
@@ -488,13 +488,13 @@ namespace DatabaseScripting
           // keep the order of types. Each entry starts with a comma, so the caller needs a leading
           // literal before them. Types not named here add nothing.
           ObjectType type = types[n - 1];
-          if (type.Equals((object)ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
+          if (type.Equals(ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(",'P','X','PC'", acc);
-          else if (type.Equals((object)ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(",'TR','TA'", acc);
-          else if (type.Equals((object)ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(",'V'", acc);
-          else if (type.Equals((object)ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(",'AF','FS','FT','FN','TF','IF'", acc);
           n--;
         }
@@ -512,7 +512,7 @@ namespace DatabaseScripting
 
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object)ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer);
       }
     }
 
@@ -526,7 +526,7 @@ namespace DatabaseScripting
 
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object)ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer);
       }
     }
 
@@ -540,7 +540,7 @@ namespace DatabaseScripting
 
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object)ObjectType.JOB, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.JOB, LanguagePrimitives.GenericEqualityComparer);
       }
     }
 
@@ -554,7 +554,7 @@ namespace DatabaseScripting
 
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object)ObjectType.SERVICE_QUEUE, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.SERVICE_QUEUE, LanguagePrimitives.GenericEqualityComparer);
       }
     }
 
@@ -568,7 +568,7 @@ namespace DatabaseScripting
 
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object)ObjectType.REPORT, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.REPORT, LanguagePrimitives.GenericEqualityComparer);
       }
     }
 
@@ -592,27 +592,27 @@ namespace DatabaseScripting
         while (n > 0)
         {
           ObjectType type = types[n - 1];
-          if (type.Equals((object)ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
+          if (type.Equals(ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'P' or type = 'X' or type = 'PC'", acc);
-          else if (type.Equals((object)ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'TR' or type = 'TA'", acc);
-          else if (type.Equals((object)ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'V'", acc);
-          else if (type.Equals((object)ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'AF' or type = 'FS' or type = 'FT' or type = 'FN' or type = 'TF' or type = 'IF'", acc);
-          else if (type.Equals((object)ObjectType.TABLE, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.TABLE, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'U'", acc);
-          else if (type.Equals((object)ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'FK' or type = 'F'", acc);
-          else if (type.Equals((object)ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'PK'", acc);
-          else if (type.Equals((object)ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'UQ'", acc);
-          else if (type.Equals((object)ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'SO'", acc);
-          else if (type.Equals((object)ObjectType.SYNONYM, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.SYNONYM, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'SN'", acc);
-          else if (type.Equals((object)ObjectType.SERVICE_QUEUE, LanguagePrimitives.GenericEqualityComparer))
+          else if (type.Equals(ObjectType.SERVICE_QUEUE, LanguagePrimitives.GenericEqualityComparer))
             acc = FSharpList<string>.Cons(" or type = 'SQ'", acc);
           n--;
         }

@@ -88,12 +88,11 @@ namespace App.DataAccess
                 {
                     if (n <= 0)
                         return result;
-                    int num = n - 1;
                     // Walks rows from last to first and conses each result, so the returned list
                     // keeps table row order ahead of whatever acc already held; n must not exceed
                     // the row count.
                     result = FSharpList<string>.Cons(definition.Invoke(fields.Rows[n - 1]), result);
-                    n = num;
+                    n--;
                 }
             }
         }
@@ -116,11 +115,10 @@ namespace App.DataAccess
                 {
                     if (n <= 0)
                         return result;
-                    int num = n - 1;
                     // Same back-to-front walk as the column list: only the first column of each
                     // row is taken, in row order, for rows 0 to n-1.
                     result = FSharpList<string>.Cons(Table.Rows[n - 1][0].ToString(), result);
-                    n = num;
+                    n--;
                 }
             }
         }

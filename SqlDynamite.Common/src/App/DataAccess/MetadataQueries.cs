@@ -169,35 +169,35 @@ namespace App.DataAccess
           // VIEW], VIEW is consed first with no separator, then PROCEDURE gets " union all ". The
           // result reads "procedure-select union all view-select". A type with no matching branch
           // adds nothing, so acc stays empty and the next earlier entry gets no separator either.
-          string separator = string.Join("", (IEnumerable<string>) acc).Length > 0 && n < types.Length ? " union all " : "";
+          string separator = string.Join("", acc).Length > 0 && n < types.Length ? " union all " : "";
           ObjectType objectType = types[n - 1];
           if (caseSensitive)
           {
             // A type without a branch here, such as TABLE, adds no select to the source search.
-            if (objectType.Equals((object)ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where position('{0}' in rdb$procedure_source) > 0" + separator, (object)pattern), acc);
-            else if (objectType.Equals((object)ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where position('{0}' in rdb$trigger_source) > 0" + separator, (object)pattern), acc);
-            else if (objectType.Equals((object)ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where position('{0}' in rdb$view_source) > 0" + separator, (object)pattern), acc);
-            else if (objectType.Equals((object)ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where position('{0}' in rdb$entrypoint) > 0" + separator, (object)pattern), acc);
-            else if (objectType.Equals((object)ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relation_fields r left join rdb$fields f on r.rdb$field_source = f.rdb$field_name where position('{0}' in f.rdb$computed_source) > 0 or (f.rdb$computed_source is not null and position('{0}' in r.rdb$field_name) > 0)" + separator, (object)pattern), acc);
+            if (objectType.Equals(ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where position('{0}' in rdb$procedure_source) > 0" + separator, pattern), acc);
+            else if (objectType.Equals(ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where position('{0}' in rdb$trigger_source) > 0" + separator, pattern), acc);
+            else if (objectType.Equals(ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where position('{0}' in rdb$view_source) > 0" + separator, pattern), acc);
+            else if (objectType.Equals(ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where position('{0}' in rdb$entrypoint) > 0" + separator, pattern), acc);
+            else if (objectType.Equals(ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relation_fields r left join rdb$fields f on r.rdb$field_source = f.rdb$field_name where position('{0}' in f.rdb$computed_source) > 0 or (f.rdb$computed_source is not null and position('{0}' in r.rdb$field_name) > 0)" + separator, pattern), acc);
           }
           else
           {
             // Both the column and the pattern are upper-cased, so the match ignores case.
-            if (objectType.Equals((object)ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where upper(rdb$procedure_source) containing ('{0}')" + separator, (object)pattern.ToUpper()), acc);
-            else if (objectType.Equals((object)ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where upper(rdb$trigger_source) containing ('{0}')" + separator, (object)pattern.ToUpper()), acc);
-            else if (objectType.Equals((object)ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where upper(rdb$view_source) containing ('{0}')" + separator, (object)pattern.ToUpper()), acc);
-            else if (objectType.Equals((object)ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where upper(rdb$entrypoint) containing ('{0}')" + separator, (object)pattern.ToUpper()), acc);
-            else if (objectType.Equals((object)ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer))
-              acc = FSharpList<string>.Cons(string.Format("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relation_fields r left join rdb$fields f on r.rdb$field_source = f.rdb$field_name where upper(f.rdb$computed_source) containing ('{0}') or (f.rdb$computed_source is not null and upper(r.rdb$field_name) containing ('{0}'))" + separator, (object)pattern.ToUpper()), acc);
+            if (objectType.Equals(ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where upper(rdb$procedure_source) containing ('{0}')" + separator, pattern.ToUpper()), acc);
+            else if (objectType.Equals(ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where upper(rdb$trigger_source) containing ('{0}')" + separator, pattern.ToUpper()), acc);
+            else if (objectType.Equals(ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where upper(rdb$view_source) containing ('{0}')" + separator, pattern.ToUpper()), acc);
+            else if (objectType.Equals(ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where upper(rdb$entrypoint) containing ('{0}')" + separator, pattern.ToUpper()), acc);
+            else if (objectType.Equals(ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer))
+              acc = FSharpList<string>.Cons(string.Format("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relation_fields r left join rdb$fields f on r.rdb$field_source = f.rdb$field_name where upper(f.rdb$computed_source) containing ('{0}') or (f.rdb$computed_source is not null and upper(r.rdb$field_name) containing ('{0}'))" + separator, pattern.ToUpper()), acc);
           }
           n = n - 1;
         }
@@ -233,53 +233,53 @@ namespace App.DataAccess
           // Same rule as the source search. Each select carries its own trailing " union all "
           // except the last one emitted. The join below only tests whether anything has been
           // emitted yet.
-          string separator = string.Join("", (IEnumerable<string>) acc).Length != 0 && n < types.Length ? " union all " : "";
+          string separator = string.Join("", acc).Length != 0 && n < types.Length ? " union all " : "";
           ObjectType objectType = types[n - 1];
           if (caseSensitive)
           {
-            if (objectType.Equals((object)ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
+            if (objectType.Equals(ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where position('" + pattern + "' in rdb$procedure_name) > 0 " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where position('" + pattern + "' in rdb$trigger_name) > 0 " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where rdb$view_blr is not null and position('" + pattern + "' in rdb$relation_name) > 0 " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where position('" + pattern + "' in rdb$function_name) > 0 " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.TABLE, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.TABLE, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relations where rdb$view_blr is null and position('" + pattern + "' in rdb$relation_name) > 0 " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('FOREIGN_KEY' as varchar(20)) as typ from rdb$ref_constraints where position('" + pattern + "' in rdb$constraint_name) > 0 " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and position('" + pattern + "' in rdb$constraint_name) > 0 " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$index_name as name, cast('INDEX' as varchar(20)) as typ from rdb$indices where position('" + pattern + "' in rdb$index_name) > 0 " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$generator_name as name, cast('SEQUENCE' as varchar(20)) as typ from rdb$generators where position('" + pattern + "' in rdb$generator_name) > 0 " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$field_name as name, cast('TYPE' as varchar(20)) as typ from rdb$fields where position('" + pattern + "' in rdb$field_name) > 0 " + separator, acc);
           }
           else
           {
             // Upper-casing both sides makes the match case-insensitive.
-            if (objectType.Equals((object)ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
+            if (objectType.Equals(ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where upper(rdb$procedure_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where upper(rdb$trigger_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where rdb$view_blr is not null and upper(rdb$relation_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where upper(rdb$function_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.TABLE, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.TABLE, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relations where rdb$view_blr is null and upper(rdb$relation_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('FOREIGN_KEY' as varchar(20)) as typ from rdb$ref_constraints where upper(rdb$constraint_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and upper(rdb$constraint_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$index_name as name, cast('INDEX' as varchar(20)) as typ from rdb$indices where upper(rdb$index_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$generator_name as name, cast('SEQUENCE' as varchar(20)) as typ from rdb$generators where upper(rdb$generator_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
-            else if (objectType.Equals((object)ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer))
+            else if (objectType.Equals(ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer))
               acc = FSharpList<string>.Cons("select rdb$field_name as name, cast('TYPE' as varchar(20)) as typ from rdb$fields where upper(rdb$field_name) containing ('" + pattern.ToUpper() + "') " + separator, acc);
           }
           n = n - 1;

@@ -21,10 +21,10 @@ namespace App.DataAccess
         // The type name is written as stored, while the size check below compares it in lower
         // case.
         string columnName = "\n\t" + record["column_name"].ToString() + " " + record["ss_type_name"].ToString() + " ";
-        string str1 = record["ss_type_name"].ToString();
-        string str2 = record["width"].ToString().Trim();
-        string scale;
-        switch (str1.ToLower())
+        string typeName = record["ss_type_name"].ToString();
+        string width = record["width"].ToString().Trim();
+        string size;
+        switch (typeName.ToLower())
         {
           case "char":
           case "varchar":
@@ -33,37 +33,37 @@ namespace App.DataAccess
             // Widths "-1" and "0" both become "max", so "nvarchar" with width "-1" gives "(max) "
             // and width "50" gives "(50) ". The comparison is on the trimmed text, so " -1" also
             // maps to "max".
-            scale = "(" + ((!string.Equals(str2, "-1") ? !string.Equals(str2, "0") : false) ? str2 : "max") + ") ";
+            size = "(" + ((!string.Equals(width, "-1") ? !string.Equals(width, "0") : false) ? width : "max") + ") ";
             break;
           case "decimal":
           case "numeric":
             // Precision and scale are each read fresh from the row and trimmed, so width "10" and
             // scale "2" give "(10, 2) ".
-            scale = "(" + record["width"].ToString().Trim() + ", " + record["scale"].ToString().Trim() + ") ";
+            size = "(" + record["width"].ToString().Trim() + ", " + record["scale"].ToString().Trim() + ") ";
             break;
           default:
-            scale = "";
+            size = "";
             break;
         }
-        string str3 = record["nulls"].ToString().Trim();
+        string nulls = record["nulls"].ToString().Trim();
         // Only an exact "Y" after trimming yields NULL. Any other value, including an empty string
         // or a lower-case "y", yields NOT NULL.
-        string str4 = string.Equals(str3, "Y") ? "NULL " : "NOT NULL ";
-        string str5 = record["column_type"].ToString().Trim();
-        object obj = record["default"];
-        string str6;
-        if (obj is DBNull)
-          str6 = "";
+        string nullability = string.Equals(nulls, "Y") ? "NULL " : "NOT NULL ";
+        string columnType = record["column_type"].ToString().Trim();
+        object defaultValue = record["default"];
+        string defaultClause;
+        if (defaultValue is DBNull)
+          defaultClause = "";
         else
-          str6 = !string.Equals(str5, "C") ? string.Format("DEFAULT {0} ", (object) obj.ToString().Trim()) : string.Format("COMPUTE ({0})", (object) obj.ToString().Trim());
+          defaultClause = !string.Equals(columnType, "C") ? string.Format("DEFAULT {0} ", defaultValue.ToString().Trim()) : string.Format("COMPUTE ({0})", defaultValue.ToString().Trim());
         // Every definition ends with a comma, including the last one. A caller joining these for a
         // CREATE TABLE body has to deal with the final comma itself.
-        return string.Join("", (System.Collections.Generic.IEnumerable<string>) ListModule.OfArray<string>(new string[5]
+        return string.Join("", ListModule.OfArray<string>(new string[5]
         {
           columnName,
-          scale,
-          str4,
-          str6,
+          size,
+          nullability,
+          defaultClause,
           ","
         }));
       }
@@ -90,9 +90,8 @@ namespace App.DataAccess
           // in ascending row order. If n is 0 or less, acc comes back unchanged.
           if (n > 0)
           {
-            int num = n - 1;
             acc = FSharpList<string>.Cons(this.definition.Invoke(this.fields.Rows[n - 1]), acc);
-            n = num;
+            n--;
           }
           else
             break;
@@ -121,9 +120,8 @@ namespace App.DataAccess
         {
           if (n > 0)
           {
-            int num = n - 1;
             acc = FSharpList<string>.Cons(this.Table.Rows[n - 1][0].ToString(), acc);
-            n = num;
+            n--;
           }
           else
             break;
@@ -145,7 +143,7 @@ namespace App.DataAccess
     {
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object) ObjectType.JOB, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.JOB, LanguagePrimitives.GenericEqualityComparer);
       }
 
       [CompilerGenerated]
@@ -161,7 +159,7 @@ namespace App.DataAccess
     {
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object) ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer);
       }
 
       [CompilerGenerated]
@@ -188,33 +186,27 @@ namespace App.DataAccess
             // involved.
             if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.PROCEDURE))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(",'P'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.TRIGGER))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(",'TR'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.VIEW))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(",'V'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.FUNCTION))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(",'F'", acc);
-              n = num;
+              n--;
             }
             else
             {
-              int num = n - 1;
-              acc = acc;
-              n = num;
+              n--;
             }
           }
           else
@@ -237,7 +229,7 @@ namespace App.DataAccess
     {
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object) ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer);
       }
 
       [CompilerGenerated]
@@ -253,7 +245,7 @@ namespace App.DataAccess
     {
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object) ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer);
       }
 
       [CompilerGenerated]
@@ -269,7 +261,7 @@ namespace App.DataAccess
     {
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object) ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer);
       }
 
       [CompilerGenerated]
@@ -285,7 +277,7 @@ namespace App.DataAccess
     {
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object) ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer);
       }
 
       [CompilerGenerated]
@@ -301,7 +293,7 @@ namespace App.DataAccess
     {
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object) ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer);
       }
 
       [CompilerGenerated]
@@ -317,7 +309,7 @@ namespace App.DataAccess
     {
       public override bool Invoke(ObjectType x)
       {
-        return x.Equals((object) ObjectType.JOB, LanguagePrimitives.GenericEqualityComparer);
+        return x.Equals(ObjectType.JOB, LanguagePrimitives.GenericEqualityComparer);
       }
 
       [CompilerGenerated]
@@ -341,60 +333,50 @@ namespace App.DataAccess
           {
             if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.PROCEDURE))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'P'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.TRIGGER))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'TR'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.VIEW))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'V'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.FUNCTION))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'F'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.TABLE))
             {
-              int num = n - 1;
               // A table matches both system ('S') and user ('U') tables in one fragment.
               acc = FSharpList<string>.Cons(" or type = 'S' or type = 'U'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.FOREIGN_KEY))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'RI'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.PRIMARY_KEY))
             {
-              int num = n - 1;
               acc = FSharpList<string>.Cons(" or type = 'PK'", acc);
-              n = num;
+              n--;
             }
             else if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<ObjectType>(this.types[n - 1], ObjectType.INDEX))
             {
-              int num = n - 1;
               // INDEX is filtered by 'UQ', so only unique-constraint entries are selected by this
               // condition.
               acc = FSharpList<string>.Cons(" or type = 'UQ'", acc);
-              n = num;
+              n--;
             }
             else
             {
-              int num = n - 1;
-              acc = acc;
-              n = num;
+              n--;
             }
           }
           else

@@ -55,14 +55,11 @@ this.definition = definition;
 public override FSharpList<String> Invoke(int n,FSharpList<String> acc)
 {
 while (true){
-if (n > 0){
-}
-else {
+if (n <= 0){
 break;
 }
-int num = n - 1;
 acc = FSharpList<string>.Cons(definition.Invoke(this.fields.Rows[n - 1]),acc);
-n = num;
+n--;
 }
 return acc;
 }
@@ -81,15 +78,12 @@ this.NameTable = lst;
 public override FSharpList<String> Invoke(int n,FSharpList<String> acc)
 {
 while (true){
-if (n > 0){
-}
-else {
+if (n <= 0){
 break;
 }
-int num = n - 1;
 // Only the first column of each row is taken, as text.
 acc = FSharpList<string>.Cons(this.NameTable.Rows[n - 1][0].ToString(),acc);
-n = num;
+n--;
 }
 return acc;
 }
@@ -116,119 +110,104 @@ public override FSharpList<String> Invoke(int n,FSharpList<String> acc)
 // O''Brien. A null searchStr stays null, and the case-insensitive branches then fail on ToLower.
 string pattern = (searchStr == null) ? null : searchStr.Replace("'", "''");
 while (true){
-if (n > 0){
-}
-else {
+if (n <= 0){
 break;
 }
-object obj;
+string separator;
 // Elements are built from the last type to the first, so a non-empty acc means a later select
 // already exists and this one needs a trailing " union all ". The n < types.Length check keeps the
 // last type bare even when acc arrives non-empty.
-if (String.Join("",acc).Length > 0L){
+if (String.Join("",acc).Length > 0){
 if (n < types.Length){
-obj = " union all ";
+separator = " union all ";
 }
 else {
-obj = "";
+separator = "";
 }
 }
 else {
-obj = "";
+separator = "";
 }
-string separator = ((string)obj);
 if (caseSensitive){
 if (types[n - 1].Equals(ObjectType.PROCEDURE,LanguagePrimitives.GenericEqualityComparer)){
-int num = n - 1;
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select PROCNAME as name, 'PROCEDURE' as type from SYSCAT.PROCEDURES where IMPLEMENTATION like '%{0}%'",
 separator}),pattern),acc);
-n = num;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.TRIGGER,LanguagePrimitives.GenericEqualityComparer)){
-int num2 = n - 1;
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select TRIGNAME as name, 'TRIGGER' as type from SYSCAT.TRIGGERS where TEXT like '%{0}%'",
 separator}),pattern),acc);
-n = num2;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.VIEW,LanguagePrimitives.GenericEqualityComparer)){
-int num3 = n - 1;
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select VIEWNAME, 'VIEW' as type from SYSCAT.VIEWS where TEXT like '%{0}%'",
 separator}),pattern),acc);
-n = num3;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.FUNCTION,LanguagePrimitives.GenericEqualityComparer)){
-int num4 = n - 1;
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select FUNCNAME as name, 'FUNCTION' as type from SYSCAT.FUNCTIONS where IMPLEMENTATION like '%{0}%'",
 separator}),pattern),acc);
-n = num4;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.COMPUTED_COLUMN,LanguagePrimitives.GenericEqualityComparer)){
-int num5 = n - 1;
 // Only generated columns (GENERATED = 'A') are searched, on either their expression text or their
 // column name, and the hit is reported under the owning table's name.
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select TABNAME as name, 'TABLE' as type from SYSCAT.COLUMNS where GENERATED = 'A' and (TEXT like '%{0}%' or COLNAME like '%{0}%')",
 separator}),pattern),acc);
-n = num5;
+n--;
 continue;
 }
 // Types with no search query here, such as TABLE or INDEX, add nothing and keep acc unchanged.
-int num6 = n - 1;
-n = num6;
+n--;
 continue;
 }
 // Case-insensitive search lowers both the catalog column and the pattern, so "Foo" and "FOO" both
 // match a lowered "foo".
 if (types[n - 1].Equals(ObjectType.PROCEDURE,LanguagePrimitives.GenericEqualityComparer)){
-int num7 = n - 1;
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select PROCNAME as name, 'PROCEDURE' as type from SYSCAT.PROCEDURES where lower(IMPLEMENTATION) like '%{0}%'",
 separator}),pattern.ToLower()),acc);
-n = num7;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.TRIGGER,LanguagePrimitives.GenericEqualityComparer)){
-int num8 = n - 1;
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select TRIGNAME as name, 'TRIGGER' as type from SYSCAT.TRIGGERS where lower(TEXT) like '%{0}%'",
 separator}),pattern.ToLower()),acc);
-n = num8;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.VIEW,LanguagePrimitives.GenericEqualityComparer)){
-int num9 = n - 1;
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select VIEWNAME, 'VIEW' as type from SYSCAT.VIEWS where lower(TEXT) like '%{0}%'",
 separator}),pattern.ToLower()),acc);
-n = num9;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.FUNCTION,LanguagePrimitives.GenericEqualityComparer)){
-int num10 = n - 1;
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select FUNCNAME as name, 'FUNCTION' as type from SYSCAT.FUNCTIONS where lower(IMPLEMENTATION) like '%{0}%'",
 separator}),pattern.ToLower()),acc);
-n = num10;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.COMPUTED_COLUMN,LanguagePrimitives.GenericEqualityComparer)){
-int num11 = n - 1;
 acc = FSharpList<string>.Cons(string.Format(String.Join("",new string [2] {
 "select TABNAME as name, 'TABLE' as type from SYSCAT.COLUMNS where GENERATED = 'A' and (lower(TEXT) like '%{0}%' or lower(COLNAME) like '%{0}%')",
 separator}),pattern.ToLower()),acc);
-n = num11;
+n--;
 continue;
 }
-int num12 = n - 1;
-n = num12;
+n--;
 }
 return acc;
 }
@@ -250,80 +229,67 @@ this.startQuery = startQuery;
 public override FSharpList<String> Invoke(int n,FSharpList<String> acc)
 {
 while (true){
-if (n > 0){
-}
-else {
+if (n <= 0){
 break;
 }
 // The separator is chosen before this element is added: it is " union all " only when something
 // beyond startQuery has already been consed on and this is not the last type, so the final select
 // gets none. Example with three types: element 3 gets "", elements 2 and 1 get " union all ".
-string separator = (((string.Join("",acc).Length != (long)startQuery.Length && n < types.Length)) ? " union all ":"");
+string separator = (string.Join("",acc).Length != startQuery.Length && n < types.Length) ? " union all " : "";
 if (types[n - 1].Equals(ObjectType.PROCEDURE,LanguagePrimitives.GenericEqualityComparer)){
-int num = n - 1;
 acc = FSharpList<string>.Cons(("select PROCNAME as name, 'PROCEDURE' as type from SYSCAT.PROCEDURES" + separator),acc);
-n = num;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.TRIGGER,LanguagePrimitives.GenericEqualityComparer)){
-int num2 = n - 1;
 acc = FSharpList<string>.Cons(("select TRIGNAME as name, 'TRIGGER' as type from SYSCAT.TRIGGERS" + separator),acc);
-n = num2;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.VIEW,LanguagePrimitives.GenericEqualityComparer)){
-int num3 = n - 1;
 acc = FSharpList<string>.Cons(("select VIEWNAME as name, 'VIEW' as type from SYSCAT.VIEWS" + separator),acc);
-n = num3;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.FUNCTION,LanguagePrimitives.GenericEqualityComparer)){
-int num4 = n - 1;
 acc = FSharpList<string>.Cons(("select FUNCNAME as name, 'FUNCTION' as type from SYSCAT.FUNCTIONS" + separator),acc);
-n = num4;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.TABLE,LanguagePrimitives.GenericEqualityComparer)){
-int num5 = n - 1;
 acc = FSharpList<string>.Cons(("select TABNAME as name, 'TABLE' as type from SYSCAT.TABLES where TYPE != 'V'" + separator),acc);
-n = num5;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.FOREIGN_KEY,LanguagePrimitives.GenericEqualityComparer)){
-int num6 = n - 1;
 acc = FSharpList<string>.Cons(("select CONSTNAME as name, 'FOREIGN KEY' as type from SYSCAT.TABCONST where TYPE = 'F'" + separator),acc);
-n = num6;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.PRIMARY_KEY,LanguagePrimitives.GenericEqualityComparer)){
-int num7 = n - 1;
 acc = FSharpList<string>.Cons(("select CONSTNAME as name, 'PRIMARY KEY' as type from SYSCAT.TABCONST where TYPE = 'P'" + separator),acc);
-n = num7;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.INDEX,LanguagePrimitives.GenericEqualityComparer)){
-int num8 = n - 1;
 acc = FSharpList<string>.Cons(("select CONSTNAME as name, 'INDEX' as type from SYSCAT.TABCONST where TYPE = 'U'" + separator),acc);
-n = num8;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.SEQUENCE,LanguagePrimitives.GenericEqualityComparer)){
-int num9 = n - 1;
 acc = FSharpList<string>.Cons(("select SEQNAME as name, 'SEQUENCE' as type from SYSCAT.SEQUENCES" + separator),acc);
-n = num9;
+n--;
 continue;
 }
 if (types[n - 1].Equals(ObjectType.COMPUTED_COLUMN,LanguagePrimitives.GenericEqualityComparer)){
-int num10 = n - 1;
 // Computed columns have no listing query, so this placeholder row from SYSIBM.DUAL keeps the union
 // chain valid.
 acc = FSharpList<string>.Cons(("select '' as name, '' as type from SYSIBM.DUAL" + separator),acc);
-n = num10;
+n--;
 continue;
 }
 // Types this builder does not list are skipped without adding a union branch.
-int num11 = n - 1;
-n = num11;
+n--;
 }
 return acc;
 }

@@ -193,7 +193,7 @@ namespace App.Scripting
                         string value = caseSensitive ? searchStr : searchStr.ToLower();
                         // The value is escaped before it goes into the quoted like pattern, so a
                         // single quote in the search text is doubled and does not end the literal.
-                        acc = FSharpList<string>.Cons(string.Format(query + str, (object)EscapeLiteral(value)), acc);
+                        acc = FSharpList<string>.Cons(string.Format(query + str, EscapeLiteral(value)), acc);
                     }
                     n = n - 1;
                 }

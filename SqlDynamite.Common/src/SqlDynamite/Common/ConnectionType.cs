@@ -59,15 +59,15 @@ namespace SqlDynamite.Common
             ConnectionType type = (ConnectionType) obj;
             if (this == null)
             {
-                return (((ConnectionType) obj) == null) ? 0 : -1;
+                return (type == null) ? 0 : -1;
             }
-            if (((ConnectionType) obj) == null)
+            if (type == null)
             {
                 return 1;
             }
-            int num2 = this._tag;
-            int num = type._tag;
-            return ((num2 != num) ? (num2 - num) : 0);
+            int j = this._tag;
+            int i = type._tag;
+            return ((j != i) ? (j - i) : 0);
         }
 
         [global::System.Diagnostics.DebuggerNonUserCode]
@@ -102,10 +102,7 @@ namespace SqlDynamite.Common
             {
                 return false;
             }
-            ConnectionType type2 = y;
-            int x = this._tag;
-            int num2 = type2._tag;
-            return (x == num2);
+            return this._tag == y._tag;
         }
 
         public bool Equals(ConnectionType obj)
@@ -116,9 +113,7 @@ namespace SqlDynamite.Common
                 {
                     return false;
                 }
-                int x = this._tag;
-                int num2 = obj._tag;
-                return (x == num2);
+                return this._tag == obj._tag;
             }
             return obj == null;
         }
