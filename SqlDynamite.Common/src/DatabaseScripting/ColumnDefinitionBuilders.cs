@@ -25,8 +25,8 @@ namespace DatabaseScripting
       {
         while (n > 0)
         {
-          string e = dbs.Rows[n - 1][0].ToString().Trim();
-          acc = FSharpList<string>.Cons(e, acc);
+          string name = dbs.Rows[n - 1][0].ToString().Trim();
+          acc = FSharpList<string>.Cons(name, acc);
           n = n - 1;
         }
         return acc;

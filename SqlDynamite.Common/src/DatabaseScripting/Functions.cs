@@ -32,8 +32,8 @@ namespace DatabaseScripting
       {
         while (n > 0)
         {
-          string e = dbs.Rows[n - 1][0].ToString().Trim();
-          acc = FSharpList<string>.Cons(e, acc);
+          string name = dbs.Rows[n - 1][0].ToString().Trim();
+          acc = FSharpList<string>.Cons(name, acc);
           n = n - 1;
         }
         return acc;
@@ -58,8 +58,8 @@ namespace DatabaseScripting
       {
         while (n > 0)
         {
-          string e = tbl.Rows[n - 1][0].ToString() + Environment.NewLine;
-          acc = FSharpList<string>.Cons(e, acc);
+          string line = tbl.Rows[n - 1][0].ToString() + Environment.NewLine;
+          acc = FSharpList<string>.Cons(line, acc);
           n = n - 1;
         }
         return acc;

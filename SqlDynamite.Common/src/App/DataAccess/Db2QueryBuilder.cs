@@ -17,7 +17,7 @@ namespace App.DataAccess
             SqlDynamite.Common.Db2MetadataFinder.system_schemas = "' '";
             // The flag is set through a volatile write after the schema list, so a reader that
             // sees it set also sees the new schema list.
-            global::System.Threading.Volatile.Write(ref SqlDynamite.Common.Db2MetadataFinder.jb, 1);
+            global::System.Threading.Volatile.Write(ref SqlDynamite.Common.Db2MetadataFinder.system_schemas_set, 1);
         }
 
         [global::System.Serializable]

@@ -27,78 +27,70 @@ namespace App.DataAccess {
         while (true) {
           // Zero or a negative n returns acc unchanged. n must not exceed Rows.Count or the
           // indexer throws.
-          if (n > 0) {
-          } else {
+          if (n <= 0) {
             break;
           }
           // Only the first column of each row is read. A DBNull value becomes its ToString text
           // instead of failing.
-          var e = (((this.schema.Rows[n - 1][0]).ToString()));
-          var v = n - 1;
-          acc = FSharpList<string>.Cons(e, acc);
-          n = v;
+          var value = this.schema.Rows[n - 1][0].ToString();
+          acc = FSharpList<string>.Cons(value, acc);
+          n--;
         }
         return acc;
       }
     }
     [System.Serializable]
-    internal sealed class NameTypeListBuilder : OptimizedClosures.FSharpFunc<int,FSharpList<Tuple<string,ObjectType,string>>,FSharpList<Tuple<string,ObjectType,string>>> {
+    internal sealed class NameSearchListBuilder : OptimizedClosures.FSharpFunc<int,FSharpList<Tuple<string,ObjectType,string>>,FSharpList<Tuple<string,ObjectType,string>>> {
       public MetadataFinder @this;
       public DataRowCollection list;
       public override FSharpList<Tuple<string,ObjectType,string>> Invoke(int n, FSharpList<Tuple<string,ObjectType,string>> acc) {
         while (true) {
-          if (n > 0) {
-          } else {
+          if (n <= 0) {
             break;
           }
-          var e = list[n - 1];
+          var row = list[n - 1];
           // Name and type text are trimmed before the type is mapped, so padding from fixed-width
           // columns does not reach String2ObjectType. Every tuple takes the database name from the
           // connection at the time of the call.
-          var v = new Tuple<string,ObjectType,string>((e[0]).ToString().Trim(), MetadataFinder.String2ObjectType((e[1]).ToString().Trim()), this.@this._connection.Database);
-          var x = n - 1;
-          acc = FSharpList<Tuple<string,ObjectType,string>>.Cons(v, acc);
-          n = x;
+          var found = new Tuple<string,ObjectType,string>(row[0].ToString().Trim(), MetadataFinder.String2ObjectType(row[1].ToString().Trim()), this.@this._connection.Database);
+          acc = FSharpList<Tuple<string,ObjectType,string>>.Cons(found, acc);
+          n--;
         }
         return acc;
       }
     }
     [System.Serializable]
-    internal sealed class NameTypeListBuilderCopy : OptimizedClosures.FSharpFunc<int,FSharpList<Tuple<string,ObjectType,string>>,FSharpList<Tuple<string,ObjectType,string>>> {
+    internal sealed class BodySearchListBuilder : OptimizedClosures.FSharpFunc<int,FSharpList<Tuple<string,ObjectType,string>>,FSharpList<Tuple<string,ObjectType,string>>> {
       public MetadataFinder @this;
       public DataRowCollection list;
       public override FSharpList<Tuple<string,ObjectType,string>> Invoke(int n, FSharpList<Tuple<string,ObjectType,string>> acc) {
         while (true) {
-          if (n > 0) {
-          } else {
+          if (n <= 0) {
             break;
           }
-          var e = list[n - 1];
-          var v = new Tuple<string,ObjectType,string>((e[0]).ToString().Trim(), MetadataFinder.String2ObjectType((e[1]).ToString().Trim()), this.@this._connection.Database);
-          var x = n - 1;
-          acc = FSharpList<Tuple<string,ObjectType,string>>.Cons(v, acc);
-          n = x;
+          var row = list[n - 1];
+          var found = new Tuple<string,ObjectType,string>(row[0].ToString().Trim(), MetadataFinder.String2ObjectType(row[1].ToString().Trim()), this.@this._connection.Database);
+          acc = FSharpList<Tuple<string,ObjectType,string>>.Cons(found, acc);
+          n--;
         }
         return acc;
       }
     }
     [System.Serializable]
-    internal sealed class RowObjectTypeListBuilder : OptimizedClosures.FSharpFunc<int,FSharpList<Tuple<string,ObjectType,string>>,FSharpList<Tuple<string,ObjectType,string>>> {
+    internal sealed class ColumnSearchListBuilder : OptimizedClosures.FSharpFunc<int,FSharpList<Tuple<string,ObjectType,string>>,FSharpList<Tuple<string,ObjectType,string>>> {
       public MetadataFinder @this;
       public DataRowCollection rows;
       public override FSharpList<Tuple<string,ObjectType,string>> Invoke(int n, FSharpList<Tuple<string,ObjectType,string>> acc) {
         while (true) {
-          if (n > 0) {
-          } else {
+          if (n <= 0) {
             break;
           }
           // Column 1 holds the type text and column 0 the name, the same layout the other builders
           // read.
-          var e = (((this.rows[n - 1][1])).ToString().Trim());
-          var v = MetadataFinder.String2ObjectType(e);
-          var x = n - 1;
-          acc = FSharpList<Tuple<string,ObjectType,string>>.Cons(new Tuple<string,ObjectType,string>(((this.rows[n - 1][0])).ToString().Trim(), v, this.@this._connection.Database), acc);
-          n = x;
+          var typeName = this.rows[n - 1][1].ToString().Trim();
+          var objectType = MetadataFinder.String2ObjectType(typeName);
+          acc = FSharpList<Tuple<string,ObjectType,string>>.Cons(new Tuple<string,ObjectType,string>(this.rows[n - 1][0].ToString().Trim(), objectType, this.@this._connection.Database), acc);
+          n--;
         }
         return acc;
       }

@@ -102,8 +102,7 @@ namespace App.Scripting
                 while (n > 0)
                 {
                     string record = rowdef.Invoke(fields.Rows[n - 1]);
-                    string str = record + (n < fields.Rows.Count ? "," : "");
-                    acc = FSharpList<string>.Cons(str, acc);
+                    acc = FSharpList<string>.Cons(record + (n < fields.Rows.Count ? "," : ""), acc);
                     n = n - 1;
                 }
                 return acc;
@@ -158,7 +157,7 @@ namespace App.Scripting
                     // after the current query, joining it to the one that follows. The last type
                     // (n equal to types.Length) never gets one, and nothing is added while acc is
                     // still empty.
-                    string str = (string.Join("", acc).Length > 0 && n < types.Length) ? " union all " : "";
+                    string separator = (string.Join("", acc).Length > 0 && n < types.Length) ? " union all " : "";
                     ObjectType type = types[n - 1];
                     string query = null;
                     if (caseSensitive)
@@ -193,7 +192,7 @@ namespace App.Scripting
                         string value = caseSensitive ? searchStr : searchStr.ToLower();
                         // The value is escaped before it goes into the quoted like pattern, so a
                         // single quote in the search text is doubled and does not end the literal.
-                        acc = FSharpList<string>.Cons(string.Format(query + str, EscapeLiteral(value)), acc);
+                        acc = FSharpList<string>.Cons(string.Format(query + separator, EscapeLiteral(value)), acc);
                     }
                     n = n - 1;
                 }
@@ -220,7 +219,7 @@ namespace App.Scripting
                     // Here acc is expected to start out holding only startQuery. The separator is
                     // added only once something beyond that start text is in acc, and never after
                     // the last type.
-                    string str = (string.Join("", acc).Length != startQuery.Length && n < types.Length) ? " union all " : "";
+                    string separator = (string.Join("", acc).Length != startQuery.Length && n < types.Length) ? " union all " : "";
                     ObjectType type = types[n - 1];
                     string query = null;
                     if (type.Equals(ObjectType.PROCEDURE))
@@ -241,7 +240,7 @@ namespace App.Scripting
                         query = "select Name, 'PACKAGE' as type from SYSTEM.PACKAGES";
                     // Types outside the eight handled kinds add nothing.
                     if (query != null)
-                        acc = FSharpList<string>.Cons(query + str, acc);
+                        acc = FSharpList<string>.Cons(query + separator, acc);
                     n = n - 1;
                 }
                 return acc;

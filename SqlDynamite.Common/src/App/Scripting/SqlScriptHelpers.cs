@@ -27,7 +27,7 @@ namespace App.Scripting
                 string definition = "\n\t" + record["column_name"].ToString() + " " + record["ss_type_name"].ToString() + " ";
                 string ss_type_name = record["ss_type_name"].ToString();
                 string width = record["width"].ToString().Trim();
-                string str;
+                string default_width;
                 // Lower-casing makes the match case-insensitive, so "NVARCHAR" and "nvarchar" both
                 // get a length suffix; any other type, such as int or datetime, gets no
                 // parenthesised part.
@@ -39,19 +39,18 @@ namespace App.Scripting
                     // A width of "-1" or "0" is written as max, so width 50 gives "(50) " and
                     // width -1 gives "(max) ". The width is compared as trimmed text, so "-1 "
                     // still counts as -1.
-                    str = "(" + ((!width.Equals("-1") && !width.Equals("0")) ? width : "max") + ") ";
+                    default_width = "(" + ((!width.Equals("-1") && !width.Equals("0")) ? width : "max") + ") ";
                     break;
                 case "decimal":
                 case "numeric":
                     // Precision and scale are copied as given, so width 18 and scale 2 give "(18,
                     // 2) ". An empty scale still yields "(18, ) ".
-                    str = "(" + record["width"].ToString().Trim() + ", " + record["scale"].ToString().Trim() + ") ";
+                    default_width = "(" + record["width"].ToString().Trim() + ", " + record["scale"].ToString().Trim() + ") ";
                     break;
                 default:
-                    str = "";
+                    default_width = "";
                     break;
                 }
-                string default_width = str;
                 string null_def;
                 string null_str = record["nulls"].ToString().Trim();
                 // Only the exact, case-sensitive "Y" after trimming means nullable. Any other
@@ -65,10 +64,9 @@ namespace App.Scripting
                 string c_or_d = record["column_type"].ToString().Trim();
                 object default_constraint = record["default"];
                 string def_def;
-                object defaultValue = default_constraint;
                 // A DBNull default means the column has neither a default nor a computed
                 // expression, so nothing is appended.
-                if (defaultValue is System.DBNull) {
+                if (default_constraint is System.DBNull) {
                     def_def = "";
                 }
                 else if (string.Equals(c_or_d, "C")) {

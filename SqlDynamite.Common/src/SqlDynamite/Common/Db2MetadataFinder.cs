@@ -22,7 +22,7 @@ namespace SqlDynamite.Common
         /// </summary>
         internal static string system_schemas;
 
-        internal static int jb;
+        internal static int system_schemas_set;
 
         static Db2MetadataFinder()
         {

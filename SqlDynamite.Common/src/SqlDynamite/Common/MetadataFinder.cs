@@ -208,7 +208,7 @@ namespace SqlDynamite.Common
         public virtual FSharpList<Tuple<string, ObjectType, string>> FindByName(string search, FSharpList<ObjectType> types, bool caseSensitive)
         {
             DataRowCollection rows = CreateDataSet(GenerateNameScript(search, types, caseSensitive), SearchParameters(search, caseSensitive)).Tables[0].Rows;
-            return new MetadataListBuilders.NameTypeListBuilder { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
+            return new MetadataListBuilders.NameSearchListBuilder { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace SqlDynamite.Common
             if (script.Length == 0)
                 return FSharpList<Tuple<string, ObjectType, string>>.Empty;
             DataRowCollection rows = CreateDataSet(script, BodyParameters(search, caseSensitive)).Tables[0].Rows;
-            return new MetadataListBuilders.NameTypeListBuilderCopy { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
+            return new MetadataListBuilders.BodySearchListBuilder { @this = this, list = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 
         /// <summary>
@@ -234,7 +234,7 @@ namespace SqlDynamite.Common
             if (script.Length == 0)
                 return FSharpList<Tuple<string, ObjectType, string>>.Empty;
             DataRowCollection rows = CreateDataSet(script, ColumnParameters(search, caseSensitive)).Tables[0].Rows;
-            return new MetadataListBuilders.RowObjectTypeListBuilder { @this = this, rows = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
+            return new MetadataListBuilders.ColumnSearchListBuilder { @this = this, rows = rows }.Invoke(rows.Count, FSharpList<Tuple<string, ObjectType, string>>.Empty);
         }
 
         /// <summary>

@@ -236,9 +236,7 @@ namespace SqlDynamite.Common
         {
             string front = "TABLE (";
 
-            Func<DataRow, string> f = row => ColumnDefinition(row);
-
-            string columns = string.Join("", fields.Rows.Cast<DataRow>().Select(f));
+            string columns = string.Join("", fields.Rows.Cast<DataRow>().Select(ColumnDefinition));
 
             return front + columns + ")";
         }
@@ -320,7 +318,7 @@ namespace SqlDynamite.Common
                 "select definition from sys.sql_modules c, sys.objects o, sys.schemas s where o.schema_id = s.schema_id and s.name = '" +
                 Escape(owner) + "' and o.name = '" + Escape(orig_name) + "' and o.object_id = c.object_id";
 
-            DataRowCollection rows = CreateDataSet(query.ToString()).Tables[0].Rows;
+            DataRowCollection rows = CreateDataSet(query).Tables[0].Rows;
             return rows.Count == 0 ? FSharpList<string>.Empty : FSharpList<string>.Cons(rows[0][0].ToString(), FSharpList<string>.Empty);
         }
 
@@ -345,9 +343,9 @@ namespace SqlDynamite.Common
             // every call.
             bool reportServerExists = ReportServerExists();
 
-            bool computedClause = reportServerExists && types.Contains(ObjectType.REPORT);
+            bool reportFilter = reportServerExists && types.Contains(ObjectType.REPORT);
 
-            bool isComputed = types.Contains(ObjectType.TABLE);
+            bool computedFilter = types.Contains(ObjectType.TABLE);
 
             // COLLATE DATABASE_DEFAULT keeps the union from failing with a collation conflict when
             // msdb or ReportServer use a different collation than the current database.
@@ -361,14 +359,14 @@ namespace SqlDynamite.Common
             // Content is stored as binary. Converting it through XML to NVARCHAR gives text that
             // LIKE can scan.
             string reportClause =
-                computedClause
+                reportFilter
                     ? (!caseSensitive
                         ? " union all select name COLLATE DATABASE_DEFAULT, 'REPORT' as type from ReportServer.dbo.Catalog where lower(CONVERT(NVARCHAR(MAX),CONVERT(XML,CONVERT(VARBINARY(MAX),Content)))) like '%" + Escape(searchStr.ToLower()) + "%'"
                         : " union all select name COLLATE DATABASE_DEFAULT, 'REPORT' as type from ReportServer.dbo.Catalog where CONVERT(NVARCHAR(MAX),CONVERT(XML,CONVERT(VARBINARY(MAX),Content))) like '%" + Escape(searchStr) + "%'")
                     : "";
 
             string computedColumnClause =
-                isComputed
+                computedFilter
                     ? (!caseSensitive
                         ? " union all select s.name + '.' + o.name as name, 'TABLE' as type from sys.computed_columns c, sys.objects o, sys.schemas s where c.object_id = o.object_id and o.schema_id = s.schema_id and (lower(definition) like '%" + Escape(searchStr.ToLower()) + "%' or lower(c.name) like '%" + Escape(searchStr.ToLower()) + "%')"
                         : " union all select s.name + '.' + o.name as name, 'TABLE' as type from sys.computed_columns c, sys.objects o, sys.schemas s where c.object_id = o.object_id and o.schema_id = s.schema_id and (definition like '%" + Escape(searchStr) + "%' or c.name like '%" + Escape(searchStr) + "%')")
@@ -492,16 +490,16 @@ namespace SqlDynamite.Common
 
         public override string GetForeignKeyDefinition(string constraintName)
         {
-            string[] tableDefinition = constraintName.Split('.');
-            string schema = tableDefinition[0];
-            string table = tableDefinition[1];
+            string[] nameParts = constraintName.Split('.');
+            string schema = nameParts[0];
+            string constraint = nameParts[1];
 
             // Finds the table that owns the constraint through sysconstraints, where constid is
             // the constraint's object and id is the table's. Only the first match is used.
-            DataSet alter_table = CreateDataSet(string.Format("select o2.name from sys.objects as o1, sysconstraints as c, sys.objects as o2, sys.schemas as s where s.schema_id = o1.schema_id and o1.object_id = c.constid and c.id = o2.object_id and o1.name = '{0}'", Escape(table)));
+            DataSet alter_table = CreateDataSet(string.Format("select o2.name from sys.objects as o1, sysconstraints as c, sys.objects as o2, sys.schemas as s where s.schema_id = o1.schema_id and o1.object_id = c.constid and c.id = o2.object_id and o1.name = '{0}'", Escape(constraint)));
             string table_name = alter_table.Tables[0].Rows[0][0].ToString().Trim();
 
-            string query = string.Format("exec sp_MStablekeys @keyname='[{0}].[{1}]'", Escape(schema), Escape(table));
+            string query = string.Format("exec sp_MStablekeys @keyname='[{0}].[{1}]'", Escape(schema), Escape(constraint));
             DataSet ds = CreateDataSet(query);
 
             DataRow row = ds.Tables[0].Rows[0];
@@ -523,7 +521,7 @@ namespace SqlDynamite.Common
             string formatted_ref_columns = ref_columns.ToString().Replace("[", "").Replace("]", "").Replace(";", "");
 
             return "ALTER TABLE " + schema + "." + table_name + " ADD CONSTRAINT " +
-                   table + " FOREIGN KEY (" + formatted_key_columns + ") " + "REFERENCES " +
+                   constraint + " FOREIGN KEY (" + formatted_key_columns + ") " + "REFERENCES " +
                    row["cRefTable"].ToString().Trim() + " (" + formatted_ref_columns + ")";
         }
 
@@ -545,17 +543,17 @@ namespace SqlDynamite.Common
 
         public override string GetPrimaryKeyDefinition(string constraintName)
         {
-            string[] tableDefinition = constraintName.Split('.');
-            string schema = tableDefinition[0];
-            string index_name = tableDefinition[1];
+            string[] nameParts = constraintName.Split('.');
+            string schema = nameParts[0];
+            string index_name = nameParts[1];
 
             // The owning table is found by index name alone, so the first row wins when that index
             // name exists on several tables.
             string primary_key = string.Format("select o.name from sys.objects as o, sys.indexes as i, sys.schemas as s where s.schema_id = o.schema_id and i.object_id = o.object_id and i.name = '{0}'", Escape(index_name));
             string table_name = CreateDataSet(primary_key).Tables[0].Rows[0][0].ToString().Trim();
 
-            DataSet query = CreateDataSet(string.Format("exec sp_helpindex '[{0}].[{1}]'", Escape(schema), Escape(table_name)));
-            DataRowCollection primaryKeyColumns = query.Tables[0].Rows;
+            DataSet helpIndex = CreateDataSet(string.Format("exec sp_helpindex '[{0}].[{1}]'", Escape(schema), Escape(table_name)));
+            DataRowCollection primaryKeyColumns = helpIndex.Tables[0].Rows;
             int number = primaryKeyColumns.Count;
 
             string key_columns = GetIndexKeys(primaryKeyColumns, index_name, number);
@@ -566,15 +564,15 @@ namespace SqlDynamite.Common
 
         public override string GetIndexDefinition(string constraintName)
         {
-            string[] tableDefinition = constraintName.Split('.');
-            string schema = tableDefinition[0];
-            string index_name = tableDefinition[1];
+            string[] nameParts = constraintName.Split('.');
+            string schema = nameParts[0];
+            string index_name = nameParts[1];
 
             string indexKey = string.Format("select o.name from sys.objects as o, sys.indexes as i, sys.schemas as s where s.schema_id = o.schema_id and i.object_id = o.object_id and i.name = '{0}'", Escape(index_name));
             string table_name = CreateDataSet(indexKey).Tables[0].Rows[0][0].ToString().Trim();
 
-            DataSet query = CreateDataSet(string.Format("exec sp_helpindex '[{0}].[{1}]'", Escape(schema), Escape(table_name)));
-            DataRowCollection indexKeyColumns = query.Tables[0].Rows;
+            DataSet helpIndex = CreateDataSet(string.Format("exec sp_helpindex '[{0}].[{1}]'", Escape(schema), Escape(table_name)));
+            DataRowCollection indexKeyColumns = helpIndex.Tables[0].Rows;
             int number = indexKeyColumns.Count;
 
             // sp_helpindex's description gives CLUSTERED, NONCLUSTERED and UNIQUE.
@@ -583,9 +581,9 @@ namespace SqlDynamite.Common
 
         public override string GetSequenceDefinition(string sequenceName)
         {
-            string[] sequenceDefinition = sequenceName.Split('.');
-            string schema = sequenceDefinition[0];
-            string sequence = sequenceDefinition[1];
+            string[] nameParts = sequenceName.Split('.');
+            string schema = nameParts[0];
+            string sequence = nameParts[1];
 
             // The schema is pasted into the format string itself, so its braces are doubled to
             // keep string.Format from reading them as placeholders. The sequence name goes in as
@@ -601,9 +599,9 @@ namespace SqlDynamite.Common
 
         public override string GetSynonymDefinition(string synonymName)
         {
-            string[] synonymDefinition = synonymName.Split('.');
-            string schema = synonymDefinition[0];
-            string synonym = synonymDefinition[1];
+            string[] nameParts = synonymName.Split('.');
+            string schema = nameParts[0];
+            string synonym = nameParts[1];
 
             // Same brace doubling as in GetSequenceDefinition, because the schema is part of the
             // format string and the synonym is argument {0}.

@@ -108,30 +108,30 @@ namespace SqlDynamite.Common
 
         public override string GenerateNameScript(string search, FSharpList<ObjectType> types, bool caseSensitive)
         {
-            string q1 = caseSensitive
+            string tableQuery = caseSensitive
                 ? "select table_name name, 'TABLE' from systable where table_name like '%" + EscapeLiteral(search)
                 : "select table_name name, 'TABLE' from systable where lower(table_name) like '%" + EscapeLiteral(search.ToLower());
-            // Closes the LIKE pattern opened in q1, giving a contains match such as '%abc%'.
-            string q4 = "%'";
+            // Closes the LIKE pattern opened in tableQuery, giving a contains match such as '%abc%'.
+            string patternEnd = "%'";
 
-            bool b2 = types.Any(x => x.Equals(ObjectType.PRIMARY_KEY) || x.Equals(ObjectType.FOREIGN_KEY) || x.Equals(ObjectType.INDEX));
+            bool keysAsked = types.Any(x => x.Equals(ObjectType.PRIMARY_KEY) || x.Equals(ObjectType.FOREIGN_KEY) || x.Equals(ObjectType.INDEX));
 
-            string q5;
+            string keyQuery;
             // Index, key and constraint rows are added only when a key or index type is requested.
-            if (b2)
+            if (keysAsked)
             {
                 string indexQuery = "select case when index_name = 'primary' then '(PRIMARY) ' + table_name when i.type = 'foreign' then '(FOREIGN) ' + index_name else index_name end as name, case when type = 'foreign' then 'FOREIGN_KEY' when type = 'primary' then 'PRIMARY_KEY' else 'INDEX' end as type from sysindex as i inner join systable as t on i.table_id = t.object_id";
-                q5 = caseSensitive
+                keyQuery = caseSensitive
                     ? string.Format(" union all {0} where index_name like '%{1}%'", indexQuery, EscapeLiteral(search))
                     : string.Format(" union all {0} where lower(index_name) like '%{1}%'", indexQuery, EscapeLiteral(search.ToLower()));
             }
             else
             {
-                q5 = "";
+                keyQuery = "";
             }
 
             // Orders by the type column first, then by name, so results group by kind.
-            return q1 + q4 + q5 + " order by 2, 1";
+            return tableQuery + patternEnd + keyQuery + " order by 2, 1";
         }
 
         public override string GetForeignKeyDefinition(string constraintName)
