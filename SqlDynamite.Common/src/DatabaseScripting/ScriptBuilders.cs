@@ -97,9 +97,8 @@ namespace DatabaseScripting
             {
                 while (n > 0)
                 {
-                    int next = n - 1;
                     acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(rowdef.Invoke(fields.Rows[n - 1]), acc);
-                    n = next;
+                    n--;
                 }
 
                 return acc;
@@ -125,10 +124,9 @@ namespace DatabaseScripting
             {
                 while (n > 0)
                 {
-                    int next = n - 1;
                     // ToString on a DBNull cell gives empty text, not null.
                     acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(lst.Rows[n - 1][0].ToString(), acc);
-                    n = next;
+                    n--;
                 }
 
                 return acc;
@@ -171,116 +169,104 @@ namespace DatabaseScripting
                     {
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             // The name is cast to varchar(20) in every part so that all union all
                             // branches return the same column shape (name, typ). Callers read the
                             // object kind from the typ text.
                             var queryPart = string.Format("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where position('{0}' in rdb$procedure_source) > 0" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = string.Format("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where position('{0}' in rdb$trigger_source) > 0" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = string.Format("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where position('{0}' in rdb$view_source) > 0" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = string.Format("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where position('{0}' in rdb$entrypoint) > 0" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             // Reports the owning table, labelled TABLE. It matches either the
                             // computed expression text, or the name of a field that has a computed
                             // source. The {0} placeholder appears twice and both uses take the
                             // same escaped value.
                             var queryPart = string.Format("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relation_fields r left join rdb$fields f on r.rdb$field_source = f.rdb$field_name where position('{0}' in f.rdb$computed_source) > 0 or (f.rdb$computed_source is not null and position('{0}' in r.rdb$field_name) > 0)" + additionalUnions, EscapeLiteral(searchStr));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         // A type with no source-text query here, such as TABLE or INDEX, adds
                         // nothing and is skipped.
-                        int rest = n - 1;
-                        n = rest;
+                        n--;
                     }
                     else
                     {
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             // Case-insensitive matching upper-cases both the column and the search
                             // text. Changing only one side would stop mixed-case input from
                             // matching.
                             var queryPart = string.Format("select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where upper(rdb$procedure_source) containing ('{0}')" + additionalUnions, EscapeLiteral(searchStr.ToUpper()));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = string.Format("select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where upper(rdb$trigger_source) containing ('{0}')" + additionalUnions, EscapeLiteral(searchStr.ToUpper()));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = string.Format("select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where upper(rdb$view_source) containing ('{0}')" + additionalUnions, EscapeLiteral(searchStr.ToUpper()));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = string.Format("select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where upper(rdb$entrypoint) containing ('{0}')" + additionalUnions, EscapeLiteral(searchStr.ToUpper()));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.COMPUTED_COLUMN, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             // The case-sensitive form's match, as containing with both sides
                             // upper-cased. The .NET ToUpper uses the current culture, so non-ASCII
                             // text may map differently from the database's upper().
                             var queryPart = string.Format("select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relation_fields r left join rdb$fields f on r.rdb$field_source = f.rdb$field_name where upper(f.rdb$computed_source) containing ('{0}') or (f.rdb$computed_source is not null and upper(r.rdb$field_name) containing ('{0}'))" + additionalUnions, EscapeLiteral(searchStr.ToUpper()));
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
-                        int rest = n - 1;
-                        n = rest;
+                        n--;
                     }
                 }
             }
@@ -320,102 +306,91 @@ namespace DatabaseScripting
                         var additionalUnions = string.Join("", acc).Length != 0 && n < types.Length ? " union all " : "";
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where position('" + EscapeLiteral(search) + "' in rdb$procedure_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where position('" + EscapeLiteral(search) + "' in rdb$trigger_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             // A view is a relation with view BLR. The TABLE branch uses the
                             // opposite test, so the two kinds never overlap.
                             var queryPart = "select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where rdb$view_blr is not null and position('" + EscapeLiteral(search) + "' in rdb$relation_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where position('" + EscapeLiteral(search) + "' in rdb$function_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TABLE, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             // Keeps tables apart from views by requiring rdb$view_blr to be null.
                             var queryPart = "select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relations where rdb$view_blr is null and position('" + EscapeLiteral(search) + "' in rdb$relation_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$constraint_name as name, cast('FOREIGN_KEY' as varchar(20)) as typ from rdb$ref_constraints where position('" + EscapeLiteral(search) + "' in rdb$constraint_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             // Unlike the other branches, this one carries no continue. The
                             // following else makes the loop go on to the next n anyway.
                             var queryPart = "select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and position('" + EscapeLiteral(search) + "' in rdb$constraint_name) > 0 " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                         }
                         else
                         {
                             if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
                             {
-                                int next = n - 1;
                                 var queryPart = "select rdb$index_name as name, cast('INDEX' as varchar(20)) as typ from rdb$indices where position('" + EscapeLiteral(search) + "' in rdb$index_name) > 0 " + additionalUnions;
                                 acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                                n = next;
+                                n--;
                                 continue;
                             }
 
                             if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
                             {
-                                int next = n - 1;
                                 var queryPart = "select rdb$generator_name as name, cast('SEQUENCE' as varchar(20)) as typ from rdb$generators where position('" + EscapeLiteral(search) + "' in rdb$generator_name) > 0 " + additionalUnions;
                                 acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                                n = next;
+                                n--;
                                 continue;
                             }
 
                             if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer))
                             {
-                                int next = n - 1;
                                 var queryPart = "select rdb$field_name as name, cast('TYPE' as varchar(20)) as typ from rdb$fields where position('" + EscapeLiteral(search) + "' in rdb$field_name) > 0 " + additionalUnions;
                                 acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                                n = next;
+                                n--;
                                 continue;
                             }
 
                             // An object type with no name query adds nothing and is skipped.
-                            int rest = n - 1;
-                            n = rest;
+                            n--;
                         }
                     }
                     else
@@ -425,96 +400,85 @@ namespace DatabaseScripting
                         var additionalUnions = string.Join("", acc).Length != 0 && n < types.Length ? " union all " : "";
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.PROCEDURE, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$procedure_name as name, cast('PROCEDURE' as varchar(20)) as typ from rdb$procedures where upper(rdb$procedure_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TRIGGER, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$trigger_name as name, cast('TRIGGER' as varchar(20)) as typ from rdb$triggers where upper(rdb$trigger_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.VIEW, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$relation_name as name, cast('VIEW' as varchar(20)) as typ from rdb$relations where rdb$view_blr is not null and upper(rdb$relation_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.FUNCTION, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$function_name as name, cast('FUNCTION' as varchar(20)) as typ from rdb$functions where upper(rdb$function_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TABLE, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$relation_name as name, cast('TABLE' as varchar(20)) as typ from rdb$relations where rdb$view_blr is null and upper(rdb$relation_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.FOREIGN_KEY, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$constraint_name as name, cast('FOREIGN_KEY' as varchar(20)) as typ from rdb$ref_constraints where upper(rdb$constraint_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.PRIMARY_KEY, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$constraint_name as name, cast('PRIMARY_KEY' as varchar(20)) as typ from rdb$relation_constraints where rdb$constraint_type = 'PRIMARY KEY' and upper(rdb$constraint_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.INDEX, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$index_name as name, cast('INDEX' as varchar(20)) as typ from rdb$indices where upper(rdb$index_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.SEQUENCE, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$generator_name as name, cast('SEQUENCE' as varchar(20)) as typ from rdb$generators where upper(rdb$generator_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
                         if (types[n - 1].Equals(SqlDynamite.Common.ObjectType.TYPE, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            int next = n - 1;
                             var queryPart = "select rdb$field_name as name, cast('TYPE' as varchar(20)) as typ from rdb$fields where upper(rdb$field_name) containing ('" + EscapeLiteral(search.ToUpper()) + "') " + additionalUnions;
                             acc = Microsoft.FSharp.Collections.FSharpList<string>.Cons(queryPart, acc);
-                            n = next;
+                            n--;
                             continue;
                         }
 
-                        int rest = n - 1;
-                        n = rest;
+                        n--;
                     }
                 }
 

@@ -151,32 +151,27 @@ namespace App.DataAccess
                     if (caseSensitive)
                         if (types[n - 1].Equals(ObjectType.PROCEDURE))
                         {
-                            int index = n - 1;
                             acc = FSharpList<string>.Cons(string.Format("select Name as name, 'PROCEDURE' as type from SYSTEM.STOREDPROCEDURES where SQL_Script like '%{0}%'" + union, EscapeLiteral(searchStr)), acc);
-                            n = index;
+                            n--;
                         }
                         else if (types[n - 1].Equals(ObjectType.TRIGGER))
                         {
-                            int index = n - 1;
                             acc = FSharpList<string>.Cons(string.Format("select Name as name, 'TRIGGER' as type from SYSTEM.TRIGGERS where Trig_Container like '%{0}%'" + union, EscapeLiteral(searchStr)), acc);
-                            n = index;
+                            n--;
                         }
                         else if (types[n - 1].Equals(ObjectType.VIEW))
                         {
-                            int index = n - 1;
                             acc = FSharpList<string>.Cons(string.Format("select Name, 'VIEW' as type from SYSTEM.VIEWS where View_Stmt like '%{0}%'" + union, EscapeLiteral(searchStr)), acc);
-                            n = index;
+                            n--;
                         }
                         else if (types[n - 1].Equals(ObjectType.FUNCTION))
                         {
-                            int index = n - 1;
                             acc = FSharpList<string>.Cons(string.Format("select Name as name, 'FUNCTION' as type from SYSTEM.FUNCTIONS where Implementation like '%{0}%'" + union, EscapeLiteral(searchStr)), acc);
-                            n = index;
+                            n--;
                         }
                         else
                         {
-                            int index = n - 1;
-                            n = index;
+                            n--;
                         }
                     else
                     {
@@ -184,33 +179,28 @@ namespace App.DataAccess
                         // lower() and the search text through ToLower() before escaping.
                         if (types[n - 1].Equals(ObjectType.PROCEDURE))
                         {
-                            int index = n - 1;
                             acc = FSharpList<string>.Cons(string.Format("select Name as name, 'PROCEDURE' as type from SYSTEM.STOREDPROCEDURES where lower(SQL_Script) like '%{0}%'" + union, EscapeLiteral(searchStr.ToLower())), acc);
-                            n = index;
+                            n--;
                         }
                         else if (types[n - 1].Equals(ObjectType.TRIGGER))
                         {
-                            int index = n - 1;
                             acc = FSharpList<string>.Cons(string.Format("select Name as name, 'TRIGGER' as type from SYSTEM.TRIGGERS where lower(Trig_Container) like '%{0}%'" + union,
                               EscapeLiteral(searchStr.ToLower())), acc);
-                            n = index;
+                            n--;
                         }
                         else if (types[n - 1].Equals(ObjectType.VIEW))
                         {
-                            int index = n - 1;
                             acc = FSharpList<string>.Cons(string.Format("select Name, 'VIEW' as type from SYSTEM.VIEWS where lower(View_Stmt) like '%{0}%'" + union, EscapeLiteral(searchStr.ToLower())), acc);
-                            n = index;
+                            n--;
                         }
                         else if (types[n - 1].Equals(ObjectType.FUNCTION))
                         {
-                            int index = n - 1;
                             acc = FSharpList<string>.Cons(string.Format("select Name as name, 'FUNCTION' as type from SYSTEM.FUNCTIONS where lower(Implementation) like '%{0}%'" + union, EscapeLiteral(searchStr.ToLower())), acc);
-                            n = index;
+                            n--;
                         }
                         else
                         {
-                            int index = n - 1;
-                            n = index;
+                            n--;
                         }
                     }
                 }
@@ -243,58 +233,49 @@ namespace App.DataAccess
                     string union = (string.Join("", acc).Length != startQuery.Length && n < types.Length) ? " union all " : "";
                     if (types[n - 1].Equals(ObjectType.PROCEDURE))
                     {
-                        int index = n - 1;
                         acc = FSharpList<string>.Cons("select Name, 'PROCEDURE' as type from SYSTEM.STOREDPROCEDURES" + union, acc);
-                        n = index;
+                        n--;
                     }
                     else if (types[n - 1].Equals(ObjectType.TRIGGER))
                     {
-                        int index = n - 1;
                         acc = FSharpList<string>.Cons("select Name, 'TRIGGER' as type from SYSTEM.TRIGGERS" + union, acc);
-                        n = index;
+                        n--;
                     }
                     else if (types[n - 1].Equals(ObjectType.VIEW))
                     {
-                        int index = n - 1;
                         acc = FSharpList<string>.Cons("select Name, 'VIEW' as type from SYSTEM.VIEWS" + union, acc);
-                        n = index;
+                        n--;
                     }
                     else if (types[n - 1].Equals(ObjectType.FUNCTION))
                     {
-                        int index = n - 1;
                         acc = FSharpList<string>.Cons("select Name, 'FUNCTION' as type from SYSTEM.FUNCTIONS" + union, acc);
-                        n = index;
+                        n--;
                     }
                     else if (types[n - 1].Equals(ObjectType.TABLE))
                     {
-                        int index = n - 1;
                         acc = FSharpList<string>.Cons("select Name, 'TABLE' as type from SYSTEM.TABLES" + union, acc);
-                        n = index;
+                        n--;
                     }
                     else if (types[n - 1].Equals(ObjectType.FOREIGN_KEY))
                     {
-                        int index = n - 1;
                         // FOREIGN_KEY is reported as 'FOREIGN KEY', with a space, and comes from
                         // SYSTEM.RELATIONS.
                         acc = FSharpList<string>.Cons("select Name, 'FOREIGN KEY' as type from SYSTEM.RELATIONS" + union, acc);
-                        n = index;
+                        n--;
                     }
                     else if (types[n - 1].Equals(ObjectType.INDEX))
                     {
-                        int index = n - 1;
                         acc = FSharpList<string>.Cons("select Name, 'INDEX' as type from SYSTEM.INDEXES" + union, acc);
-                        n = index;
+                        n--;
                     }
                     else if (types[n - 1].Equals(ObjectType.PACKAGE))
                     {
-                        int index = n - 1;
                         acc = FSharpList<string>.Cons("select Name, 'PACKAGE' as type from SYSTEM.PACKAGES" + union, acc);
-                        n = index;
+                        n--;
                     }
                     else
                     {
-                        int index = n - 1;
-                        n = index;
+                        n--;
                     }
                 }
             }

@@ -105,9 +105,8 @@ namespace App.Scripting
             {
                 while (true) {
                     if (n > 0) {
-                        int next = n - 1;
                         acc = FSharpList<string>.Cons(definition.Invoke(fields.Rows[n - 1]), acc);
-                        n = next;
+                        n--;
                     }
                     else {
                         break;
@@ -133,11 +132,10 @@ namespace App.Scripting
             {
                 while (true) {
                     if (n > 0) {
-                        int next = n - 1;
                         // ToString on a DBNull cell gives an empty string, so null names show up
                         // as empty entries rather than being skipped.
                         acc = FSharpList<string>.Cons(Table.Rows[n - 1][0].ToString(), acc);
-                        n = next;
+                        n--;
                     }
                     else {
                         break;
@@ -211,39 +209,34 @@ namespace App.Scripting
                         ObjectType procedureCandidate = types[n - 1];
                         ObjectType procedure = ObjectType.PROCEDURE;
                         if (procedureCandidate.Equals(procedure, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             // Every entry, the first one included, starts with a comma. The caller
                             // must supply a leading value or strip the first comma.
                             acc = FSharpList<string>.Cons(",'P'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType triggerCandidate = types[n - 1];
                         ObjectType trigger = ObjectType.TRIGGER;
                         if (triggerCandidate.Equals(trigger, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             acc = FSharpList<string>.Cons(",'TR'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType viewCandidate = types[n - 1];
                         ObjectType view = ObjectType.VIEW;
                         if (viewCandidate.Equals(view, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             acc = FSharpList<string>.Cons(",'V'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType functionCandidate = types[n - 1];
                         ObjectType function = ObjectType.FUNCTION;
                         if (functionCandidate.Equals(function, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             acc = FSharpList<string>.Cons(",'F'", acc);
-                            n = next;
+                            n--;
                         }
                         else {
-                            int next = n - 1;
-                            n = next;
+                            n--;
                         }
                     }
                     else {
@@ -374,72 +367,63 @@ namespace App.Scripting
                         ObjectType procedureCandidate = types[n - 1];
                         ObjectType procedure = ObjectType.PROCEDURE;
                         if (procedureCandidate.Equals(procedure, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             acc = FSharpList<string>.Cons(" or type = 'P'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType triggerCandidate = types[n - 1];
                         ObjectType trigger = ObjectType.TRIGGER;
                         if (triggerCandidate.Equals(trigger, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             acc = FSharpList<string>.Cons(" or type = 'TR'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType viewCandidate = types[n - 1];
                         ObjectType view = ObjectType.VIEW;
                         if (viewCandidate.Equals(view, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             acc = FSharpList<string>.Cons(" or type = 'V'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType functionCandidate = types[n - 1];
                         ObjectType function = ObjectType.FUNCTION;
                         if (functionCandidate.Equals(function, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             acc = FSharpList<string>.Cons(" or type = 'F'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType tableCandidate = types[n - 1];
                         ObjectType table = ObjectType.TABLE;
                         if (tableCandidate.Equals(table, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             // TABLE matches both 'S' and 'U' codes, so one input adds two
                             // alternatives.
                             acc = FSharpList<string>.Cons(" or type = 'S' or type = 'U'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType foreignKeyCandidate = types[n - 1];
                         ObjectType foreignKey = ObjectType.FOREIGN_KEY;
                         if (foreignKeyCandidate.Equals(foreignKey, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             acc = FSharpList<string>.Cons(" or type = 'RI'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType primaryKeyCandidate = types[n - 1];
                         ObjectType primaryKey = ObjectType.PRIMARY_KEY;
                         if (primaryKeyCandidate.Equals(primaryKey, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             acc = FSharpList<string>.Cons(" or type = 'PK'", acc);
-                            n = next;
+                            n--;
                             continue;
                         }
                         ObjectType indexCandidate = types[n - 1];
                         ObjectType index = ObjectType.INDEX;
                         if (indexCandidate.Equals(index, LanguagePrimitives.GenericEqualityComparer)) {
-                            int next = n - 1;
                             // INDEX is mapped to the 'UQ' code.
                             acc = FSharpList<string>.Cons(" or type = 'UQ'", acc);
-                            n = next;
+                            n--;
                         }
                         else {
-                            int next = n - 1;
-                            n = next;
+                            n--;
                         }
                     }
                     else {

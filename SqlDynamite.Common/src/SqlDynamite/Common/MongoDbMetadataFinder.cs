@@ -50,10 +50,10 @@ namespace SqlDynamite.Common
 
       var client = new MongoClient(cs);
       // Names arrive as "database : collection"; a name without " : " throws on the [1] index.
-      var col1 = tablename.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[0];
-      var col2 = tablename.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[1];
-      var database = client.GetDatabase(col1);
-      var collection = database.GetCollection<BsonDocument>(col2);
+      var dbName = tablename.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[0];
+      var collectionName = tablename.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[1];
+      var database = client.GetDatabase(dbName);
+      var collection = database.GetCollection<BsonDocument>(collectionName);
 
       var details = new BsonDocument();
       var filter = new BsonDocumentFilterDefinition<BsonDocument>(details);
@@ -89,9 +89,9 @@ namespace SqlDynamite.Common
                  : _connection.ConnectionString;
 
         var client = new MongoClient(cs);
-        var col1 = name.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[0];
-        var col2 = name.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[1];
-        var database = client.GetDatabase(col1);
+        var dbName = name.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[0];
+        var functionName = name.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[1];
+        var database = client.GetDatabase(dbName);
         // Stored functions always come from the database's "system.js" collection; the second name
         // part selects which function is read.
         var collection = database.GetCollection<BsonDocument>("system.js");
@@ -104,7 +104,7 @@ namespace SqlDynamite.Common
           // Only the first batch of stored functions is searched.
           cursor.MoveNext();
           var datum = cursor.Current;
-          return SeqModule.ToList<string>(new CollectionScriptSource(col2, datum, null, 0, null));
+          return SeqModule.ToList<string>(new CollectionScriptSource(functionName, datum, null, 0, null));
         }
       }
       else if (objtype.IsTable)
@@ -124,12 +124,12 @@ namespace SqlDynamite.Common
 
       var client = new MongoClient(cs);
       // Index names arrive as "database : collection : index"; fewer than three parts throws.
-      var col1 = constraintName.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[0];
-      var col2 = constraintName.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[1];
+      var dbName = constraintName.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[0];
+      var collectionName = constraintName.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[1];
       var indexName = constraintName.Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries)[2];
 
-      var database = client.GetDatabase(col1);
-      var collection = database.GetCollection<object>(col2);
+      var database = client.GetDatabase(dbName);
+      var collection = database.GetCollection<object>(collectionName);
       var indexCursor = collection.Indexes.List();
 
       // Only indexes in the first listed batch are searched for the named one.
