@@ -12,8 +12,8 @@ namespace SqlDynamite
         /// </summary>
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-            MainWindow market = new MainWindow();
-            market.Show();
+            MainWindow mainWindow = new MainWindow();
+            mainWindow.Show();
         }
     }
 }
