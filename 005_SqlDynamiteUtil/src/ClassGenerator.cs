@@ -14,97 +14,97 @@ namespace SqlDynamite.Util
 		/// </summary>
 		private static string GetColumnTypeName(string lang, DataColumn dataColumn, bool nullable)
 		{
-			string list = null;
+			string typeName = null;
 			if (lang == "C#")
 			{
 				string[] specialTypes = new[]{"String", "Decimal", "Double", "Byte", "Byte[]", "Object"};
 				string[] except = new[]{"string", "byte[]", "SqlGeometry", "SqlGeography", "object", "IPAddress", "LocalDate", "LocalTime"};
-				list = dataColumn.DataType.Name;
+				typeName = dataColumn.DataType.Name;
 				// Only the listed names become keywords by lowercasing, e.g. "Decimal" gives
 				// "decimal". "Byte[]" gives "byte[]", which also keeps it in the except list.
-				if (specialTypes.Contains(list))
-					list = list.ToLower();
-				switch (list)
+				if (specialTypes.Contains(typeName))
+					typeName = typeName.ToLower();
+				switch (typeName)
 				{
 					case "Boolean":
-						list = "bool";
+						typeName = "bool";
 						break;
 					case "Int16":
-						list = "short";
+						typeName = "short";
 						break;
 					case "Int32":
-						list = "int";
+						typeName = "int";
 						break;
 					case "Int64":
-						list = "long";
+						typeName = "long";
 						break;
 					case "Single":
-						list = "float";
+						typeName = "float";
 						break;
 				}
 				// Reference types in the except list never get "?". The suffix is added before
 				// namespace prefixing, so "Sql..." and "BigInteger?" keep it after the prefix.
-				if (dataColumn.AllowDBNull && !except.Contains(list) && nullable)
-					list += "?";
-				if (list == "LocalDate" || list == "LocalTime")
-					list = "Cassandra." + list;
-				if (list.StartsWith("Sql", StringComparison.OrdinalIgnoreCase))
-					list = "Microsoft.SqlServer.Types." + list;
-				if (list == "IPAddress")
-					list = "System.Net.IPAddress";
-				if (list.StartsWith("BigInteger", StringComparison.OrdinalIgnoreCase))
-					list = "System.Numerics." + list;
+				if (dataColumn.AllowDBNull && !except.Contains(typeName) && nullable)
+					typeName += "?";
+				if (typeName == "LocalDate" || typeName == "LocalTime")
+					typeName = "Cassandra." + typeName;
+				if (typeName.StartsWith("Sql", StringComparison.OrdinalIgnoreCase))
+					typeName = "Microsoft.SqlServer.Types." + typeName;
+				if (typeName == "IPAddress")
+					typeName = "System.Net.IPAddress";
+				if (typeName.StartsWith("BigInteger", StringComparison.OrdinalIgnoreCase))
+					typeName = "System.Numerics." + typeName;
 				// A generic type's Name carries an arity suffix such as "Tuple`2", so it is
 				// rebuilt from its type arguments instead.
-				if (list.StartsWith("Tuple", StringComparison.OrdinalIgnoreCase) || list.StartsWith("IDictionary", StringComparison.OrdinalIgnoreCase) || list.StartsWith("IEnumerable", StringComparison.OrdinalIgnoreCase))
-					list = GetGenericArguments(lang, dataColumn.DataType, nullable);
+				if (typeName.StartsWith("Tuple", StringComparison.OrdinalIgnoreCase) || typeName.StartsWith("IDictionary", StringComparison.OrdinalIgnoreCase) || typeName.StartsWith("IEnumerable", StringComparison.OrdinalIgnoreCase))
+					typeName = GetGenericArguments(lang, dataColumn.DataType, nullable);
 			}
 			else if (lang == "F#")
 			{
 				string[] specialTypes = new[]{"String", "Decimal", "Byte", "Int16", "Int64", "Single"};
 				string[] except = new[]{"string", "byte array", "Microsoft.SqlServer.Types.SqlGeometry", "Microsoft.SqlServer.Types.SqlGeography", "obj", "System.Net.IPAddress", "Cassandra.LocalDate", "Cassandra.LocalTime"};
-				list = dataColumn.DataType.Name;
+				typeName = dataColumn.DataType.Name;
 				// "Int16", "Int64" and "Single" lowercase to F# abbreviations "int16", "int64" and
 				// "single". "Double" maps to "float" because F# float is 64-bit.
-				if (specialTypes.Contains(list))
-					list = list.ToLower();
+				if (specialTypes.Contains(typeName))
+					typeName = typeName.ToLower();
 				else
 				{
-					switch (list)
+					switch (typeName)
 					{
 						case "Boolean":
-							list = "bool";
+							typeName = "bool";
 							break;
 						case "Byte[]":
-							list = "byte array";
+							typeName = "byte array";
 							break;
 						case "Double":
-							list = "float";
+							typeName = "float";
 							break;
 						case "Int32":
-							list = "int";
+							typeName = "int";
 							break;
 						case "Object":
-							list = "obj";
+							typeName = "obj";
 							break;
 					}
 				}
-				if (list == "LocalDate" || list == "LocalTime")
-					list = "Cassandra." + list;
-				if (list.StartsWith("Sql", StringComparison.OrdinalIgnoreCase))
-					list = "Microsoft.SqlServer.Types." + list;
-				if (list == "IPAddress")
-					list = "System.Net.IPAddress";
-				if (list == "BigInteger")
-					list = "System.Numerics.BigInteger";
+				if (typeName == "LocalDate" || typeName == "LocalTime")
+					typeName = "Cassandra." + typeName;
+				if (typeName.StartsWith("Sql", StringComparison.OrdinalIgnoreCase))
+					typeName = "Microsoft.SqlServer.Types." + typeName;
+				if (typeName == "IPAddress")
+					typeName = "System.Net.IPAddress";
+				if (typeName == "BigInteger")
+					typeName = "System.Numerics.BigInteger";
 				// Generic types skip the Nullable wrapper. The except list here holds fully
 				// qualified names because prefixing has already happened by this point.
-				if (list.StartsWith("Tuple", StringComparison.OrdinalIgnoreCase) || list.StartsWith("IDictionary", StringComparison.OrdinalIgnoreCase) || list.StartsWith("IEnumerable", StringComparison.OrdinalIgnoreCase))
-					list = GetGenericArguments(lang, dataColumn.DataType, nullable);
-				else if (dataColumn.AllowDBNull && !except.Contains(list))
+				if (typeName.StartsWith("Tuple", StringComparison.OrdinalIgnoreCase) || typeName.StartsWith("IDictionary", StringComparison.OrdinalIgnoreCase) || typeName.StartsWith("IEnumerable", StringComparison.OrdinalIgnoreCase))
+					typeName = GetGenericArguments(lang, dataColumn.DataType, nullable);
+				else if (dataColumn.AllowDBNull && !except.Contains(typeName))
 				{
 					// F# has no "?" suffix, so nullable value columns become Nullable<T>.
-					list = (nullable ? "Nullable<" + list + ">" : list);
+					typeName = (nullable ? "Nullable<" + typeName + ">" : typeName);
 				}
 			}
 			else if (lang == "VB.NET")
@@ -112,39 +112,39 @@ namespace SqlDynamite.Util
 				// VB keeps the CLR names, such as "String", unchanged, so this list holds CLR
 				// names rather than keywords.
 				string[] except = new[]{"String", "Byte()", "SqlGeometry", "SqlGeography", "Object", "IPAddress", "LocalDate", "LocalTime"};
-				list = dataColumn.DataType.Name;
-				switch (list)
+				typeName = dataColumn.DataType.Name;
+				switch (typeName)
 				{
 					case "Byte[]":
-						list = "Byte()";
+						typeName = "Byte()";
 						break;
 					case "DateTime":
-						list = "Date";
+						typeName = "Date";
 						break;
 					case "Int16":
-						list = "Short";
+						typeName = "Short";
 						break;
 					case "Int32":
-						list = "Integer";
+						typeName = "Integer";
 						break;
 					case "Int64":
-						list = "Long";
+						typeName = "Long";
 						break;
 				}
-				if (dataColumn.AllowDBNull && !except.Contains(list) && nullable)
-					list += "?";
-				if (list == "LocalDate" || list == "LocalTime")
-					list = "Cassandra." + list;
-				if (list.StartsWith("Sql", StringComparison.OrdinalIgnoreCase))
-					list = "Microsoft.SqlServer.Types." + list;
-				if (list == "IPAddress")
-					list = "System.Net.IPAddress";
-				if (list.StartsWith("BigInteger", StringComparison.OrdinalIgnoreCase))
-					list = "System.Numerics." + list;
-				if (list.StartsWith("Tuple", StringComparison.OrdinalIgnoreCase) || list.StartsWith("IDictionary", StringComparison.OrdinalIgnoreCase) || list.StartsWith("IEnumerable", StringComparison.OrdinalIgnoreCase))
-					list = GetGenericArguments(lang, dataColumn.DataType, nullable);
+				if (dataColumn.AllowDBNull && !except.Contains(typeName) && nullable)
+					typeName += "?";
+				if (typeName == "LocalDate" || typeName == "LocalTime")
+					typeName = "Cassandra." + typeName;
+				if (typeName.StartsWith("Sql", StringComparison.OrdinalIgnoreCase))
+					typeName = "Microsoft.SqlServer.Types." + typeName;
+				if (typeName == "IPAddress")
+					typeName = "System.Net.IPAddress";
+				if (typeName.StartsWith("BigInteger", StringComparison.OrdinalIgnoreCase))
+					typeName = "System.Numerics." + typeName;
+				if (typeName.StartsWith("Tuple", StringComparison.OrdinalIgnoreCase) || typeName.StartsWith("IDictionary", StringComparison.OrdinalIgnoreCase) || typeName.StartsWith("IEnumerable", StringComparison.OrdinalIgnoreCase))
+					typeName = GetGenericArguments(lang, dataColumn.DataType, nullable);
 			}
-			return list;
+			return typeName;
 		}
 		/// <summary>
 		/// Builds generic type syntax by recursing into GetColumnTypeName for each type argument.
@@ -152,78 +152,78 @@ namespace SqlDynamite.Util
 		/// </summary>
 		private static string GetGenericArguments(string lang, Type type, bool nullable)
 		{
-			var list = new StringBuilder();
-			string str = null;
+			var builder = new StringBuilder();
+			string genericName = null;
 			if (type.Name.StartsWith("Tuple", StringComparison.OrdinalIgnoreCase))
-				str = "Tuple";
+				genericName = "Tuple";
 			else if (type.Name.StartsWith("IDictionary", StringComparison.OrdinalIgnoreCase))
-				str = "IDictionary";
+				genericName = "IDictionary";
 			else if (type.Name.StartsWith("IEnumerable", StringComparison.OrdinalIgnoreCase))
-				str = "IEnumerable";
-			if (str != null)
+				genericName = "IEnumerable";
+			if (genericName != null)
 			{
 				if (lang == "C#")
 				{
-					list.Append(str + "<");
+					builder.Append(genericName + "<");
 					Type[] genericArguments = type.GetGenericArguments();
 					for (int i = 0; i < genericArguments.Length; i++)
 					{
-						Type type2 = genericArguments[i];
+						Type argument = genericArguments[i];
 						// A DataColumn is created only to carry the argument type. Its AllowDBNull
 						// defaults to true, so value-type arguments get "?" whenever nullable is
 						// set.
-						list.Append(GetColumnTypeName(lang, new DataColumn(null, type2), nullable));
+						builder.Append(GetColumnTypeName(lang, new DataColumn(null, argument), nullable));
 						if (i < genericArguments.Length - 1)
-							list.Append(",");
+							builder.Append(",");
 					}
-					list.Append(">");
+					builder.Append(">");
 				}
 				else if (lang == "F#")
 				{
 					if (type.Name.StartsWith("Tuple", StringComparison.OrdinalIgnoreCase))
 					{
-						list.Append("(");
+						builder.Append("(");
 						Type[] genericArguments = type.GetGenericArguments();
 						for (int i = 0; i < genericArguments.Length; i++)
 						{
-							Type type2 = genericArguments[i];
+							Type argument = genericArguments[i];
 							// F# tuples are written as "(int * string)", and their elements are
 							// never made nullable.
-							list.Append(GetColumnTypeName(lang, new DataColumn(null, type2), false));
+							builder.Append(GetColumnTypeName(lang, new DataColumn(null, argument), false));
 							if (i < genericArguments.Length - 1)
-								list.Append(" * ");
+								builder.Append(" * ");
 						}
-						list.Append(")");
+						builder.Append(")");
 					}
 					else
 					{
-						list.Append(str + "<");
+						builder.Append(genericName + "<");
 						Type[] genericArguments = type.GetGenericArguments();
 						for (int i = 0; i < genericArguments.Length; i++)
 						{
-							Type type2 = genericArguments[i];
-							list.Append(GetColumnTypeName(lang, new DataColumn(null, type2), nullable));
+							Type argument = genericArguments[i];
+							builder.Append(GetColumnTypeName(lang, new DataColumn(null, argument), nullable));
 							if (i < genericArguments.Length - 1)
-								list.Append(",");
+								builder.Append(",");
 						}
-						list.Append(">");
+						builder.Append(">");
 					}
 				}
 				else if (lang == "VB.NET")
 				{
-					list.Append(str + "(Of ");
+					builder.Append(genericName + "(Of ");
 					Type[] genericArguments = type.GetGenericArguments();
 					for (int i = 0; i < genericArguments.Length; i++)
 					{
-						Type type2 = genericArguments[i];
-						list.Append(GetColumnTypeName(lang, new DataColumn(null, type2), nullable));
+						Type argument = genericArguments[i];
+						builder.Append(GetColumnTypeName(lang, new DataColumn(null, argument), nullable));
 						if (i < genericArguments.Length - 1)
-							list.Append(", ");
+							builder.Append(", ");
 					}
-					list.Append(")");
+					builder.Append(")");
 				}
 			}
-			return list.ToString();
+			return builder.ToString();
 		}
 		/// <summary>
 		/// Emits a single entity class with one property per column of dt. Table and column names
@@ -249,14 +249,14 @@ namespace SqlDynamite.Util
 				foreach (DataColumn dataColumn in dt.Columns)
 				{
 					var columnName = dataColumn.ColumnName;
-					var str3 = GetColumnTypeName(lang, dataColumn, nullable);
+					var typeName = GetColumnTypeName(lang, dataColumn, nullable);
 					// Without annotations, a blank line takes the attribute's place so that
 					// property spacing stays the same.
 					if (annotateData)
 						str.Append("\t\t[Column(\"" + columnName + "\")]\n");
 					else
 						str.Append("\n");
-					str.Append("\t\tpublic " + str3 + " " + columnName);
+					str.Append("\t\tpublic " + typeName + " " + columnName);
 					str.Append(" { get; set; }\n");
 				}
 				str.Append("\t}\n");
@@ -278,14 +278,14 @@ namespace SqlDynamite.Util
 				foreach (DataColumn dataColumn in dt.Columns)
 				{
 					var columnName = dataColumn.ColumnName;
-					var str3 = GetColumnTypeName(lang, dataColumn, nullable);
+					var typeName = GetColumnTypeName(lang, dataColumn, nullable);
 					if (annotateData)
 						str.Append("    [<Column(\"" + columnName + "\")>]\n");
 					else
 						str.Append("    \n");
 					// An auto-property in F# needs an initialiser, and Unchecked.defaultof gives
 					// the type's default value for any type.
-					str.Append("    member val " + columnName + " : " + str3 + " = Unchecked.defaultof<" + str3 + ">");
+					str.Append("    member val " + columnName + " : " + typeName + " = Unchecked.defaultof<" + typeName + ">");
 					str.Append(" with get, set\n");
 				}
 				str.Append("\n");
@@ -306,12 +306,12 @@ namespace SqlDynamite.Util
 				foreach (DataColumn dataColumn in dt.Columns)
 				{
 					var columnName = dataColumn.ColumnName;
-					var str3 = GetColumnTypeName(lang, dataColumn, nullable);
+					var typeName = GetColumnTypeName(lang, dataColumn, nullable);
 					if (annotateData)
 						str.Append("\t\t<Column(\"" + columnName + "\")>\n");
 					else
 						str.Append("\n");
-					str.Append("\t\tPublic Property " + columnName + " As " + str3 + "\n");
+					str.Append("\t\tPublic Property " + columnName + " As " + typeName + "\n");
 				}
 				str.Append("\t\n");
 				str.Append("\tEnd Class\n");

@@ -35,21 +35,21 @@ namespace SqlDynamite.Util
 			object localMachine = Type.GetType("Microsoft.Win32.RegistryHive").GetField("LocalMachine").GetValue(null);
 			Type[] types = new[]{Type.GetType("Microsoft.Win32.RegistryHive"), Type.GetType("Microsoft.Win32.RegistryView")};
 			object baseKey = Type.GetType("Microsoft.Win32.RegistryKey").GetMethod("OpenBaseKey", types).Invoke(null, new object[]{localMachine, registryView});
-			object driv = baseKey.GetType().GetMethod("OpenSubKey", new[]{typeof(string)}).Invoke(baseKey, new object[]{"Software"});
-			if (driv != null)
+			object key = baseKey.GetType().GetMethod("OpenSubKey", new[]{typeof(string)}).Invoke(baseKey, new object[]{"Software"});
+			if (key != null)
 			{
-				driv = driv.GetType().GetMethod("OpenSubKey", new[]{typeof(string), typeof(bool)}).Invoke(driv, new object[]{"ODBC", false});
-				if (driv != null)
+				key = key.GetType().GetMethod("OpenSubKey", new[]{typeof(string), typeof(bool)}).Invoke(key, new object[]{"ODBC", false});
+				if (key != null)
 				{
-					driv = driv.GetType().GetMethod("OpenSubKey", new[]{typeof(string), typeof(bool)}).Invoke(driv, new object[]{"ODBCINST.INI", false});
-					if (driv != null)
+					key = key.GetType().GetMethod("OpenSubKey", new[]{typeof(string), typeof(bool)}).Invoke(key, new object[]{"ODBCINST.INI", false});
+					if (key != null)
 					{
-						driv = driv.GetType().GetMethod("OpenSubKey", new[]{typeof(string), typeof(bool)}).Invoke(driv, new object[]{"ODBC Drivers", false});
-						if (driv != null)
+						key = key.GetType().GetMethod("OpenSubKey", new[]{typeof(string), typeof(bool)}).Invoke(key, new object[]{"ODBC Drivers", false});
+						if (key != null)
 						{
 							// Names containing "(*." or "foxpro" are left out of the list.
-							drivers = (driv.GetType().GetMethod("GetValueNames").Invoke(driv, null) as string[]).Where(sName => !sName.Contains("(*.") && !sName.ToLower().Contains("foxpro"));
-							driv.GetType().GetMethod("Close").Invoke(baseKey, null);
+							drivers = (key.GetType().GetMethod("GetValueNames").Invoke(key, null) as string[]).Where(name => !name.Contains("(*.") && !name.ToLower().Contains("foxpro"));
+							key.GetType().GetMethod("Close").Invoke(baseKey, null);
 						}
 					}
 				}

@@ -31,33 +31,33 @@ namespace SqlDynamite.Util
             // Profiles are matched by element text, not by an attribute, so the first Connection
             // whose text equals configName wins. If several share a name, only the first is
             // touched.
-            var sprocXmlNode = connections.ChildNodes.Cast<XmlNode>()
+            var connectionNode = connections.ChildNodes.Cast<XmlNode>()
                 .FirstOrDefault(node => node.InnerText == configName);
-            sprocXmlNode = sprocXmlNode ?? connections.AppendChild(doc.CreateNode(XmlNodeType.Element, "Connection", null));
-            sprocXmlNode.InnerText = configName;
+            connectionNode = connectionNode ?? connections.AppendChild(doc.CreateNode(XmlNodeType.Element, "Connection", null));
+            connectionNode.InnerText = configName;
 
             // XmlAttributeCollection.Append replaces an attribute of the same name, so
             // re-inserting an existing profile resets every field. That includes Default, which
             // turns back to False.
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("ServerType"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Driver"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Server"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Database"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("User"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Password"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("SSPI"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Default"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("ConnectionType"));
-            sprocXmlNode.Attributes["ServerType"].InnerText = serverInfo.ServerType;
-            sprocXmlNode.Attributes["Driver"].InnerText = serverInfo.Driver;
-            sprocXmlNode.Attributes["Server"].InnerText = serverInfo.Server;
-            sprocXmlNode.Attributes["Database"].InnerText = serverInfo.Database;
-            sprocXmlNode.Attributes["User"].InnerText = serverInfo.User;
-            sprocXmlNode.Attributes["Password"].InnerText = serverInfo.Password;
-            sprocXmlNode.Attributes["SSPI"].InnerText = serverInfo.SSPI;
+            connectionNode.Attributes.Append(doc.CreateAttribute("ServerType"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Driver"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Server"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Database"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("User"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Password"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("SSPI"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Default"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("ConnectionType"));
+            connectionNode.Attributes["ServerType"].InnerText = serverInfo.ServerType;
+            connectionNode.Attributes["Driver"].InnerText = serverInfo.Driver;
+            connectionNode.Attributes["Server"].InnerText = serverInfo.Server;
+            connectionNode.Attributes["Database"].InnerText = serverInfo.Database;
+            connectionNode.Attributes["User"].InnerText = serverInfo.User;
+            connectionNode.Attributes["Password"].InnerText = serverInfo.Password;
+            connectionNode.Attributes["SSPI"].InnerText = serverInfo.SSPI;
             // Stored as "False" so that bool.Parse in SelectConfig can read it back.
-            sprocXmlNode.Attributes["Default"].InnerText = false.ToString();
-            sprocXmlNode.Attributes["ConnectionType"].InnerText = serverInfo.ConnectionType;
+            connectionNode.Attributes["Default"].InnerText = false.ToString();
+            connectionNode.Attributes["ConnectionType"].InnerText = serverInfo.ConnectionType;
             // Creating the writer truncates the file, which is safe only because the document is
             // already fully loaded into memory.
             XmlWriter writer = XmlWriter.Create(configFile, writerSettings);
@@ -116,29 +116,29 @@ namespace SqlDynamite.Util
             {
                 connections = doc.AppendChild(doc.CreateNode(XmlNodeType.Element, "Connections", null));
             }
-            var sprocXmlNode = connections.ChildNodes.Cast<XmlNode>()
+            var connectionNode = connections.ChildNodes.Cast<XmlNode>()
                 .FirstOrDefault(node => node.InnerText == configName);
-            sprocXmlNode = sprocXmlNode ?? connections.AppendChild(doc.CreateNode(XmlNodeType.Element, "Connection", null));
-            sprocXmlNode.InnerText = configName;
+            connectionNode = connectionNode ?? connections.AppendChild(doc.CreateNode(XmlNodeType.Element, "Connection", null));
+            connectionNode.InnerText = configName;
 
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("ServerType"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Driver"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Server"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Database"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("User"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Password"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("SSPI"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("Default"));
-            sprocXmlNode.Attributes.Append(doc.CreateAttribute("ConnectionType"));
-            sprocXmlNode.Attributes["ServerType"].InnerText = serverType;
-            sprocXmlNode.Attributes["Driver"].InnerText = driver;
-            sprocXmlNode.Attributes["Server"].InnerText = server;
-            sprocXmlNode.Attributes["Database"].InnerText = database;
-            sprocXmlNode.Attributes["User"].InnerText = user;
-            sprocXmlNode.Attributes["Password"].InnerText = password;
-            sprocXmlNode.Attributes["SSPI"].InnerText = sspi;
-            sprocXmlNode.Attributes["Default"].InnerText = false.ToString();
-            sprocXmlNode.Attributes["ConnectionType"].InnerText = connectionType;
+            connectionNode.Attributes.Append(doc.CreateAttribute("ServerType"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Driver"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Server"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Database"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("User"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Password"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("SSPI"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("Default"));
+            connectionNode.Attributes.Append(doc.CreateAttribute("ConnectionType"));
+            connectionNode.Attributes["ServerType"].InnerText = serverType;
+            connectionNode.Attributes["Driver"].InnerText = driver;
+            connectionNode.Attributes["Server"].InnerText = server;
+            connectionNode.Attributes["Database"].InnerText = database;
+            connectionNode.Attributes["User"].InnerText = user;
+            connectionNode.Attributes["Password"].InnerText = password;
+            connectionNode.Attributes["SSPI"].InnerText = sspi;
+            connectionNode.Attributes["Default"].InnerText = false.ToString();
+            connectionNode.Attributes["ConnectionType"].InnerText = connectionType;
             XmlWriter writer = XmlWriter.Create(configFile, writerSettings);
             doc.WriteTo(writer);
             writer.Close();
